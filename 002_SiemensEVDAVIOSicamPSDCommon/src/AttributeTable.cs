@@ -6,6 +6,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 {
   public class AttributeTable
   {
+    private DataView m_DataView;
+
     public AttributeTable (DataTable dataTable)
     {
       // All lookups go through this one view, so GetRow and GetCategoryTables each leave their

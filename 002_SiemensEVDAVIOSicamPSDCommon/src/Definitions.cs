@@ -58,9 +58,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
     {
       get
       {
-        string applicationDir = Application.ExecutablePath;
-        int lastindex = applicationDir.LastIndexOf('\\');
-        applicationDir = applicationDir.Remove(lastindex, applicationDir.Length - lastindex);
+        // The domain's base folder is the executable's folder, with or without a trailing
+        // separator ('/' on Linux). (Application.ExecutablePath is a test host's under a runner.)
+        string applicationDir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/');
         return applicationDir;
       }
     }

@@ -787,10 +787,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 
 			string sSystemDirectoryToCut = Environment.SystemDirectory;
 			// Takes the parent of the system directory, for example C:\Windows\System32 gives
-			// C:\Windows, and reads win.ini there for the oscop.ini folder. A missing entry
-			// returns an empty string.
+			// C:\Windows, and reads win.ini there for the oscop.ini folder. Without a system
+			// directory (Mono) the bare name lets the profile API look in the Windows directory.
+			// A missing entry returns an empty string.
 			int nLenghtToCut = sSystemDirectoryToCut.LastIndexOf("\\");
-			string sWinIniPath = sSystemDirectoryToCut.Remove(nLenghtToCut, sSystemDirectoryToCut.Length - nLenghtToCut) + "\\win.ini";
+			string sWinIniPath = (nLenghtToCut < 0 ? "" : sSystemDirectoryToCut.Remove(nLenghtToCut, sSystemDirectoryToCut.Length - nLenghtToCut) + "\\") + "win.ini";
 			GetStringFromINI(sSectionName, sKeyName, string.Empty, strWinIniPath, sWinIniPath);
 
 			return strWinIniPath.ToString().ToUpper();

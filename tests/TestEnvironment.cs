@@ -7,7 +7,8 @@ namespace Tests
 	/// <summary>
 	/// The machine setup the programs read, made once per test run in a temporary folder:
 	/// the Windows directory ($WINDIR, read by the kernel32 stand-in) with win.ini pointing at an
-	/// oscop.ini that selects English, and the user's data folder ($XDG_DATA_HOME) for session copies.
+	/// oscop.ini that selects English, the user's data folder ($XDG_DATA_HOME) for session copies,
+	/// and the registry ($MONO_REGISTRY_PATH).
 	/// </summary>
 	public static class TestEnvironment
 	{
@@ -29,6 +30,8 @@ namespace Tests
 				userData = Path.Combine(userData, "u");
 			Directory.CreateDirectory(userData);
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", userData);
+			// The Windows registry, which Mono keeps in files.
+			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
 		}
 
 		/// <summary>Makes sure the static setup has run.</summary>

@@ -35,9 +35,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 				help = resourceManager.GetText(help);
 			}
 
-			// The buttons argument is not passed on, so this overload always shows OK with the
-			// information icon.
-			m_MessageBox =  new MsgBoxForm(caption, text, help, MessageBoxType.OK, MessageBoxIcon.Information, DefaultButton.OK);
+			// Shown with the information icon.
+			m_MessageBox =  new MsgBoxForm(caption, text, help, buttons, MessageBoxIcon.Information, DefaultButton.OK);
 		}
 		public MessageBoxForm(string text, string caption, string help, MessageBoxType buttons, MessageBoxIcon icon, ResourceManager resourceManager)
 		{
@@ -65,8 +64,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 		}
 		public MessageBoxForm(string text, string caption, string help, MessageBoxType buttons, MessageBoxIcon icon, DefaultButton defaultbutton)
 		{
-			// The help argument is not passed on to the box.
-			m_MessageBox =  new MsgBoxForm(caption, text, buttons, icon, defaultbutton);
+			m_MessageBox =  new MsgBoxForm(caption, text, help, buttons, icon, defaultbutton);
 		}
 		public MessageBoxForm(string text, string caption,  MessageBoxType buttons, MessageBoxIcon icon, DefaultButton defaultbutton, System.Exception e, ResourceManager resourceManager)
 		{

@@ -124,32 +124,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 			pnl_Help.Visible = controlVisible;
 			// Shrinks the form by the help panel height so the dialog opens without it;
 			// pnl_Help_VisibleChanged adds the same amount back whenever the panel is shown.
-			Height -= PanelHight;
+			// Not below MinimumSize, which Mono does not apply to a height set in code.
+			Height = Math.Max(Height - PanelHight, MinimumSize.Height);
 			
-			// DoType sets texts, results and a first selection; the switch below then picks the
-			// final focused button for the given default.
+			// DoType sets texts, results and selects the button of the given default in the
+			// box's own layout.
 			DoType(boxType, defButton);
-			switch (defButton)
-			{
-				case DefaultButton.OK:
-				case DefaultButton.Retry:
-				case DefaultButton.Yes:
-					btn_Left.Select();
-					break;
-				case DefaultButton.No:
-					// No sits on the right in a YesNo box and in the middle in a YesNoCancel box.
-					if (m_BoxType == MessageBoxType.YesNo)
-						btn_Right.Select();
-					else
-						btn_Middle.Select();
-					break;
-				case DefaultButton.Cancel:
-				case DefaultButton.Abort:
-				case DefaultButton.Ignore:
-				case DefaultButton.Help:
-					btn_Right.Select();
-					break;
-			}		
 
 			MeasureText();
 		}

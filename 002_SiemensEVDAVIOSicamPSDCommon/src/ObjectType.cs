@@ -59,7 +59,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
         PSDGroupLineSection     = 29,
         PSDGroupNetwork         = 30,
         PSDGroupStation         = 31,
-        PSDConfigStation        = 32
+        PSDConfigStation        = 32,
+
+        /// <summary>
+        /// A measurement, listed by the database part without children.
+        /// </summary>
+        Meas                    = 33
 
         #endregion Interface
     }

@@ -186,13 +186,13 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase
         
                 switch (osChannel.quantity)
                 {
-                    case (int)OsDat.EnumOS_QUANTITY.QUANTITY_VOLTAGE:
+                    case (int)Quantity.Voltage:
                         table.SetValue(
                             "quantity",
                             GlobalPara.CD_ATTRIBUTE_V,
                             "Voltage");
                         break;
-                    case (int)OsDat.EnumOS_QUANTITY.QUANTITY_CURRENT:
+                    case (int)Quantity.Current:
                         table.SetValue(
                             "quantity",
                             GlobalPara.CD_ATTRIBUTE_V,
@@ -210,63 +210,63 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase
                 // step, or a round trip turns the phase into 0.
                 switch (osChannel.phase)
                 {
-                    case (int)OsDat.EnumOS_PHASE.PHASE_A:
+                    case (int)Phase.PhaseA:
                         table.SetValue(
                             GlobalPara.CD_PHASE,
                             GlobalPara.CD_ATTRIBUTE_V,
                             "A");
                         break;
 
-                    case (int)OsDat.EnumOS_PHASE.PHASE_B:
+                    case (int)Phase.PhaseB:
                         table.SetValue(
                             GlobalPara.CD_PHASE,
                             GlobalPara.CD_ATTRIBUTE_V,
                             "B");
                         break;
 
-                    case (int)OsDat.EnumOS_PHASE.PHASE_C:
+                    case (int)Phase.PhaseC:
                         table.SetValue(
                             GlobalPara.CD_PHASE,
                             GlobalPara.CD_ATTRIBUTE_V,
                             "C");
                         break;
 
-                    case (int)OsDat.EnumOS_PHASE.PHASE_AB:
+                    case (int)Phase.PhaseAB:
                         table.SetValue(
                             GlobalPara.CD_PHASE,
                             GlobalPara.CD_ATTRIBUTE_V,
                             "AB");
                         break;
 
-                    case (int)OsDat.EnumOS_PHASE.PHASE_BC:
+                    case (int)Phase.PhaseBC:
                         table.SetValue(
                             GlobalPara.CD_PHASE,
                             GlobalPara.CD_ATTRIBUTE_V,
                             "BC");
                         break;
 
-                    case (int)OsDat.EnumOS_PHASE.PHASE_CA:
+                    case (int)Phase.PhaseCA:
                         table.SetValue(
                             GlobalPara.CD_PHASE,
                             GlobalPara.CD_ATTRIBUTE_V,
                             "CA");
                         break;
 
-                    case (int)OsDat.EnumOS_PHASE.PHASE_N:
+                    case (int)Phase.PhaseNeutral:
                         table.SetValue(
                             GlobalPara.CD_PHASE,
                             GlobalPara.CD_ATTRIBUTE_V,
                             "N");
                         break;
 
-                    case (int)OsDat.EnumOS_PHASE.PHASE_RES:
+                    case (int)Phase.PhaseResidual:
                         table.SetValue(
                             GlobalPara.CD_PHASE,
                             GlobalPara.CD_ATTRIBUTE_V,
                             "Res");
                         break;
 
-                    case (int)OsDat.EnumOS_PHASE.PHASE_OTHER:
+                    case (int)Phase.SinglePhase:
                         table.SetValue(
                             GlobalPara.CD_PHASE,
                             GlobalPara.CD_ATTRIBUTE_V,
@@ -344,31 +344,31 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase
                 switch (phase)
                 {
                     case "A":
-                        osChannel.phase = (int)OsDat.EnumOS_PHASE.PHASE_A;
+                        osChannel.phase = (int)Phase.PhaseA;
                         break;
                     case "B":
-                        osChannel.phase = (int)OsDat.EnumOS_PHASE.PHASE_B;
+                        osChannel.phase = (int)Phase.PhaseB;
                         break;
                     case "C":
-                        osChannel.phase = (int)OsDat.EnumOS_PHASE.PHASE_C;
+                        osChannel.phase = (int)Phase.PhaseC;
                         break;
                     case "AB":
-                        osChannel.phase = (int)OsDat.EnumOS_PHASE.PHASE_AB;
+                        osChannel.phase = (int)Phase.PhaseAB;
                         break;
                     case "BC":
-                        osChannel.phase = (int)OsDat.EnumOS_PHASE.PHASE_BC;
+                        osChannel.phase = (int)Phase.PhaseBC;
                         break;
                     case "CA":
-                        osChannel.phase = (int)OsDat.EnumOS_PHASE.PHASE_CA;
+                        osChannel.phase = (int)Phase.PhaseCA;
                         break;
                     case "N":
-                        osChannel.phase = (int)OsDat.EnumOS_PHASE.PHASE_N;
+                        osChannel.phase = (int)Phase.PhaseNeutral;
                         break;
                     case "Res":
-                        osChannel.phase = (int)OsDat.EnumOS_PHASE.PHASE_RES;
+                        osChannel.phase = (int)Phase.PhaseResidual;
                         break;
                     case "Mono":
-                        osChannel.phase = (int)OsDat.EnumOS_PHASE.PHASE_OTHER;
+                        osChannel.phase = (int)Phase.SinglePhase;
                         break;
                     // Unknown phase text is stored as 0, which displays as "Undefined" on reload
                     // unless 0 matches a named phase.

@@ -80,32 +80,32 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase
         {
             switch (type)
             {
-                case ObjectType.DATABASE_OBJECT_TYPE_ANALOG_CHANNEL:
+                case ObjectType.PSDGroupChannel:
                     return new AnalogChannel();
 
-                case ObjectType.DATABASE_OBJECT_TYPE_BUSBAR:
+                case ObjectType.PSDTopologyBusBar:
                     return new Busbar();
 
-                case ObjectType.DATABASE_OBJECT_TYPE_DAU:
+                case ObjectType.PSDGroupDau:
                     return new Dau();
 
-                case ObjectType.DATABASE_OBJECT_TYPE_DEVICE:
+                case ObjectType.PSDGroupDevice:
                     return new Device();
 
-                case ObjectType.DATABASE_OBJECT_TYPE_FEEDER:
+                case ObjectType.PSDTopologyFeeder:
                     return new Feeder();
 
-                case ObjectType.DATABASE_OBJECT_TYPE_GROUP:
+                case ObjectType.PSDGroupDauGroup:
                     return new Group();
 
-                case ObjectType.DATABASE_OBJECT_TYPE_LINE:
+                case ObjectType.PSDGroupLine:
                     return new Line();
 
-                case ObjectType.DATABASE_OBJECT_TYPE_NETWORK:
+                case ObjectType.PSDGroupNetwork:
                     return new Network();
 
-                case ObjectType.DATABASE_OBJECT_TYPE_STANDARD_SUBSTATION:
-                case ObjectType.DATABASE_OBJECT_TYPE_USER_DEFINED_SUBSTATION:
+                case ObjectType.PSDGroupStation:
+                case ObjectType.PSDConfigStation:
                     return new Substation();
 
                 default:
@@ -146,7 +146,7 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase
 
             switch (parentType)
             {
-                case ObjectType.DATABASE_OBJECT_TYPE_BUSBAR:
+                case ObjectType.PSDTopologyBusBar:
                     // Under a busbar, feeders filter on busbar_id and every other class filters on
                     // element_id.
                     if (this.GetType() == typeof(Feeder))
@@ -159,7 +159,7 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase
 
                 // A DAU parent id carries dau_id in the low 16 bits and device_id in the next 16.
                 // For example, 131075 gives dau 3 and device 2.
-                case ObjectType.DATABASE_OBJECT_TYPE_DAU:
+                case ObjectType.PSDGroupDau:
                     filter.dau_id =
                         (short)(parentId & 0xFFFF);
                     filter.device_id =
@@ -168,7 +168,7 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase
 
                 // A group parent id is packed the same way as a DAU id, with group_id in the low
                 // 16 bits.
-                case ObjectType.DATABASE_OBJECT_TYPE_GROUP:
+                case ObjectType.PSDGroupDauGroup:
                     filter.group_id =
                         (short)(parentId & 0xFFFF);
                     filter.device_id =
@@ -176,23 +176,23 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase
                     break;
 
                 // A device parent id is the plain device number, not a packed value.
-                case ObjectType.DATABASE_OBJECT_TYPE_DEVICE:
+                case ObjectType.PSDGroupDevice:
                     filter.device_id =
                         (short)parentId;
                     break;
 
-                case ObjectType.DATABASE_OBJECT_TYPE_FEEDER:
+                case ObjectType.PSDTopologyFeeder:
                     filter.element_id =
                         (int)parentId;
                     break;
 
-                case ObjectType.DATABASE_OBJECT_TYPE_NETWORK:
+                case ObjectType.PSDGroupNetwork:
                     filter.network_id =
                         (int)parentId;
                     break;
 
-                case ObjectType.DATABASE_OBJECT_TYPE_STANDARD_SUBSTATION:
-                case ObjectType.DATABASE_OBJECT_TYPE_USER_DEFINED_SUBSTATION:
+                case ObjectType.PSDGroupStation:
+                case ObjectType.PSDConfigStation:
                     filter.substation_id =
                         (int)parentId;
                     break;

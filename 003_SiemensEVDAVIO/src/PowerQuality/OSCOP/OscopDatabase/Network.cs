@@ -5,8 +5,8 @@ using System.Collections;
 
 using Siemens.EVDAVIO.Sicam.PSD.Common;
 
-using OS = SICAM_OS_API.OS_API;
-using OsDat = SICAM_OS_API.OS_API.OS_DataTypes;
+using OS = Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase.OsDat;
+using OsDat = Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase.OsDat;
 
 namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase
 {

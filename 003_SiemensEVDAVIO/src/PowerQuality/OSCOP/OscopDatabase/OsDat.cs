@@ -33,6 +33,14 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase {
         public const int OS_LOAD_ASSIGNMENT = 1;
         
         /// <summary>
+        ///return value of every call that succeeded </summary>
+        public const short DB_OK = 0;
+        
+        /// <summary>
+        ///load flags of a recording directory: the description of each recording only </summary>
+        public const int BESCHR = 0;
+        
+        /// <summary>
         ///<para type="description">connect to Oscop database (login),                  </para>
         ///<para type="description">this functions has to be called before any other ! </para>
         ///</summary>
@@ -615,6 +623,92 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase {
             BusbarElement = 1,
             
             FeederElement = 2,
+            
+            EN_OSELT_BAY = FeederElement,
+        }
+        
+        /// <summary>
+        ///access mode of beginTransaction and save_db </summary>
+        public enum RW_MODE {
+            OS_READ = 0,
+            OS_WRITE = 1,
+        }
+        
+        /// <summary>
+        ///isolation level of beginTransaction </summary>
+        public enum MODE_REPEAT_READ {
+            SYNC_WRITE = 0,
+            ASYNC_WRITE = 1,
+        }
+        
+        /// <summary>
+        ///The load masks select the parts a load call fills; the ALL members select every part. </summary>
+        public enum EnumOS_RECORDING_MASK {
+            OS_REC_ALL = -1,
+        }
+        
+        public enum EnumOS_EVENT_MASK {
+            OS_EVT_ALL = -1,
+        }
+        
+        public enum EnumOS_DAU_MASK {
+            OS_DAU_ALL = -1,
+        }
+        
+        public enum EnumOS_GROUP_MASK {
+            OS_GROUP_ALL = -1,
+        }
+        
+        public enum EnumOS_DEVICE_MASK {
+            OS_DEV_ALL = -1,
+        }
+        
+        public enum EnumOS_ANALOG_CHANNEL_RECORDING_MASK {
+            OS_ACRM_VALUES = 1,
+        }
+        
+        public enum EnumOS_DAU_TYPE {
+            DAU_ADAU = 1,
+            DAU_BDAU = 2,
+            DAU_DDAU = 3,
+            DAU_FDAU = 4,
+            DAU_PDAU = 5,
+            DAU_REMOVED = 6,
+            DAU_VDAU = 7,
+            DAU_VCDAU = 8,
+            DAU_CDAU = 9,
+        }
+        
+        public enum EnumOS_CONNECTION_TYPE {
+            CONNECTION_STAR = 1,
+            CONNECTION_DELTA = 2,
+            CONNECTION_SINGLE = 3,
+            CONNECTION_TRIPLE = 4,
+        }
+        
+        /// <summary>
+        /// Device types are bits, so a directory filter can ask for several (1|2|16 = 19). </summary>
+        public enum EnumOS_DEVICE_TYPE {
+            DEVICE_OSCILLOSTORE = 1,
+            DEVICE_PROT_RELAY = 2,
+            DEVICE_SIMEAS_RECORDER = 16,
+        }
+        
+        public enum EnumOS_DEVICE_RE_TYPE {
+            RE_P531_12b = 1,
+            RE_P531_8b = 2,
+            RE_P500 = 3,
+            RE_P510 = 4,
+            RE_P520 = 5,
+            RE_P530 = 6,
+            RE_P531 = 7,
+        }
+        
+        public enum EnumOS_DEVICE_SIMEAS_RR_TYPE {
+            RR_Q50_R = 1,
+            RR_Q50_Q = 2,
+            RR_P513 = 3,
+            RR_Q50_R_PMU = 4,
         }
         
         /// <summary>

@@ -40,6 +40,16 @@ namespace Siemens.EVDAVIO.Sicam.PSD.DataBase
 		/// Initializes a new instance of the DataBaseException class.
 		/// </summary>
 		/// <param name="message">A string that describes the exception. </param>
+		/// <param name="innerException">The inner exception.</param>
+        public DataBaseException(string message, Exception innerException)
+            : base(message, innerException)
+		{
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the DataBaseException class.
+		/// </summary>
+		/// <param name="message">A string that describes the exception. </param>
 		/// <param name="dbErrorCode">A specific database error code.</param>
         public DataBaseException(string message, int dbErrorCode)
             : base(message)

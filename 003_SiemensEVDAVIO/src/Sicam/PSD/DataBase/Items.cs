@@ -212,45 +212,45 @@ namespace Siemens.EVDAVIO.Sicam.PSD.DataBase
       DataTable retValue = CreateAttributeTable();
 
       switch(type) {
-        case ObjectType.BusBar:
+        case ObjectType.PSDTopologyBusBar:
           CreateDefaultBusbar(retValue);
           break;
 
-        case ObjectType.Channel:
+        case ObjectType.PSDGroupChannel:
           CreateDefaultChannel(retValue);
           break;
 
-        case ObjectType.ChannelGroup:
+        case ObjectType.PSDGroupChannelGroup:
           CreateDefaultChannelGroup(retValue);
           break;
 
-        case ObjectType.Dau:
+        case ObjectType.PSDGroupDau:
           CreateDefaultDau(retValue);
           break;
 
-        case ObjectType.DauGroup:
+        case ObjectType.PSDGroupDauGroup:
           CreateDefaultDauGroup(retValue);
           break;
 
-        case ObjectType.Device:
+        case ObjectType.PSDGroupDevice:
           CreateDefaultDevice(retValue);
           break;
 
-        case ObjectType.Feeder:
+        case ObjectType.PSDTopologyFeeder:
           CreateDefaultFeeder(retValue);
           break;
 
-        case ObjectType.Line:
+        case ObjectType.PSDGroupLine:
           CreateDefaultLine(retValue);
           break;
 
-        case ObjectType.Network:
+        case ObjectType.PSDGroupNetwork:
           CreateDefaultNetwork(retValue);
           break;
 
         // Station and Substation share one default layout with folderType "PSDGroupStation".
-        case ObjectType.Station:
-        case ObjectType.Substation:
+        case ObjectType.PSDGroupStation:
+        case ObjectType.PSDConfigStation:
           CreateDefaultStation(retValue);
           break;
       }
@@ -270,7 +270,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.DataBase
       // Only Line has value rows; for any other type this returns null, so callers must check
       // before using the table.
       switch(type)  {
-        case ObjectType.Line:
+        case ObjectType.PSDGroupLine:
           // A new line starts with exactly one default segment, so it is never saved with an empty
           // section table.
           retValue = CreateDefaultSectionTable();
@@ -733,40 +733,40 @@ namespace Siemens.EVDAVIO.Sicam.PSD.DataBase
       // This maps a parent type to the child types listed under it; leaf types and any unlisted
       // type give an empty array, never null.
       switch (type) {
-        case ObjectType.Bay:
-          return new ObjectType[] { ObjectType.Device };
-        case ObjectType.BayLevel:
-          return new ObjectType[] { ObjectType.Station };
-        case ObjectType.BeamLevel:
-          return new ObjectType[] { ObjectType.Network };
-        case ObjectType.Beam:
-          return new ObjectType[] { ObjectType.Station };
-        case ObjectType.BusBar:
+        case ObjectType.PSDConfigurationDummy:
+          return new ObjectType[] { ObjectType.PSDGroupDevice };
+        case ObjectType.PSDConfigStationDummy:
+          return new ObjectType[] { ObjectType.PSDGroupStation };
+        case ObjectType.PSDPowerSystemDummy:
+          return new ObjectType[] { ObjectType.PSDGroupNetwork };
+        case ObjectType.PSDTopologyDummy:
+          return new ObjectType[] { ObjectType.PSDGroupStation };
+        case ObjectType.PSDTopologyBusBar:
           // A busbar lists feeders, devices, daus and channels, in that order, which is the order
           // LoadRelatedItems returns them.
-          return new ObjectType[] { ObjectType.Feeder, ObjectType.Device, ObjectType.Dau, ObjectType.Channel };
-        case ObjectType.Channel:
+          return new ObjectType[] { ObjectType.PSDTopologyFeeder, ObjectType.PSDGroupDevice, ObjectType.PSDGroupDau, ObjectType.PSDGroupChannel };
+        case ObjectType.PSDGroupChannel:
           return new ObjectType[] {};
-        case ObjectType.ChannelGroup:
-          return new ObjectType[] { ObjectType.Channel };
-        case ObjectType.Dau:
-          return new ObjectType[] { ObjectType.Channel };
-        case ObjectType.DauGroup:
-          return new ObjectType[] { ObjectType.Dau };
-        case ObjectType.Device:
-          return new ObjectType[] { ObjectType.DauGroup, ObjectType.Dau, ObjectType.Channel };
-        case ObjectType.Feeder:
-          return new ObjectType[] { ObjectType.Device, ObjectType.Dau, ObjectType.Channel, ObjectType.Line };
-        case ObjectType.Line:
+        case ObjectType.PSDGroupChannelGroup:
+          return new ObjectType[] { ObjectType.PSDGroupChannel };
+        case ObjectType.PSDGroupDau:
+          return new ObjectType[] { ObjectType.PSDGroupChannel };
+        case ObjectType.PSDGroupDauGroup:
+          return new ObjectType[] { ObjectType.PSDGroupDau };
+        case ObjectType.PSDGroupDevice:
+          return new ObjectType[] { ObjectType.PSDGroupDauGroup, ObjectType.PSDGroupDau, ObjectType.PSDGroupChannel };
+        case ObjectType.PSDTopologyFeeder:
+          return new ObjectType[] { ObjectType.PSDGroupDevice, ObjectType.PSDGroupDau, ObjectType.PSDGroupChannel, ObjectType.PSDGroupLine };
+        case ObjectType.PSDGroupLine:
           return new ObjectType[] {};
         case ObjectType.Meas:
           return new ObjectType[] {};
-        case ObjectType.Network:
-          return new ObjectType[] { ObjectType.Line };
-        case ObjectType.Station:
-          return new ObjectType[] { ObjectType.BusBar, ObjectType.Feeder, ObjectType.Device, ObjectType.Dau, ObjectType.Channel };
-        case ObjectType.Substation:
-          return new ObjectType[] { ObjectType.Device };
+        case ObjectType.PSDGroupNetwork:
+          return new ObjectType[] { ObjectType.PSDGroupLine };
+        case ObjectType.PSDGroupStation:
+          return new ObjectType[] { ObjectType.PSDTopologyBusBar, ObjectType.PSDTopologyFeeder, ObjectType.PSDGroupDevice, ObjectType.PSDGroupDau, ObjectType.PSDGroupChannel };
+        case ObjectType.PSDConfigStation:
+          return new ObjectType[] { ObjectType.PSDGroupDevice };
         default:
           return new ObjectType[] {};
       }  

@@ -504,6 +504,19 @@ static void get_text(char *s)
 	*out = 0;
 }
 
+/* the shortest number that reads back as the same float or double */
+static const char *shortest(double value, int single)
+{
+	static char text[40];
+	int digits;
+	for (digits = 6; digits < 17; digits++) {
+		snprintf(text, sizeof text, "%.*g", digits, value);
+		if (single ? strtof(text, NULL) == (float)value : strtod(text, NULL) == value)
+			break;
+	}
+	return text;
+}
+
 static void write_field(FILE *f, const struct field *fd, const unsigned char *row)
 {
 	const void *p = row + fd->off;
@@ -512,8 +525,8 @@ static void write_field(FILE *f, const struct field *fd, const unsigned char *ro
 	case 'i': memcpy(&i, p, 4); if (i) fprintf(f, "%s = %d\n", fd->name, i); break;
 	case 'h': memcpy(&h, p, 2); if (h) fprintf(f, "%s = %d\n", fd->name, h); break;
 	case 'u': memcpy(&u, p, 2); if (u) fprintf(f, "%s = %u\n", fd->name, u); break;
-	case 'f': memcpy(&x, p, 4); if (x != 0) fprintf(f, "%s = %.9g\n", fd->name, x); break;
-	case 'd': memcpy(&d, p, 8); if (d != 0) fprintf(f, "%s = %.17g\n", fd->name, d); break;
+	case 'f': memcpy(&x, p, 4); if (x != 0) fprintf(f, "%s = %s\n", fd->name, shortest(x, 1)); break;
+	case 'd': memcpy(&d, p, 8); if (d != 0) fprintf(f, "%s = %s\n", fd->name, shortest(d, 0)); break;
 	case 's': case 'p': {
 		char buf[64];
 		const char *s = buf;

@@ -128,6 +128,21 @@ namespace Tests.DataBase
 		}
 
 		[Fact]
+		public void DeviceAssignedThroughItemsKeepsItsFeeder()
+		{
+			Connect(NewDataFile("recordings.txt"));
+
+			DataTable device = items.LoadItem(ObjectType.PSDGroupDevice, 3);
+			Assert.Equal("Recorder Alpha", Value(device, "folderName"));
+			Assert.Equal("SIMEAS_Recorder", Value(device, "family"));
+			Set(device, "elementId", "1");
+			long id = 3;
+			items.StoreItem(ObjectType.PSDGroupDevice, ref id, device);
+
+			Assert.Equal("1", Value(items.LoadItem(ObjectType.PSDGroupDevice, 3), "elementId"));
+		}
+
+		[Fact]
 		public void RecordingInTheTimeRangeIsLoadedWithItsChannelSamples()
 		{
 			Connect(NewDataFile("recordings.txt"));

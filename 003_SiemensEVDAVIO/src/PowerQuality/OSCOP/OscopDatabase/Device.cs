@@ -69,7 +69,7 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase
 
             // The device-specific part starts at a fixed byte offset in the same buffer.
             osSpec = (OsDat.StructOS_DEVICE_spec)Marshal.PtrToStructure(
-                (IntPtr)((int)osMarshal + 1166),
+                (IntPtr)((long)osMarshal + 1166),
                 typeof (OsDat.StructOS_DEVICE_spec));
 
 

@@ -422,14 +422,15 @@ static void free32(int32_t handle)
 
 #define HPTR(h) ((unsigned char *)(uintptr_t)(h))
 
-/* ---- times: "dd.MM.yyyy HH:mm:ss[.fff]", taken as written (no time zone) -------------------- */
+/* ---- times: "dd.MM.yyyy HH:mm:ss[.fff]" (the blank may be left out), taken as written (no
+   time zone) -------------------------------------------------------------------------------- */
 
 static int parse_time(const char *s, int32_t *sec, int *msec)
 {
 	struct tm tm;
 	int n = 0, ms = 0;
 	memset(&tm, 0, sizeof tm);
-	if (sscanf(s, "%d.%d.%d%n", &tm.tm_mday, &tm.tm_mon, &tm.tm_year, &n) != 3)
+	if (sscanf(s, "%d.%d.%4d%n", &tm.tm_mday, &tm.tm_mon, &tm.tm_year, &n) != 3)
 		return -1;
 	s += n;
 	if (sscanf(s, " %d:%d:%d%n", &tm.tm_hour, &tm.tm_min, &tm.tm_sec, &n) != 3)

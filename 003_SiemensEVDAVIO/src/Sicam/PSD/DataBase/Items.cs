@@ -207,8 +207,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.DataBase
     /// <returns>DefaultObject.</returns>
     public DataTable CreateDefaultItem(ObjectType type)
     {
-      // Every type starts from the same nine column layout; a type with no case below, such as Bay
-      // or Meas, gets that empty table with no rows rather than null.
+      // Every type starts from the same nine column layout; a type with no case below, such as
+      // PSDConfigurationDummy or Meas, gets that empty table with no rows rather than null.
       DataTable retValue = CreateAttributeTable();
 
       switch(type) {

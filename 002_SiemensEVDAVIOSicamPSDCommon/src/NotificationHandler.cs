@@ -94,6 +94,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
         ModifyName                        = 0x0100,
         NewObject                         = 0x0200,
         ModifyPowerSystemValues           = 0x0400,
+        All                               = 0x07FF,
 
         // internal business notification type
         BusinessInternalNotification      = 0x8000,

@@ -31,6 +31,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
         OpenTool = 0x0200,
         MappingImport = 0x0400,
         MappingExport = 0x0800,
+        Create = 0x1000,
+        Rename = 0x2000,
         #endregion Interface
     };
     #endregion Coding

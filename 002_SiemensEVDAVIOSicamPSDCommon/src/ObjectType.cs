@@ -64,7 +64,18 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
         /// <summary>
         /// A measurement, listed by the database part without children.
         /// </summary>
-        Meas                    = 33
+        Meas                    = 33,
+
+        /// <summary>
+        /// Named by the business layer with no class of their own: the lookup tables of values,
+        /// an object whose name need not be unique, and a topology's device folders, terminals
+        /// and general devices.
+        /// </summary>
+        Value                   = 34,
+        IecPhysicalObject       = 35,
+        LDB_FOLDER              = 36,
+        T_PSDTERMINAL           = 37,
+        T_PSDGENERALDEVICE      = 38
 
         #endregion Interface
     }

@@ -17,7 +17,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 			RequestObjectChoice,
 			RequestHierarchicalName,
 			RequestTranslation,
-			RequestSessionDataChanged
+			RequestSessionDataChanged,
+			RecreateValueTable
 		};
 		
 		public enum RequestStatus
@@ -119,7 +120,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 			/// </summary>
 			public enum ButtonType {Ok, Ok_Cancel, Yes_No, Yes_No_Cancel
 									, Yes_YesAll_No_NoAll, Abort_Retry_Ignore, Retry_Cancel};
-			public enum ResultType {Ok, Cancel, Yes, No, YesAll, NoAll, Abort, Retry, Ignore};
+			public enum ResultType {Ok, Cancel, Yes, No, YesAll, NoAll, Abort, Retry, Ignore, Undecided};
 			public string Caption = null;
 			public string Message = null;
 			public string Help = null;

@@ -45,7 +45,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		{
 			// Set the type of ourself (otherwise we would have been constructed
 			// as general IObjectBase type).
-			m_Type = ObjectType.DataBase;
+			m_Type = ObjectType.DataBaseDummy;
 
 			// Gets the attributes for the project Dummy.
 			UpdateAttributes();
@@ -171,6 +171,30 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		}
 
 
+		/** @brief		Checks the format of an import file
+		  * @param [in]	p_strFileName	file to be read
+		  * @param [out]	p_strFileType	name of the file's root element, null when not well formed
+		  * @param [out]	p_XMLDoc		the loaded document, null when not well formed
+		  * @return		true when the file is a well formed XML document
+		  */
+		protected bool IsFileFormatOK( string p_strFileName, out string p_strFileType, out System.Xml.XmlDocument p_XMLDoc )
+		{
+			p_strFileType	= null;
+			p_XMLDoc		= new System.Xml.XmlDocument();
+			try
+			{
+				p_XMLDoc.Load( p_strFileName );
+			}
+			catch( System.Xml.XmlException )
+			{
+				p_XMLDoc = null;
+				return false;
+			}
+
+			p_strFileType = p_XMLDoc.DocumentElement.Name;
+			return true;
+		}
+
 		#endregion
 
 
@@ -233,7 +257,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				// is expected.
 				foreach( IObjectBase childObject in Children )
 				{
-					if( childObject.Type == ObjectType.PSDConfigurationStationDummy )
+					if( childObject.Type == ObjectType.PSDConfigStationDummy )
 					{
 						bFound = true;
 						childObject.UpdateAttributes();
@@ -306,7 +330,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			}
 
 			// Notify the observers.
-			Notify( NotificationType.ObjectChanged );
+			Notify( NotificationType.ModifyAttributes );
 		}      
 
 		#endregion
@@ -334,14 +358,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			{
 				// The start and end reports are paired by the finally block, so the progress
 				// display stays balanced if an export throws.
-				Report( true, ReportType.InfoTextLarge, ResourceManager.Format( m_csResImportPath + "ExportRuns", pPowerSysGrp.Name ) );
+				Report( true, ReportType.AddBegin, ResourceManager.Format( m_csResImportPath + "ExportRuns", pPowerSysGrp.Name ) );
 				try
 				{
 					pXSDTypes = pPowerSysGrp.ExportHierarchy( pXMLDoc );
 				}
 				finally
 				{
-					Report( true, ReportType.InfoTextLargeEnd, ResourceManager.Format( m_csResImportPath + "ExportStops", pPowerSysGrp.Name ) );
+					Report( true, ReportType.AddEndStopAnimation, ResourceManager.Format( m_csResImportPath + "ExportStops", pPowerSysGrp.Name ) );
 				}
 
 				// If ExportHierarchy throws, the exception escapes this loop and no document is
@@ -423,7 +447,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 					}
 					else
 					{
-						Report( true, ReportType.InfoTextLarge, ResourceManager.Format( m_csResImportPath + "ImportRuns", pGroupBase.Name ) );
+						Report( true, ReportType.AddBegin, ResourceManager.Format( m_csResImportPath + "ImportRuns", pGroupBase.Name ) );
 						try
 						{
 							// The static flag tells the group classes that an import is running;
@@ -436,7 +460,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 						finally
 						{
 							PSDGroupBase.g_bImportRuns	= false;
-							Report( true, ReportType.InfoTextLargeEnd, ResourceManager.Format( m_csResImportPath + "ImportStops", pGroupBase.Name ) );
+							Report( true, ReportType.AddEndStopAnimation, ResourceManager.Format( m_csResImportPath + "ImportStops", pGroupBase.Name ) );
 						}
 					}
 				}
@@ -478,17 +502,17 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			decisionDialog.Caption				= m_csResDecisionPath + "Caption";
 			decisionDialog.Message				= m_csResDecisionPath + "Message";
 			decisionDialog.Help					= m_csResDecisionPath + "Message";
-			decisionDialog.Buttons				= RequestObject.DecisionDialogData.ButtonType.YesNo;
-			decisionDialog.Result				= RequestObject.DecisionDialogData.ResultType.NoneSelected;
+			decisionDialog.Buttons				= RequestObject.DecisionDialogData.ButtonType.Yes_No;
+			decisionDialog.Result				= RequestObject.DecisionDialogData.ResultType.Undecided;
 
-			RequestObject	req = new RequestObject( RequestObject.RequestType.DecisionDialog );
+			RequestObject	req = new RequestObject( RequestObject.RequestType.RequestDecision );
 			req.Context						= this;
 			req.Data						= decisionDialog;
 
 			Manager.Singleton.DoRequest( req );
 			// Throws if no handler took the request or if the handler replaced the dialog data
 			// object.
-			if( req.Status == RequestObject.RequestStatus.Unhandled ||
+			if( req.Status == RequestObject.RequestStatus.InProcess ||
 				!object.ReferenceEquals( req.Data, decisionDialog ))
 			{
 				throw new InfoException( "Error in Request Handling: " + req.ToString() );
@@ -510,7 +534,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			}
 
 			// Check if question could be dessolved
-			if( (req.Status == RequestObject.RequestStatus.Done) &&
+			if( (req.Status == RequestObject.RequestStatus.Ok) &&
 				(decisionDialog.Result == RequestObject.DecisionDialogData.ResultType.Undecided) )
 			{
 				// An undecided result returns false without reporting anything to the user.
@@ -519,7 +543,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 			// Notify user about decision
 			string	sMsg = null;
-			if( (req.Status == RequestObject.RequestStatus.Done) &&
+			if( (req.Status == RequestObject.RequestStatus.Ok) &&
 				(decisionDialog.Result == RequestObject.DecisionDialogData.ResultType.Yes ) )
 			{
 				// Only an explicit Yes with status Done allows the deletion; any other outcome
@@ -532,8 +556,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				sMsg = m_csResDecisionPath + "Result_No";
 			}
 
-			Report( true,ReportType.Information, sMsg );
-			Report( true,ReportType.InfoTextLargeClear, string.Empty );
+			Report( true,ReportType.Info, sMsg );
+			Report( true,ReportType.ShowPage, string.Empty );
 
 			return bRetVal;
 		}
@@ -616,7 +640,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			// A feeder with no partner number at all is not reported.
 			if( targetsErrorText != null )
 			{
-				Report( true,ReportType.Information, targetsErrorText );
+				Report( true,ReportType.Info, targetsErrorText );
 			}
 		}
 
@@ -635,7 +659,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             {
                 text = m_csResImportPath + ResourceManager.Format(
                     "RestoreLineAssignments", PSDGroupLine.g_htReferencedLines.Count);
-                Report(false, ReportType.Information, text);
+                Report(false, ReportType.Info, text);
 
                 foreach (PSDGroupLine line in PSDGroupLine.g_htReferencedLines.Values)
                 {
@@ -661,7 +685,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			if( PSDGroupChannel.g_htReferencedChannels.Count > 0 )
 			{
 				text = m_csResImportPath + ResourceManager.Format( "RestoreChannelAssignments", PSDGroupChannel.g_htReferencedChannels.Count );
-				Report( false, ReportType.Information, text );
+				Report( false, ReportType.Info, text );
 				foreach( PSDGroupChannel key in PSDGroupChannel.g_htReferencedChannels.Keys )
 				{
 					// The value is a '/'-separated id path and index 2 holds the feeder id, for
@@ -680,7 +704,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			if( PSDGroupDevice.g_htReferencedDevices.Count > 0 )
 			{
 				text = m_csResImportPath + ResourceManager.Format( "RestoreDeviceAssignments", PSDGroupDevice.g_htReferencedDevices.Count );
-				Report( false, ReportType.Information, text );
+				Report( false, ReportType.Info, text );
 				foreach( PSDGroupDevice key in PSDGroupDevice.g_htReferencedDevices.Keys )
 				{
 					bool	bSuccess = false;
@@ -724,7 +748,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 						// Inform about the feeder
 						text = m_csResImportPath + ResourceManager.Format( "NotProcessedFeederAssignments", objFeeder.Name );
-						Report(true, ReportType.InfoTextLarge, text );
+						Report(true, ReportType.AddBegin, text );
                         try
                         {
                             DefineMissedAssignmentContext(objFeeder, "DeviceAssignment",
@@ -739,7 +763,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                         }
                         finally
                         {
-                            Report(true, ReportType.InfoTextLargeEnd, "");
+                            Report(true, ReportType.AddEndStopAnimation, "");
                         }
                     }
 				}
@@ -748,7 +772,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			if( PSDTopologyBusBar.g_htBusBar.Count > 0 )
 			{
 				text = m_csResImportPath + ResourceManager.Format( "NotProcessedNetworkAssignments", PSDTopologyBusBar.g_htBusBar.Count );
-				Report(true, ReportType.InfoTextLarge, text );
+				Report(true, ReportType.AddBegin, text );
                 try
                 {
                     // report assignments between BusBars and Networks that 
@@ -775,12 +799,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                         {
                             text = m_csResImportPath + ResourceManager.Format("BusbarAssignment3", objBusBar.Name);
                         }
-                        Report(true, ReportType.Information, text);
+                        Report(true, ReportType.Info, text);
                     }
                 }
                 finally
                 {
-                    Report(true, ReportType.InfoTextLargeEnd, "");
+                    Report(true, ReportType.AddEndStopAnimation, "");
                 }
             }
 			// clear all dictionaries!

@@ -29,7 +29,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         private ILayerManager m_LowerLayerManager = null;
         private ILayerManager m_UpperLayerManager = null;
         private DataBaseDummy m_DataBaseObject = null;
-        private CopyMoveIdentifier m_CopyMoveIdentifier = null;
+        private CopyMoveIdentifier m_CopyMoveIdentifier;
 
         private static Hashtable m_NotificationsObjectDeleted = new Hashtable();
         private static Hashtable m_NotificationsAttributesModified = new Hashtable();
@@ -87,14 +87,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
        
         #region Construction & Destruction
         /// <summary>
-        /// Creates one notifier per ObjectType and kind of event, except NoType. Fire and register
+        /// Creates one notifier per ObjectType and kind of event, except Unspecified. Fire and register
         /// look-ups for any other type therefore always find an entry.
         /// </summary>
         static Manager()
         {
             foreach (ObjectType type in Enum.GetValues(typeof(ObjectType)))
             {
-                if (type != ObjectType.NoType)
+                if (type != ObjectType.Unspecified)
                 {
                     m_NotificationsObjectDeleted[type] = new NotificationBusiness();
                     m_NotificationsAttributesModified[type] = new NotificationBusiness();
@@ -168,7 +168,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             }
             else
             {
-                reqObject.Status = RequestObject.RequestStatus.Aborted;
+                reqObject.Status = RequestObject.RequestStatus.NoServerDefined;
             }
         }
 
@@ -187,11 +187,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 InitializeBusinessObjects();
             }
 
-            PerfCount.GetCounter(PerformanceCounterManager.CounterId.GotCommandsRate).Increment();
+            PerfCount.GetCounter(PerformanceCounterManager.CounterId.CommandsPerTimeInBusiness).Increment();
             long start_time = DateTime.Now.Ticks;
 
             // Begin Trace command execution
-            Reporter.Singleton.Trace(this, ReportType.DebugMessage, "Begin DoCommand :" + cmdObject.ToString());
+            Reporter.Singleton.Trace(this, ReportType.Info, "Begin DoCommand :" + cmdObject.ToString());
 
             // pass request to lower layer
             if (LowerLayer != null)
@@ -210,9 +210,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             m_DoCommandInstanceCounter++;
             try
             {
-                // Only commands still in state Sent are executed. A lower layer may already have
+                // Only commands still in state InProcess are executed. A lower layer may already have
                 // changed the status, and then this layer leaves the command alone.
-                if (cmdObject.Status == CommandObject.CommandStatus.Sent)
+                if (cmdObject.Status == CommandObject.CommandStatus.InProcess)
                 {
                     switch (cmdObject.Type)
                     {
@@ -252,13 +252,13 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                         case CommandObject.CommandType.Update:
                             ExecuteUpdate(cmdObject);
                             break;
-                        case CommandObject.CommandType.NewDataBase:
+                        case CommandObject.CommandType.NewDatabase:
                             ExecuteNewDataBase(cmdObject);
                             break;
                         case CommandObject.CommandType.RearrangeDataBase:
                             ExecuteRearrangeDataBase(cmdObject);
                             break;
-                        case CommandObject.CommandType.SaveDataBase:
+                        case CommandObject.CommandType.SaveDatabase:
                             ExecuteSaveDataBase(cmdObject);
                             break;
                         case CommandObject.CommandType.CancelCreate:
@@ -279,7 +279,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                         case CommandObject.CommandType.MoveAndSaveValues:
                             ExecuteMoveAndSaveValues(cmdObject);
                             break;
-                        case CommandObject.CommandType.DataBaseJobs:
+                        case CommandObject.CommandType.ExecuteDataBaseJobs:
                             ExecuteDataBaseJobs(cmdObject);
                             break;
                         case CommandObject.CommandType.ExistsDataBaseJobs:
@@ -320,14 +320,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 
             // End Trace command execution
-            Reporter.Singleton.Trace(this, ReportType.DebugMessage, "End   DoCommand :" + cmdObject.ToString());
+            Reporter.Singleton.Trace(this, ReportType.Info, "End   DoCommand :" + cmdObject.ToString());
 
             long stop_time = DateTime.Now.Ticks;
             // Add up DoCommand execution times
-            PerfCount.GetCounter(PerformanceCounterManager.CounterId.AvgDoCommandTime).IncrementBy(
+            PerfCount.GetCounter(PerformanceCounterManager.CounterId.TimePerCommandInBusiness).IncrementBy(
                 stop_time - start_time);
             // Use counter also for Base
-            PerfCount.GetCounter(PerformanceCounterManager.CounterId.AvgDoCommandTimeBase).Increment();
+            PerfCount.GetCounter(PerformanceCounterManager.CounterId.TimeBasePerCommandInBusiness).Increment();
         }
 
         #region Datastructures for management
@@ -337,9 +337,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         /// </summary>
         private void InitializeBusinessObjects()
         {
-            Reporter.Singleton.Trace(this, ReportType.DebugMessage, "Begin InitializePasValuesAndAttributes()");
+            Reporter.Singleton.Trace(this, ReportType.Info, "Begin InitializePasValuesAndAttributes()");
             InitializePasValuesAndAttributes();
-            Reporter.Singleton.Trace(this, ReportType.DebugMessage, "End InitializePasValuesAndAttributes()");
+            Reporter.Singleton.Trace(this, ReportType.Info, "End InitializePasValuesAndAttributes()");
             // dummy has undefined id to avoid sql evaluation
             m_DataBaseObject = new DataBaseDummy(-1, null);
             NotifyQueue.Clear();
@@ -435,12 +435,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             if (monitoringModified)
                 {
                     PasValuesMonitoring.AcceptChanges();
-                    FireMonitoringValuesModified(Singleton, ObjectType.Value, new NotificationEventArgs(NotificationType.MonitoringValuesModified));
+                    FireMonitoringValuesModified(Singleton, ObjectType.Value, new NotificationEventArgs(NotificationType.ModifyMonitoringValues));
                 }
             if (controllingModified)
                 {
                     PasValuesControlling.AcceptChanges();
-                    FireControllingValuesModified(Singleton, ObjectType.Value, new NotificationEventArgs(NotificationType.ControllingValuesModified));
+                    FireControllingValuesModified(Singleton, ObjectType.Value, new NotificationEventArgs(NotificationType.ModifyControllingValues));
                 }
         }
 
@@ -497,12 +497,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             if (monitoringModified)
                 {
                     PasValuesMonitoring.AcceptChanges();
-                    FireMonitoringValuesModified(Singleton, ObjectType.Value, new NotificationEventArgs(NotificationType.MonitoringValuesModified));
+                    FireMonitoringValuesModified(Singleton, ObjectType.Value, new NotificationEventArgs(NotificationType.ModifyMonitoringValues));
                 }
             if (controllingModified)
                 {
                     PasValuesControlling.AcceptChanges();
-                    FireControllingValuesModified(Singleton, ObjectType.Value, new NotificationEventArgs(NotificationType.ControllingValuesModified));
+                    FireControllingValuesModified(Singleton, ObjectType.Value, new NotificationEventArgs(NotificationType.ModifyControllingValues));
                 }
         }
 
@@ -595,12 +595,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             if (monitoringModified)
                 {
                     PasValuesMonitoring.AcceptChanges();
-                    FireMonitoringValuesModified(Singleton, ObjectType.Value, new NotificationEventArgs(NotificationType.MonitoringValuesModified));
+                    FireMonitoringValuesModified(Singleton, ObjectType.Value, new NotificationEventArgs(NotificationType.ModifyMonitoringValues));
                 }
             if (controllingModified)
                 {
                     PasValuesControlling.AcceptChanges();
-                    FireControllingValuesModified(Singleton, ObjectType.Value, new NotificationEventArgs(NotificationType.ControllingValuesModified));
+                    FireControllingValuesModified(Singleton, ObjectType.Value, new NotificationEventArgs(NotificationType.ModifyControllingValues));
                 }
         }
 
@@ -807,7 +807,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         /// </summary>
         private void ExecuteGetObject(CommandObject cmdObject)
         {
-            cmdObject.Status = CommandObject.CommandStatus.Working;
+            cmdObject.Status = CommandObject.CommandStatus.Error;
 
             // validate identifier for object to return
             if (cmdObject.Data.GetType() != typeof(ObjectIdentifier))
@@ -818,10 +818,10 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             else
             {
                 ObjectIdentifier oIdentifier = (ObjectIdentifier)cmdObject.Data;
-                if (oIdentifier.Type == ObjectType.DataBase)
+                if (oIdentifier.Type == ObjectType.DataBaseDummy)
                 {
                     cmdObject.Result = m_DataBaseObject;
-                    cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                    cmdObject.Status = CommandObject.CommandStatus.Ok;
 					return;
                 }
             }
@@ -841,7 +841,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 {
                     // return found object
                     cmdObject.Result = oBase;
-                    cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                    cmdObject.Status = CommandObject.CommandStatus.Ok;
                 }
             }
         }
@@ -854,7 +854,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         {
             Type newType = cmdObject.Data as Type;
             IObjectBase parent = cmdObject.Context as IObjectBase;
-            cmdObject.Status = CommandObject.CommandStatus.Working;
+            cmdObject.Status = CommandObject.CommandStatus.Error;
 
             // validate context and type
             if (newType == null || parent == null)
@@ -871,7 +871,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                         try
                         {
                             cmdObject.Result = Activator.CreateInstance(newType, new object[] { parent });
-                            cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                            cmdObject.Status = CommandObject.CommandStatus.Ok;
                         }
                         catch (Exception e)
                         {
@@ -898,7 +898,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         {                  
             IObjectBase context = cmdObject.Context as IObjectBase;
             AttributeTable validationTable = cmdObject.Data as AttributeTable;
-            cmdObject.Status = CommandObject.CommandStatus.Working;
+            cmdObject.Status = CommandObject.CommandStatus.Error;
             // validate context and data
             if (context == null ||
                 validationTable == null)
@@ -910,7 +910,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             try
             {
                 context.ValidateAttributes(validationTable);
-                cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                cmdObject.Status = CommandObject.CommandStatus.Ok;
             }
             catch (Exception e)
             {
@@ -922,9 +922,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // save table to object
                 if (validationTable.DataTable.HasErrors == false)
                 {
-                    // Set back to Working, so Succeeded is reported again only once the save
-                    // itself has finished.
-                    cmdObject.Status = CommandObject.CommandStatus.Working;
+                    // Set back to Error, so Ok is reported again only once the save itself has
+                    // finished.
+                    cmdObject.Status = CommandObject.CommandStatus.Error;
 
                     // get exclusive right to save into database
                     bool haveToken = false;
@@ -949,7 +949,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                                     IObjectBase newParent = m_CopyMoveIdentifier.TemporaryObject;
                                     m_CopyMoveIdentifier.OriginalObject.Move(newParent);
 
-                                    cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                                    cmdObject.Status = CommandObject.CommandStatus.Ok;
 
                                     // delete temporray object
                                     context.Delete(true, false);
@@ -970,13 +970,13 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                                     }
                                     // NOTE: this commands succeeds successfully (working against TemporaryObject knows
                                     //       about its dummy InstanceID)
-                                    cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                                    cmdObject.Status = CommandObject.CommandStatus.Ok;
                                 }
                             }
                             else
                             {
                                 context.SaveAttributesToDatabase();
-                                cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                                cmdObject.Status = CommandObject.CommandStatus.Ok;
                             }
                         }
                         catch (Exception e)
@@ -1010,7 +1010,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         {
             IPSDValues oBase = cmdObject.Context as IPSDValues;
             ObjectDataContainer oData = cmdObject.Data as ObjectDataContainer;
-            cmdObject.Status = CommandObject.CommandStatus.Working;
+            cmdObject.Status = CommandObject.CommandStatus.Error;
             // validate context and data
             if (oBase == null || oData == null)
             {
@@ -1021,7 +1021,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             try
             {
                 oBase.ValidateValues(oData);
-                cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                cmdObject.Status = CommandObject.CommandStatus.Ok;
             }
             catch (Exception e)
             {
@@ -1034,7 +1034,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // Tables the object does not name are ignored.
                 if (oData.HasErrors == false)
                 {
-                    cmdObject.Status = CommandObject.CommandStatus.Working;
+                    cmdObject.Status = CommandObject.CommandStatus.Error;
                     try
                     {
                         foreach (string tableName in oBase.ValueTableNames)
@@ -1045,7 +1045,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                             }
                         }
                         oBase.SaveValuesToDatabase();
-                        cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                        cmdObject.Status = CommandObject.CommandStatus.Ok;
                     }
                     catch (Exception e)
                     {
@@ -1057,7 +1057,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
         private void ExecuteDataBaseJobs(CommandObject cmdObject)
         {
-            cmdObject.Status = CommandObject.CommandStatus.Working;
+            cmdObject.Status = CommandObject.CommandStatus.Error;
             try
             {
                 // A pending root-object refresh takes priority over the regular update. It is done
@@ -1076,7 +1076,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                     }
                     UpdateBusinessObjectsFromDataBase(notificationTypes);
                 }
-                cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                cmdObject.Status = CommandObject.CommandStatus.Ok;
             }
             catch (Exception e)
             {
@@ -1085,17 +1085,17 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         }
         private void ExecuteExistsDataBaseJobs(CommandObject cmdObject)
         {
-            cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+            cmdObject.Status = CommandObject.CommandStatus.Ok;
         }
 
         /// <summary>
         /// Deletes only after the user confirms. If the user declines, the object is returned as
-        /// Result and the command still counts as Succeeded.
+        /// Result and the command still counts as Ok.
         /// </summary>
         private void ExecuteDeleteObject(CommandObject cmdObject)
         {
             IObjectBase context = cmdObject.Context as IObjectBase;
-            cmdObject.Status = CommandObject.CommandStatus.Working;
+            cmdObject.Status = CommandObject.CommandStatus.Error;
 
             // validate context and data
             if (context == null)
@@ -1117,7 +1117,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                         cmdObject.Result = context;
                     }
 
-                    cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                    cmdObject.Status = CommandObject.CommandStatus.Ok;
                 }
                 catch (InfoException f)
                 {
@@ -1143,7 +1143,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         private void ExecuteCancelCreate(CommandObject cmdObject)
         {
             IObjectBase context = cmdObject.Context as IObjectBase;
-            cmdObject.Status = CommandObject.CommandStatus.Working;
+            cmdObject.Status = CommandObject.CommandStatus.Error;
 
             // validate context and data
             if (context == null)
@@ -1154,7 +1154,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             try
             {
                 context.Delete(true, false);
-                cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                cmdObject.Status = CommandObject.CommandStatus.Ok;
             }
             catch (Exception e)
             {
@@ -1167,7 +1167,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             try
             {
                 Dispose();
-                cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                cmdObject.Status = CommandObject.CommandStatus.Ok;
             }
             catch (Exception e)
             {
@@ -1179,7 +1179,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         private void ExecuteGetImportFormatInfo(CommandObject cmdObject)
         {
             IObjectBase context = cmdObject.Context as IObjectBase;
-            cmdObject.Status = CommandObject.CommandStatus.Working;
+            cmdObject.Status = CommandObject.CommandStatus.Error;
 
             // validate context 
             if (context == null)
@@ -1190,11 +1190,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             try
             {
                 cmdObject.Result = context.ImportFormatInfo;
-                // Succeeded only with a non-null result. Otherwise the command stays Working
-                // without an exception.
+                // Ok only with a non-null result. Otherwise the command stays Error without an
+                // exception.
                 if (cmdObject.Result != null)
                 {
-                    cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                    cmdObject.Status = CommandObject.CommandStatus.Ok;
                 }
             }
             catch (Exception e)
@@ -1207,7 +1207,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         {
             IObjectBase context = cmdObject.Context as IObjectBase;
             DataExchangeIdentifier identifier = cmdObject.Data as DataExchangeIdentifier;
-            cmdObject.Status = CommandObject.CommandStatus.Working;
+            cmdObject.Status = CommandObject.CommandStatus.Error;
 
             // validate context and identifier
             if (context == null || identifier == null)
@@ -1218,12 +1218,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             // Start and end of the report are paired. The end message is sent in finally, so it
             // follows the start even on failure.
             string resource = m_ResourcePrefix + "GetImportFileInfo";
-            Reporter.Singleton.Report(this, ReportType.GeneralMessage, resource);
+            Reporter.Singleton.Report(this, ReportType.AddBegin, resource);
             try
             {
                 // NOTE: key for head-info as presented by cancel import dialog 
                 cmdObject.Result = context.GetImportFileInfo(identifier);
-                cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                cmdObject.Status = CommandObject.CommandStatus.Ok;
             }
             catch (Exception e)
             {
@@ -1232,14 +1232,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             finally
             {
                 resource = m_ResourcePrefix + "GetImportFileInfoEnd";
-                Reporter.Singleton.Report(this, ReportType.GeneralMessageEnd, resource);
+                Reporter.Singleton.Report(this, ReportType.AddEndStopAnimation, resource);
             }
         }
 
         private void ExecuteGetExportFormatInfo(CommandObject cmdObject)
         {
             IObjectBase context = cmdObject.Context as IObjectBase;
-            cmdObject.Status = CommandObject.CommandStatus.Working;
+            cmdObject.Status = CommandObject.CommandStatus.Error;
 
             // validate context 
             if (context == null)
@@ -1252,7 +1252,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 cmdObject.Result = context.ExportFormatInfo;
                 if (cmdObject.Result != null)
                 {
-                    cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                    cmdObject.Status = CommandObject.CommandStatus.Ok;
                 }
             }
             catch (Exception e)
@@ -1265,7 +1265,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         {
             IObjectBase context = cmdObject.Context as IObjectBase;
             DataExchangeIdentifier identifier = cmdObject.Data as DataExchangeIdentifier;
-            cmdObject.Status = CommandObject.CommandStatus.Working;
+            cmdObject.Status = CommandObject.CommandStatus.Error;
 
             // validate context and identifier
             if (context == null || identifier == null)
@@ -1280,7 +1280,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 {
                     // false means import. ExecuteUpdate passes true for the same call.
                     context.ImportInstance(false, identifier);
-                    cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                    cmdObject.Status = CommandObject.CommandStatus.Ok;
                 }
                 catch (Exception e)
                 {
@@ -1306,7 +1306,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         {
             IObjectBase context = cmdObject.Context as IObjectBase;
             DataExchangeIdentifier identifier = cmdObject.Data as DataExchangeIdentifier;
-            cmdObject.Status = CommandObject.CommandStatus.Working;
+            cmdObject.Status = CommandObject.CommandStatus.Error;
 
             // validate context and identifier
             if (context == null || identifier == null)
@@ -1320,7 +1320,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 try
                 {
                     context.ImportInstance(true, identifier);
-                    cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                    cmdObject.Status = CommandObject.CommandStatus.Ok;
                 }
                 catch (Exception e)
                 {
@@ -1347,7 +1347,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         {
             IObjectBase context = cmdObject.Context as IObjectBase;
             DataExchangeIdentifier identifier = cmdObject.Data as DataExchangeIdentifier;
-            cmdObject.Status = CommandObject.CommandStatus.Working;
+            cmdObject.Status = CommandObject.CommandStatus.Error;
 
             // validate context and identifier
             if (context == null || identifier == null)
@@ -1359,7 +1359,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             try
             {
                 context.ExportInstance(identifier);
-                cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+                cmdObject.Status = CommandObject.CommandStatus.Ok;
             }
             catch (Exception e)
             {
@@ -1373,17 +1373,17 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
         private void ExecuteNewDataBase(CommandObject cmdObject)
         {
-            cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+            cmdObject.Status = CommandObject.CommandStatus.Ok;
         }
 
         private void ExecuteRearrangeDataBase(CommandObject cmdObject)
         {
-            cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+            cmdObject.Status = CommandObject.CommandStatus.Ok;
         }
 
         private void ExecuteSaveDataBase(CommandObject cmdObject)
         {
-            cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+            cmdObject.Status = CommandObject.CommandStatus.Ok;
         }
 
 
@@ -1399,12 +1399,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         {
             // NOTE: this command leaves working state to generate restart info message
             // for UI *after* the restarter call.
-            cmdObject.Status = CommandObject.CommandStatus.Sent;
+            cmdObject.Status = CommandObject.CommandStatus.InProcess;
             try
             {
-                string tmpFolder = Definitions.TempFolderPath;
+                string tmpFolder = Common.Definitions.TempFolderPath;
                 RegistryKey rk;
-                rk = Registry.LocalMachine.OpenSubKey(Definitions.SICAM_PAS_RegistryKey);
+                rk = Registry.LocalMachine.OpenSubKey(Common.Definitions.SICAM_PAS_RegistryKey);
                 string productInstalled = rk.GetValue("ProductInstalled") as string;
                 rk.Close();
                 
@@ -1416,7 +1416,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
                 if (productInstalled != "Full Server")
                 {
-                    rk = Registry.LocalMachine.OpenSubKey(Definitions.SICAM_PAS_RegistryKey +
+                    rk = Registry.LocalMachine.OpenSubKey(Common.Definitions.SICAM_PAS_RegistryKey +
                         @"\DSI Central Server\Server");
                     exeParameter.Append(@" -h ");
                     exeParameter.Append(rk.GetValue("IPAddress1") as string);
@@ -1428,8 +1428,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 myProcess.StartInfo.FileName = "systemrestarter.exe";
                 myProcess.StartInfo.Arguments = exeParameter.ToString();
 
-                Siemens.EVDAVIO.Sicam.PSD.Common.Reporter.Singleton.Report(this, ReportType.CriticalMessage, "");
-                Siemens.EVDAVIO.Sicam.PSD.Common.Reporter.Singleton.Report(this, ReportType.StepMessage, m_ResourceRestarterPath + "BeginRestart");
+                Siemens.EVDAVIO.Sicam.PSD.Common.Reporter.Singleton.Report(this, ReportType.Error, "");
+                Siemens.EVDAVIO.Sicam.PSD.Common.Reporter.Singleton.Report(this, ReportType.AddBegin, m_ResourceRestarterPath + "BeginRestart");
 
                 myProcess.Start();
                 // Waits at most 10 * 60 * 1000 = 600000 ms, i.e. ten minutes.
@@ -1442,21 +1442,21 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             {
                 HandleCommandExecutionException(cmdObject, e);
             }
-            cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+            cmdObject.Status = CommandObject.CommandStatus.Ok;
         }
 
 
         private void ExecuteCheckDatabaseType(CommandObject cmdObject)
         {
-            cmdObject.Status = CommandObject.CommandStatus.Succeeded;
+            cmdObject.Status = CommandObject.CommandStatus.Ok;
         }
 
         #region DecisionDialogs
         /// <summary>
-        /// Returns true only when the user answers OK. Abort, NotAvailable or any other answer
+        /// Returns true only when the user answers Ok. Abort, Cancel, no answer or any other answer
         /// refuses the deletion. An assigned Network, GroupStation, ConfigStation, Busbar or Feeder
-        /// gets its own message, with request type UniqueDecisionAllowed. Every other object gets a
-        /// plain Decision request.
+        /// gets its own message, with request type RequestDecisionWarning. Every other object gets a
+        /// plain RequestDecision request.
         /// </summary>
         private bool AskUserForDeletionAllowed(IObjectBase objectToDelete)
         {
@@ -1468,39 +1468,39 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
             data.Caption = m_csResDecisionDelObjPath + "Caption";
             data.Help = m_csResDecisionDelObjPath + "Message";
-            data.Buttons = RequestObject.DecisionDialogData.ButtonType.AbortOK;
-            data.Result = RequestObject.DecisionDialogData.ResultType.NotAvailable;
+            data.Buttons = RequestObject.DecisionDialogData.ButtonType.Ok_Cancel;
+            data.Result = RequestObject.DecisionDialogData.ResultType.Undecided;
 
-            RequestObject.RequestType type = RequestObject.RequestType.UniqueDecisionAllowed;
+            RequestObject.RequestType type = RequestObject.RequestType.RequestDecisionWarning;
             if (objectToDelete.IsAssigned)
             {
                 switch (objectToDelete.Type)
                 {
-                    case ObjectType.Network:
+                    case ObjectType.PSDGroupNetwork:
                         data.Message = m_csResDecisionDelObjPath + "MessageNetwork";
                         break;
-                    case ObjectType.GroupStation:
+                    case ObjectType.PSDGroupStation:
                         data.Message = m_csResDecisionDelObjPath + "MessageGroupStation";
                         break;
-                    case ObjectType.ConfigStation:
+                    case ObjectType.PSDConfigStation:
                         data.Message = m_csResDecisionDelObjPath + "MessageConfigStation";
                         break;
-                    case ObjectType.Busbar:
+                    case ObjectType.PSDTopologyBusBar:
                         data.Message = m_csResDecisionDelObjPath + "MessageBusbar";
                         break;
-                    case ObjectType.Feeder:
+                    case ObjectType.PSDTopologyFeeder:
                         data.Message = m_csResDecisionDelObjPath + "MessageFeeder";
                         break;
                     default:
                         data.Message = m_csResDecisionDelObjPath + "Message";
-                        type = RequestObject.RequestType.Decision;
+                        type = RequestObject.RequestType.RequestDecision;
                         break;
                 }
             }
             else
             {
                 data.Message = m_csResDecisionDelObjPath + "Message";
-                type = RequestObject.RequestType.Decision;
+                type = RequestObject.RequestType.RequestDecision;
             }
             
             RequestObject reqObject = new RequestObject(type);
@@ -1510,14 +1510,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             DoRequest(reqObject);
             // An upper layer must set a status and keep the same data object. Otherwise the answer
             // cannot be read, and the request is treated as an error.
-            if (reqObject.Status == RequestObject.RequestStatus.Undefined ||
+            if (reqObject.Status == RequestObject.RequestStatus.InProcess ||
                 reqObject.Data != data)
             {
                 throw new InfoException("Error in Request Handling: " + reqObject);
             }
             // A failed request rethrows the exception supplied by the upper layer, or a generic
             // InfoException when there is none.
-            if (reqObject.Status == RequestObject.RequestStatus.Failed)
+            if (reqObject.Status == RequestObject.RequestStatus.Error)
             {
                 if (reqObject.Exception != null)
                 {
@@ -1526,13 +1526,13 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
                 throw new InfoException("Unknown Error in 'RequestDecision'");
             }
-            else if (reqObject.Status == RequestObject.RequestStatus.Fulfilled)
+            else if (reqObject.Status == RequestObject.RequestStatus.Ok)
             {
                 if (data.Result == RequestObject.DecisionDialogData.ResultType.Abort)
                 {
                     return deletionAlloawed;
                 }
-                else if (data.Result == RequestObject.DecisionDialogData.ResultType.OK)
+                else if (data.Result == RequestObject.DecisionDialogData.ResultType.Ok)
                 {
                     deletionAlloawed = true;
                 }
@@ -1543,13 +1543,13 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         #endregion
 
         /// <summary>
-        /// NoType acts as a wildcard: it (de)registers the handler for every type in the table. The
-        /// static constructor never creates a NoType entry, so the recursion cannot loop. An
+        /// Unspecified acts as a wildcard: it (de)registers the handler for every type in the table.
+        /// The static constructor never creates an Unspecified entry, so the recursion cannot loop. An
         /// unknown type is ignored silently.
         /// </summary>
         private static void AddRemoveStaticEventHandler(ObjectType objectType, NotificationHandler handler, Hashtable eventTable, bool add)
         {
-            if (objectType == ObjectType.NoType)
+            if (objectType == ObjectType.Unspecified)
             {
                 foreach (ObjectType type in eventTable.Keys)
                 {
@@ -1589,9 +1589,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         {
             Type exceptionType = e.GetType();
 
-            // The status is reset to Working, so a command that failed never stays marked
-            // Succeeded, even if Succeeded had been set before the exception.
-            cmdObject.Status = CommandObject.CommandStatus.Working;
+            // The status is set to Error, so a command that failed never stays marked Ok, even if
+            // Ok had been set before the exception.
+            cmdObject.Status = CommandObject.CommandStatus.Error;
 
             // pass infos
             if (exceptionType == typeof(InfoException))
@@ -1628,7 +1628,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         private static void HandleRestarterExitCode(int exitCode, string tmpLogFile, object reportSender)
         {
             if (exitCode == 0)
-            { Siemens.EVDAVIO.Sicam.PSD.Common.Reporter.Singleton.Report(reportSender, ReportType.ActionMessageEnd, m_ResourceRestarterPath + "EndRestartSuccessful"); }
+            { Siemens.EVDAVIO.Sicam.PSD.Common.Reporter.Singleton.Report(reportSender, ReportType.AddEndStopAnimation, m_ResourceRestarterPath + "EndRestartSuccessful"); }
             else
             {
                 if (exitCode == 5)
@@ -1645,7 +1645,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
                 if (System.IO.File.Exists(tmpLogFile))
                 {
-                    string persLogFile = Definitions.TempFolderPath + @"\SysRestarterError.log";
+                    string persLogFile = Common.Definitions.TempFolderPath + @"\SysRestarterError.log";
                     // Appending keeps the logs of earlier failed restarts in the same persistent
                     // file.
                     System.IO.StreamReader sr = new System.IO.StreamReader(tmpLogFile, true);
@@ -1750,36 +1750,36 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 {
                     case NotificationType.None:
                         break;
-                    case NotificationType.Insert:
+                    case NotificationType.NewObject:
                         break;
                     case NotificationType.Delete:
                         // The object is deleted first and then notifies AttributesModified.
                         oBase.Delete(true, false);
-                        oBase.Notify(NotificationType.AttributesModified);
+                        oBase.Notify(NotificationType.ModifyAttributes);
                         break;
-                    case NotificationType.Name:
+                    case NotificationType.ModifyName:
                         oBase.UpdateAttributes();
-                        oBase.Notify(NotificationType.Name);
+                        oBase.Notify(NotificationType.ModifyName);
                         break;
-                    case NotificationType.AttributesModified:
+                    case NotificationType.ModifyAttributes:
                         oBase.UpdateAttributes();
-                        oBase.Notify(NotificationType.AttributesModified);
+                        oBase.Notify(NotificationType.ModifyAttributes);
                         // Name is sent as well, so that tree views showing the name refresh.
-                        oBase.Notify(NotificationType.Name); // NOTE: this will update corresponding treeview element
+                        oBase.Notify(NotificationType.ModifyName); // NOTE: this will update corresponding treeview element
                         break;
-                    case NotificationType.ChildrenModified:
+                    case NotificationType.ModifyChildren:
                         oBase.UpdateAttributes();
-                        oBase.Notify(NotificationType.ChildrenModified);
+                        oBase.Notify(NotificationType.ModifyChildren);
                         break;
-                    case NotificationType.ValuesModified:
+                    case NotificationType.ModifyValues:
                         UpdateValueTableFromDataBase('Y');
                         UpdateValueTableFromDataBase('N');
                         IValueObjectBase oValueBase = oBase as IValueObjectBase;
                         if (oValueBase != null)
                         {
                             oValueBase.UpdateValues();
-                            oValueBase.Notify(NotificationType.ControllingValuesModified);
-                            oValueBase.Notify(NotificationType.MonitoringValuesModified);
+                            oValueBase.Notify(NotificationType.ModifyControllingValues);
+                            oValueBase.Notify(NotificationType.ModifyMonitoringValues);
                         }
                         break;
                     default:

@@ -4,8 +4,7 @@ using System.Collections;
 
 using Siemens.EVDAVIO.Sicam.PSD.DataBase;
 using Siemens.EVDAVIO.Sicam.PSD.Common;
-using Siemens.EVDAVIO.Sicam.PSD.Common.ExceptionManager;
-using Siemens.EVDAVIO.Sicam.PSD.Common.PerformanceCounterManager;
+using static Siemens.EVDAVIO.Sicam.PSD.Common.PerformanceCounterManager;
 
 
 namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
@@ -59,7 +58,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         #endregion
 
         /// <summary>Object type.</summary>
-        protected ObjectType m_Type = ObjectType.None;
+        protected ObjectType m_Type = ObjectType.Unspecified;
         /// <summary>Old Name of object. Needed in OnValidate to check for modifications</summary>
         protected string m_OldName = null;
 
@@ -162,7 +161,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                     // counts only the instances created in this process. The null check has no
                     // lock, so two threads arriving at the same time could each fetch it and reset
                     // it.
-                    s_PerfCount = PerformanceCounterManager.Singleton.GetCounter(CounterId.IedConstDestruct);
+                    s_PerfCount = PerformanceCounterManager.Singleton.GetCounter(CounterId.NumberOfBusinessObjects);
                     s_PerfCount.RawValue = 0;
                 }
                 return s_PerfCount;
@@ -319,7 +318,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         /// <summary>Possible operations for given type.</summary>
         public virtual int PossibleOperations
         {
-            get { return (int)Operation.None; }
+            get { return 0; }
         }
 
         /// <summary>
@@ -475,9 +474,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // value tables already changed.
                 this.UpdateTopology();
                 
-                this.Notify(NotificationType.NameModified);
+                this.Notify(NotificationType.ModifyName);
             }
-            this.Notify(NotificationType.AttributesModified);
+            this.Notify(NotificationType.ModifyAttributes);
         }
         /// <summary>Delete the object and its children</summary>
         public virtual void Delete(bool removeFromParentList, bool removeDataBaseEntry)
@@ -498,12 +497,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // The parent's collection is keyed by Id, so removal depends on m_Id being unique
                 // among the siblings.
                 this.Parent.Children.Remove(this.m_Id);
-                this.Parent.Notify(NotificationType.ChildrenModified);
+                this.Parent.Notify(NotificationType.ModifyChildren);
             }
 
             // The delete notification fires before the notifiers are disposed, so subscribers
             // still receive it. Nothing should call Notify on this object after Delete.
-            this.Notify(NotificationType.ObjectDeleted);
+            this.Notify(NotificationType.Delete);
 
             this.Notification.Dispose();
             this.NotificationAttributesModified.Dispose();
@@ -642,7 +641,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             destinationParent.UpdateAttributes();
             destinationParent.UpdateTopology();
 
-            destinationParent.Notify(NotificationType.ChildrenModified);
+            destinationParent.Notify(NotificationType.ModifyChildren);
         }
         /// <summary>Update tag values. Step 1 in removing legacy topology data structures</summary>
         public virtual void UpdateTopology()
@@ -683,7 +682,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         {
             switch(eventArgs.Type)
             {
-                case NotificationType.AttributesModified:
+                case NotificationType.ModifyAttributes:
                     // Queued types are added to the manager's queue and then also offered for
                     // immediate firing. ObjectDeleted is never queued and fires at once.
                     Manager.NotifyQueue.Add(this, NotificationAttributesModified as IQueueableNotification, eventArgs);
@@ -691,24 +690,24 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                     Manager.FireObjectAttributesModified(this, this.Type, eventArgs);
                     
                     break;
-                case NotificationType.ChildrenModified:
+                case NotificationType.ModifyChildren:
                     Manager.NotifyQueue.Add(this, NotificationChildrenModified as IQueueableNotification, eventArgs);
                     //send notification only if immediate is set
                     Manager.FireObjectChildrenModified(this, this.Type, eventArgs);
                    
                     break;
-                case NotificationType.ObjectDeleted:
+                case NotificationType.Delete:
                     ((NotificationBusiness)NotificationObjectDeleted).FireEvent(this, eventArgs);
                     Manager.FireObjectDeleted(this, this.Type, eventArgs);
 
                     break;
-                case NotificationType.NameModified:
+                case NotificationType.ModifyName:
                     Manager.NotifyQueue.Add(this, NotificationNameModified as IQueueableNotification, eventArgs);
                     //send notification only if immediate is set
                     Manager.FireObjectNameModified(this, this.Type, eventArgs);
                     
                     break;
-                case NotificationType.Unused:
+                case NotificationType.None:
                     Manager.NotifyQueue.Add(this, Notification as IQueueableNotification, eventArgs);
                     
                     break;
@@ -781,7 +780,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 row["attributeValueLength"] = attributeValueLength;
             else
                 Reporter.Singleton.Trace(this, 
-                                         ReportType.VERBOSE, 
+                                         ReportType.Info, 
                                          "Die Spalte 'attributeValueLength' ist nicht Bestandteil der Attributtabelle");
             
 

@@ -2,6 +2,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 {
 	using System;
 	using System.Collections;
+	using Siemens.EVDAVIO.Sicam.PSD.Common;
 
 	/// <summary>
 	/// A collection of <see cref="IObjectBase"/> objects.

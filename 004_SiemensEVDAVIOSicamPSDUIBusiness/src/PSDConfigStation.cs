@@ -19,7 +19,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		/// </summary>
 		public PSDConfigStation(long id, IObjectBase parent) : base(id, parent)
 		{
-			m_Type = ObjectType.PSDGroupStation;
+			m_Type = ObjectType.PSDConfigStation;
 
 			UpdateAttributes();
 		}
@@ -52,7 +52,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			// Load own attributes.
 			DataTable attrTable = m_DataBase.LoadItem(m_Type, m_Id);
 			m_Data.Tables.Add(attrTable);
-			Notify(NotificationType.ObjectDataChanged);
+			Notify(NotificationType.ModifyAttributes);
 		}
 
 		/// <summary>
@@ -61,7 +61,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		/// </summary>
 		public override void SaveAttributesToDatabase()
 		{
-			IObjectBase obj = Manager.FindObject(Id, ObjectType.PSDGroupStationFolder);
+			IObjectBase obj = Manager.FindObject(Id, ObjectType.PSDGroupStation);
 			if (obj != null && obj.Name != Name)
 			{
 				obj.Name = Name;
@@ -69,7 +69,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				// Keeps the folder's stored name in step with the station before the base save
 				// runs.
 				at.SetValue("folderName", ValueAttributeText, Name.ToString());
-				obj.Notify(NotificationType.DeviceNameChanged);
+				obj.Notify(NotificationType.ModifyName);
 				base.SaveAttributesToDatabase();
 			}
 		}
@@ -95,10 +95,10 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				// A substationId of "0" marks the device as unassigned. PSDConfigurationDummy only
 				// moves devices whose substationId is above zero.
 				at.SetValue("substationId", ValueAttributeText, "0");
-				group.Notify(NotificationType.AssignedObjectChanged);
+				group.Notify(NotificationType.ModifyAttributes);
 				Children.Remove(group.Id);
 				group.Parent = parent;
-				group.Parent.Notify(NotificationType.ObjectInserted);
+				group.Parent.Notify(NotificationType.ModifyChildren);
 			}
 
 			base.Delete(removeFromParentList, removeDataBaseEntry);

@@ -9,6 +9,10 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 	// This configuration station is hidden. This station holds all configuration substations.
 	public class PSDConfigStationDummy : PSDGroupBase
 	{
+		#region Protected Constants
+		protected static readonly string ValueAttributeText = "attributeValue";
+		#endregion
+
 		/// <summary>
 		/// The id argument is overridden with -4, so every instance shares the same fixed id
 		/// whatever the caller passes.
@@ -89,7 +93,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				}
 			}
 
-			Notify(NotificationType.ObjectInserted);
+			Notify(NotificationType.ModifyChildren);
 		}
 
 		public override void ValidateAttributes (AttributeTable data)

@@ -9,6 +9,10 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 	// This configuration station is hidden. This station holds all configuration measuring folders.
 	public class PSDConfigurationDummy : PSDGroupBase
 	{
+		#region Protected Constants
+		protected static readonly string ValueAttributeText = "attributeValue";
+		#endregion
+
 		/// <summary>
 		/// Like PSDConfigStationDummy, this forces its id to -4, but its type differs.
 		/// </summary>
@@ -104,7 +108,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				ArrayList devices = new ArrayList();
 				foreach (IObjectBase device in Children)
 				{
-					if(device.Type == ObjectType.PSDDevice)
+					if(device.Type == ObjectType.PSDGroupDevice)
 					{
 						devices.Add(device);
 					}
@@ -120,7 +124,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 					{
 						foreach (IObjectBase station in configStationDummy.Children)
 						{
-							if (station.Type == ObjectType.PSDGroupStation && station.Id == substationId)
+							if (station.Type == ObjectType.PSDConfigStation && station.Id == substationId)
 							{
 								device.Parent.Children.Remove(device.Id);
 								device.Parent = station;
@@ -130,7 +134,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				}
 			}
 
-			Notify(NotificationType.ObjectInserted);
+			Notify(NotificationType.ModifyChildren);
 		}
 
 		public override void ValidateAttributes (AttributeTable data)

@@ -199,14 +199,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
         public static ObjectType GetObjectType( string p_strClassName)
         {
-            ObjectType ot = ObjectType.NotYetInitialized;
+            ObjectType ot = ObjectType.Unspecified;
             try 
             {
                 ot = (ObjectType)Enum.Parse( typeof(ObjectType), p_strClassName);
             }
             catch 
             {
-                ot = ObjectType.NotYetInitialized;
+                ot = ObjectType.Unspecified;
             }
             return( ot);
         }
@@ -515,7 +515,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                                                   strRefId != null ? strRefId : "null",
                                                   p_xmlObj.GetAttribute("Name"), 
                                                   strRefName );
-                Report(true, ReportType.Fault, strError);
+                Report(true, ReportType.Error, strError);
                 return false;
             }
             p_htRefs.Add(this, strRefId);
@@ -594,12 +594,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             if(null == p_Object)
                 return(" ");
 
-            RequestObject req = new RequestObject(RequestObject.RequestType.GetItemFullPathRequest);
+            RequestObject req = new RequestObject(RequestObject.RequestType.RequestHierarchicalName);
             req.Context = p_Object;
             req.Data = null;
             Manager.Singleton.DoRequest(req);
 
-            if(req.Status == RequestObject.RequestStatus.Successful)
+            if(req.Status == RequestObject.RequestStatus.Ok)
                 return(req.Result as string);
             
             return(" ");
@@ -648,7 +648,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                     {   // search for an assignment
                         foreach ( IObjectBase childObj in this.Children)
                         {
-                            if( childObj.Type == ObjectType.PSDGroupDAUChannel)
+                            if( childObj.Type == ObjectType.PSDGroupChannel)
                             {
                                 AttributeTable childAttrTable = new AttributeTable(childObj.Data);
                                 long childGoId = Convert.ToInt64( childAttrTable.GetValue("elementId", "attributeValue"));
@@ -668,11 +668,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                         {
                             messagePath = "##/Resources/Request/DecisionDialogData/AssignDevice/";
                         }
-                        else if( Type == ObjectType.PSDGroupDAU)
+                        else if( Type == ObjectType.PSDGroupDau)
                         {
                             messagePath = "##/Resources/Request/DecisionDialogData/AssignDau/";
                         }
-                        else if ( Type == ObjectType.PSDGroupDAUSection)
+                        else if ( Type == ObjectType.PSDGroupChannelGroup)
                         {
                             messagePath = "##/Resources/Request/DecisionDialogData/AssignChannelGroup/";
                         }
@@ -745,9 +745,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
             DataTable tmpTable = CreateAssignmentSelectionTable();
             InsertAssignmentItemIntoTable( tmpTable, "delete assignment", 0, 1, false, true, goId <= 0,
-                    SelectionMenuItemType.ActionItem, "##/Resources/EditCommands/Assignment/Delete");
+                    SelectionMenuItemType.Delete, "##/Resources/EditCommands/Assignment/Delete");
 
-            IObjectBase feederRootObj = Manager.FindObject(-4, ObjectType.PSDFolderNetwork);
+            IObjectBase feederRootObj = Manager.FindObject(-4, ObjectType.PSDTopologyDummy);
             foreach( ObjectBase substationObj in feederRootObj.Children)
             {
                 bool overallEnabled = true;
@@ -766,11 +766,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                             if ( !firstEnabledFeeder)
                             {
                                 InsertAssignmentItemIntoTable(tmpTable, substationObj.Name, substationObj.Id, 1, true, false, false,
-                                    SelectionMenuItemType.Default, substationObj);
+                                    SelectionMenuItemType.Object, substationObj);
                                 firstEnabledFeeder = true;
                             }
                             InsertAssignmentItemIntoTable(tmpTable, feederLevelObj.Name, feederLevelObj.Id, 2, true, voltageEnabled, 
-                                feederLevelObj.Id == goId, SelectionMenuItemType.Default, feederLevelObj);
+                                feederLevelObj.Id == goId, SelectionMenuItemType.Object, feederLevelObj);
                         }
                     }
                     else
@@ -783,17 +783,17 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                                 if ( !firstEnabledFeeder)
                                 {
                                     InsertAssignmentItemIntoTable(tmpTable, substationObj.Name, substationObj.Id, 1, true, false, false,
-                                        SelectionMenuItemType.Default, substationObj);
+                                        SelectionMenuItemType.Object, substationObj);
                                     firstEnabledFeeder = true;
                                 }
                                 if ( !firstEnabledLevel)
                                 {
                                     InsertAssignmentItemIntoTable(tmpTable, feederLevelObj.Name, feederLevelObj.Id, 2, true, voltageEnabled, 
-                                        feederLevelObj.Id == goId, SelectionMenuItemType.Default, feederLevelObj);
+                                        feederLevelObj.Id == goId, SelectionMenuItemType.Object, feederLevelObj);
                                     firstEnabledLevel = true;
                                 }
                                 InsertAssignmentItemIntoTable(tmpTable, embeddedFeeder.Name, embeddedFeeder.Id, 3, false, overallEnabled,
-                                    embeddedFeeder.Id == goId, SelectionMenuItemType.Default, embeddedFeeder);
+                                    embeddedFeeder.Id == goId, SelectionMenuItemType.Object, embeddedFeeder);
                             }
                         } // inner foreach loop
                     }
@@ -804,7 +804,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             if ( tmpTable.Rows.Count == 0)
             {
                 InsertAssignmentItemIntoTable( tmpTable, "no assignable object found", 0, 1, false, false, false,
-                    SelectionMenuItemType.ActionItem, "##/Resources/EditCommands/Assignment/Empty");
+                    SelectionMenuItemType.Neutral, "##/Resources/EditCommands/Assignment/Empty");
             }
 
             DataSet assignmentDataSet = attrTable.GetValue( "element", "additionalData") as DataSet;
@@ -849,7 +849,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
                     if( selectedSubstationId > 0 && devSubsAssId <= 0)
                     {
-                        IObjectBase newSubStation = Manager.FindObject( selectedSubstationId, ObjectType.PSDGroupSubstation);
+                        IObjectBase newSubStation = Manager.FindObject( selectedSubstationId, ObjectType.PSDConfigStation);
                     
                         if( newSubStation != null)
                         {
@@ -878,7 +878,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                                         dev.Notify(NotificationType.Delete);
                                         dev.Parent.Children.Remove(dev.Id); 
                                         dev.Parent = newSubStation;
-                                        dev.Parent.Notify( NotificationType.TopologyModified);
+                                        dev.Parent.Notify( NotificationType.ModifyTopology);
 
                                         dev.SetSubstationAssignment( selectedSubstationId);
                                         dev.SaveAttributesToDatabase();                                               
@@ -958,8 +958,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             RequestObject.DecisionDialogData dialogData = new RequestObject.DecisionDialogData();
             dialogData.Caption = messagePath+"Caption";
             dialogData.Help = messagePath+"Message";
-            dialogData.Buttons = RequestObject.DecisionDialogData.ButtonType.YesNo;
-            dialogData.Result = RequestObject.DecisionDialogData.ResultType.NoPop;
+            dialogData.Buttons = RequestObject.DecisionDialogData.ButtonType.Yes_No;
+            dialogData.Result = RequestObject.DecisionDialogData.ResultType.Undecided;
             dialogData.Message = messagePath+"Message";
 
             // Initialising Request-Object
@@ -970,12 +970,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             Manager.Singleton.DoRequest(req);
 
             // Check if Manager successfully handled request
-            if (req.Status == RequestObject.RequestStatus.NotHandled || req.Data != dialogData)
+            if (req.Status == RequestObject.RequestStatus.InProcess || req.Data != dialogData)
             {
                 throw new InfoException("Error in Request Handling: "  + req.ToString());
             }
 
-            if (req.Status == RequestObject.RequestStatus.Failed)
+            if (req.Status == RequestObject.RequestStatus.Error)
             {
                 if (req.Exception != null)
                 {
@@ -985,13 +985,13 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             }
             else
             {
-                if (req.Status == RequestObject.RequestStatus.Successful && ((RequestObject.DecisionDialogData)(req.Data)).Result == RequestObject.DecisionDialogData.ResultType.Yes)
+                if (req.Status == RequestObject.RequestStatus.Ok && ((RequestObject.DecisionDialogData)(req.Data)).Result == RequestObject.DecisionDialogData.ResultType.No)
                 {
                     return retVal;//no accession
                 }
                 else
                 {
-                    if (req.Status == RequestObject.RequestStatus.Successful && ((RequestObject.DecisionDialogData)(req.Data)).Result == RequestObject.DecisionDialogData.ResultType.No)
+                    if (req.Status == RequestObject.RequestStatus.Ok && ((RequestObject.DecisionDialogData)(req.Data)).Result == RequestObject.DecisionDialogData.ResultType.Yes)
                     {
                         retVal = true;//accession
                     }
@@ -1002,12 +1002,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
         protected virtual void assignedObjectChanged_Notification(object sender, NotificationEventArgs e)
         {
-            if(e.Type == NotificationType.AssignedFeederModified && m_AssignedObject != null)
+            if(e.Type == NotificationType.ModifyAttributes && m_AssignedObject != null)
             {
                 AttributeTable attrTable = new AttributeTable(Data);
                 attrTable.SetValue( "element", "attributeValue", GetHierarchicalName(m_AssignedObject));
 
-                Notify(NotificationType.MandatoryEditorDataModified);           
+                Notify(NotificationType.ModifyAttributes);           
             }
 
             if (e.Type == NotificationType.Delete)
@@ -1016,7 +1016,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 attrTable.SetValue("element", "attributeValue", " ");
                 attrTable.SetValue("elementId", "attributeValue", "0");
                             
-                Notify(NotificationType.MandatoryEditorDataModified);           
+                Notify(NotificationType.ModifyAttributes);           
             }
         }
         #endregion Protected methods
@@ -1031,7 +1031,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         {
             int id = -1;
             
-            IObjectBase obj = Manager.FindObject( id, ObjectType.PSDFolder);
+            IObjectBase obj = Manager.FindObject( id, ObjectType.PSDGroup);
 
             return(obj);
         }
@@ -1075,7 +1075,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		{
 			if (m_Id < 0)
 			{
-				Parent.Notify(NotificationType.TopologyModified);
+				Parent.Notify(NotificationType.ModifyTopology);
             }
 			
 			switch(m_Type)
@@ -1083,7 +1083,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 case ObjectType.PSDGroupLine:
                 case ObjectType.PSDGroupNetwork:
                 case ObjectType.PSDGroupStation:
-                case ObjectType.PSDGroupSubstation:
+                case ObjectType.PSDConfigStation:
                     DoStore(false);
                     break;
 			}
@@ -1113,12 +1113,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         {
             switch(eventArgs.Type)
             {
-                case NotificationType.TopologyValuesModified:
-                    Reporter.Singleton.Trace(this, ReportType.Warning, eventArgs.Type.ToString() + " should not be used !");
-                    Manager.NotifyQueue.Add( this, NotificationTopologyValuesModified as IQueueableNotification, eventArgs);
-                    break;
-
-                case NotificationType.AttributeModified:
+                case NotificationType.ModifyTopologyValues:
                     Manager.NotifyQueue.Add( this, NotificationTopologyValuesModified as IQueueableNotification, eventArgs);
                     Manager.FireTopologyValuesModified(this, Type, eventArgs);
                     break;

@@ -92,14 +92,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				}
 			}
 
-			Notify(NotificationType.ObjectDataChanged);
+			Notify(NotificationType.ModifyAttributes);
 		}
 
 		public override void UpdateAssignments()
 		{
 			base.UpdateAssignments();
 			UpdateFeederAssignment();	// Implemented in PSDGroupBase
-			Notify(NotificationType.ObjectDataChanged);
+			Notify(NotificationType.ModifyAttributes);
 		}
 
 		public override void ValidateAttributes(AttributeTable data)

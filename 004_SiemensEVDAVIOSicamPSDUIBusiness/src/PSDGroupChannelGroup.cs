@@ -128,7 +128,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			}
 			attributes.SetValue("quantity", ValueAttributeText, strChannelGroupQuantity);
 
-			Notify(NotificationType.ObjectDataChanged);
+			Notify(NotificationType.ModifyAttributes);
 		}
 
 		public override void UpdateAssignments()
@@ -139,7 +139,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				CheckAssignmentsOfChildren();
 			}
 			UpdateFeederAssignment();	// Implemented in PSDGroupBase
-			Notify(NotificationType.ObjectDataChanged);
+			Notify(NotificationType.ModifyAttributes);
 		}
 
 		public override void ValidateAttributes(AttributeTable data)

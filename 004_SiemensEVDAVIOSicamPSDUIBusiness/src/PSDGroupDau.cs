@@ -169,7 +169,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				}
 			}
 
-			Notify(NotificationType.ObjectDataChanged);
+			Notify(NotificationType.ModifyAttributes);
 		}
 
 		public override void UpdateAssignments()
@@ -185,7 +185,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 					CheckAssignmentsOfChildren();
 				}
 				UpdateFeederAssignment();	// Implemented in PSDGroupBase
-				Notify(NotificationType.ObjectDataChanged);
+				Notify(NotificationType.ModifyAttributes);
 			}
 		}
 

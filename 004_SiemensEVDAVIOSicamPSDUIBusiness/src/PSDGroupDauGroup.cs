@@ -95,7 +95,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				}
 			}
 
-			Notify(NotificationType.ObjectDataChanged);
+			Notify(NotificationType.ModifyAttributes);
 		}
 		#endregion
 

@@ -50,7 +50,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         public PSDGroupDevice( IObjectBase parent )
             : base( parent )
         {
-            m_Type = ObjectType.TYPE_GROUP_DEVICE;
+            m_Type = ObjectType.PSDGroupDevice;
             System.Data.DataTable dataTable = m_DataBase.CreateDefaultItem( m_Type );
             m_Data.Tables.Add( dataTable );
         }
@@ -62,7 +62,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         public PSDGroupDevice( long id, IObjectBase parent )
             : base( id, parent )
         {
-            m_Type = ObjectType.TYPE_GROUP_DEVICE;
+            m_Type = ObjectType.PSDGroupDevice;
             UpdateAttributes();
             m_NotificationAssignedObjectChanged = new NotificationHandler( assignedObjectChanged_Notification );
         }
@@ -237,7 +237,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                             // ProtectionRelays has dau groups. Each dau group has one group level of 
                             // channels, the device itself has no channels.
                             // DR has only channels on device level.
-                            ArrayList relatedChannels = m_DataBase.LoadRelatedItems(ObjectType.TYPE_GROUP_DAU_GROUP, lFolderNameId);
+                            ArrayList relatedChannels = m_DataBase.LoadRelatedItems(ObjectType.PSDGroupDauGroup, lFolderNameId);
                             foreach ( System.Data.DataTable channelTable in relatedChannels )
                             {
                                 AttributeTable attrChannel = new AttributeTable( channelTable );
@@ -297,7 +297,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 }
             }
 
-            Notify( NotificationType.OBJECT_MODIFIED );
+            Notify( NotificationType.ModifyAttributes );
         }
 
 
@@ -331,7 +331,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 RemoveNotificationHandlerFromAssignedStationObject();
                 AttributeTable attrTable = new AttributeTable( Data );
                 long lSubstationId = Convert.ToInt64(attrTable.GetValue( "substationId", ValueAttributeText ) );
-                m_AssignedObject = Manager.FindObject( lSubstationId, ObjectType.TYPE_GROUP_SUBSTATION );
+                m_AssignedObject = Manager.FindObject( lSubstationId, ObjectType.PSDConfigStation );
                 if (m_AssignedObject != null)
                     attrTable.SetValue( "substation", ValueAttributeText, m_AssignedObject.Name );
                 // The substation column stays hidden even after the name has been filled in.
@@ -339,7 +339,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 AddNotificationHandlerToAssignedStationObject();
             }
 
-            Notify( NotificationType.OBJECT_MODIFIED );
+            Notify( NotificationType.ModifyAttributes );
         }
 
 
@@ -379,7 +379,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             AttributeTable attrTable = new AttributeTable( Data );
             // substationId follows the current parent: the parent's id under a device substation,
             // otherwise 0.
-            if (Parent.Type == ObjectType.TYPE_GROUP_DEVICE_SUBSTATION)
+            if (Parent.Type == ObjectType.PSDConfigStation)
                 attrTable.SetValue( "substationId", ValueAttributeText, Parent.Id.ToString() );
             else 
                 attrTable.SetValue( "substationId", ValueAttributeText, "0" );
@@ -437,7 +437,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         public override void Move( IObjectBase movedObj )
         {
             // inform the substations, which are assigned, that time assignment must be reconsidered.
-            Notify( NotificationType.DRAG_FROM );
+            Notify( NotificationType.BusinessInternalNotification );
             
             if ( Parent != movedObj.Parent )
             {
@@ -496,8 +496,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             // e.g. for moving a channel.
             // Since object related handler are removed from parent before performing this operation,
             // parent has not been notified at this point of time.
-            Parent.Notify( NotificationType.DRAG_TO );
-            Notify( NotificationType.OBJECT_MODIFIED );
+            Parent.Notify( NotificationType.ModifyChildren );
+            Notify( NotificationType.ModifyAttributes );
         }
         #endregion
 
@@ -553,7 +553,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             {
                 g_htDoubleNames.Add(this, strDeviceName);
                 string sMessage = ResourceManager.Format("##/Resources/PSD_Import_Export/MultipleDeviceNames", new object[1] { strDeviceName });
-                Report(false, ReportType.LOG_TYPE_ERROR, sMessage);
+                Report(false, ReportType.Error, sMessage);
                 return false;
             }
             else if (g_htAllDevices.ContainsKey(strDeviceName)) 
@@ -562,7 +562,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 g_htDoubleNames.Add(g_htAllDevices[strDeviceName], strDeviceName);
                 g_htAllDevices.Remove(strDeviceName);
                 string sMessage = ResourceManager.Format("##/Resources/PSD_Import_Export/DoubleDeviceNames", new object[1] { strDeviceName });
-                Report(false, ReportType.LOG_TYPE_ERROR, sMessage);
+                Report(false, ReportType.Error, sMessage);
                 return false;
             }
             else
@@ -605,14 +605,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             }
             else
             {
-                IObjectBase psdSubstation = Manager.FindObject( strSubstationName, ObjectType.TYPE_GROUP_SUBSTATION );
+                IObjectBase psdSubstation = Manager.FindObject( strSubstationName, ObjectType.PSDConfigStation );
                 if (psdSubstation != null)
                     attrTable.SetValue( "substationId", ValueAttributeText, psdSubstation.Id.ToString() );
             }
 
             // -4 is the fixed id looked up for the substation configuration; the code expects that
             // object to exist.
-            IObjectBase psdSubstationConfiguration = Manager.FindObject( -4, ObjectType.TYPE_GROUP_SUBSTATION_CONFIGURATION );
+            IObjectBase psdSubstationConfiguration = Manager.FindObject( -4, ObjectType.PSDConfigStationDummy );
             StringBuilder strBuild = new StringBuilder( 1 + 2 * psdSubstationConfiguration.Children.Count );
             // The leading space is the empty choice, so the list reads " ;A;B" for substations A
             // and B.
@@ -807,7 +807,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
             foreach ( IObjectBase child in Children )
             {
-                if (child.Type == ObjectType.TYPE_GROUP_FEEDER)
+                if (child.Type == ObjectType.PSDTopologyFeeder)
                 {
                     AttributeTable attrFeeder = new AttributeTable( child.Data );
                     long lSubstationId = Convert.ToInt64( attrFeeder.GetValue( "substationId", ValueAttributeText ) );
@@ -903,7 +903,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
                 foreach (IObjectBase child in Children)
                 {
-                    if (child.Type == ObjectType.TYPE_GROUP_FEEDER)
+                    if (child.Type == ObjectType.PSDTopologyFeeder)
                     {
                         AttributeTable attrFeeder = new AttributeTable( child.Data );
                         if (newSubstationId > 0)
@@ -1008,17 +1008,17 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 return;
             }
 
-            if (e.Type == NotificationType.OBJECT_NAME_MODIFIED)
+            if (e.Type == NotificationType.ModifyName)
             {
                 AttributeTable attrTable = new AttributeTable( Data );
                 if (m_AssignedObject != null)
                 {
                     attrTable.SetValue( "substation", ValueAttributeText, m_AssignedObject.Name );
-                    Notify( NotificationType.OBJECT_MODIFIED );
+                    Notify( NotificationType.ModifyAttributes );
                 }
             }
 
-            if (e.Type == NotificationType.DRAG_FROM)
+            if (e.Type == NotificationType.BusinessInternalNotification)
             {
                 AttributeTable attrTable = new AttributeTable( Data );
                 // A single space is the empty choice used in the substation list.
@@ -1027,7 +1027,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 RemoveNotificationHandlerFromAssignedStationObject();
 
                 // update Location of devices for expert configuration device selector
-                Notify( NotificationType.OBJECT_MODIFIED );
+                Notify( NotificationType.ModifyAttributes );
             }
         }
 

@@ -99,7 +99,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 			m_Type = ObjectType.PSDGroupLine;
 
-			if(((ResourceManager) ResourceManagerCommon.Singleton).LengthUnit == (int) LengthUnits.MILES)
+			if(((ResourceManager) ResourceManagerCommon.Singleton).LengthUnit == 1)
 			{
 				// Display values are scaled by this factor. It is 1.0 unless the resource
 				// manager's length unit is miles.
@@ -150,7 +150,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 			m_Type = ObjectType.PSDGroupLine;
 
-			if(((ResourceManager) ResourceManagerCommon.Singleton).LengthUnit == (int) LengthUnits.MILES)
+			if(((ResourceManager) ResourceManagerCommon.Singleton).LengthUnit == 1)
 			{
 				m_dLengthUnitFactor = 0.62137119;
 			}
@@ -189,10 +189,10 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			{
 				int		Result = 0;
 
-				Result |= (int)OperationType.Create
-					| (int)OperationType.Delete
-					| (int)OperationType.Move
-					| (int)OperationType.Rename
+				Result |= (int)ObjectOperations.Create
+					| (int)ObjectOperations.Delete
+					| (int)ObjectOperations.Move
+					| (int)ObjectOperations.Rename
 					;
 
 				return Result;
@@ -248,7 +248,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				attributeTable = m_DataBase.CreateDefaultItem(m_Type);
 				valueTable = m_DataBase.CreateDefaultValueTable(m_Type);
 		
-				RequestObject	reqTrsl = new RequestObject(RequestObject.RequestType.ResourceManagerTranslation);
+				RequestObject	reqTrsl = new RequestObject(RequestObject.RequestType.RequestTranslation);
 
 				reqTrsl.Data = valueTable.Rows[0].ItemArray.GetValue(0);
 
@@ -320,7 +320,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 			CalculateAndUpdateLineLength(valueTable);
 
-			Notify(NotificationType.Changed);
+			Notify(NotificationType.ModifyAttributes);
 		}
 
 		public override void UpdateAssignments()
@@ -357,7 +357,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			AttributeTable attrTable = new AttributeTable(this.Data);
 			long		   feederID = Convert.ToInt64(attrTable.GetValue("leftFeederId", ValueAttributeText));
 
-			m_LeftFeederObject = Manager.FindObject(feederID, ObjectType.Feeder);
+			m_LeftFeederObject = Manager.FindObject(feederID, ObjectType.PSDTopologyFeeder);
 
 			string lhn = GetHierarchicalName(m_LeftFeederObject);
 
@@ -382,7 +382,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			}
 
 			feederID = Convert.ToInt64(attrTable.GetValue("rightFeederId", ValueAttributeText));
-			m_RightFeederObject = Manager.FindObject(feederID, ObjectType.Feeder);
+			m_RightFeederObject = Manager.FindObject(feederID, ObjectType.PSDTopologyFeeder);
 
 			string rhn = GetHierarchicalName(m_RightFeederObject);
 
@@ -458,7 +458,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			AddNotificationHandlerToAssignedFeeder(m_LeftFeederObject, m_NotificationAssignedObjLeftChanged);
 			AddNotificationHandlerToAssignedFeeder(m_RightFeederObject, m_NotificationAssignedObjRightChanged);
 
-			Notify(NotificationType.Changed);
+			Notify(NotificationType.ModifyAttributes);
 		}
 
 		public override void ValidateAttributes(AttributeTable data)
@@ -617,7 +617,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 			// A deleted notice is sent first, and Moved and Changed at the end, so views rebuild
 			// whether or not the move takes place.
-			this.Notify(NotificationType.ObjectDeleted);
+			this.Notify(NotificationType.Delete);
 
 			if(this.Parent != movedObj.Parent)
 			{
@@ -641,8 +641,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				}
 			}
 
-			this.Parent.Notify(NotificationType.Moved);
-			this.Notify(NotificationType.Changed);
+			this.Parent.Notify(NotificationType.ModifyChildren);
+			this.Notify(NotificationType.ModifyAttributes);
 
 			#endregion
 		}
@@ -763,12 +763,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			long	substationId     = 0;
 			long    otherSubstationId= 0;
 
-			IObjectBase substation = Manager.FindObject(feederId, ObjectType.Feeder);
+			IObjectBase substation = Manager.FindObject(feederId, ObjectType.PSDTopologyFeeder);
 
 			if (substation != null)
 				substationId = substation.Parent.Parent.Id;
 
-			substation = Manager.FindObject(otherFeederId, ObjectType.Feeder);
+			substation = Manager.FindObject(otherFeederId, ObjectType.PSDTopologyFeeder);
 
 			if (substation != null)
 				otherSubstationId = substation.Parent.Parent.Id;
@@ -835,7 +835,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 				attrTable.SetValue(feederIdAttr, ValueAttributeText, feederID.ToString());
 
-				IObjectBase IObj = Manager.FindObject(feederID, ObjectType.Feeder);
+				IObjectBase IObj = Manager.FindObject(feederID, ObjectType.PSDTopologyFeeder);
 
 				attrTable.SetValue(feederAttr, ValueAttributeText, GetHierarchicalName(IObj));
 			}
@@ -850,10 +850,10 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 			// A "delete assignment" entry always comes first. It is selected when no feeder is
 			// assigned.
-			InsertAssignmentItemIntoTable(resultTable, "delete assignment", 0, 1, false, true, (p_lFeederId <= 0), SelectionMenuItemType.DeleteItem, "##/Resources/EditCommands/Assignment/Delete");
+			InsertAssignmentItemIntoTable(resultTable, "delete assignment", 0, 1, false, true, (p_lFeederId <= 0), SelectionMenuItemType.Delete, "##/Resources/EditCommands/Assignment/Delete");
 
 			// -4 is the fixed id that Manager uses to find the networks root.
-			IObjectBase networks = Manager.FindObject(-4, ObjectType.PSDGroupNetworks);
+			IObjectBase networks = Manager.FindObject(-4, ObjectType.PSDPowerSystemDummy);
 
 			foreach (ObjectBase network in networks.Children)
 			{
@@ -909,7 +909,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 							if (!foundSubstation)
 							{
 								InsertAssignmentItemIntoTable(resultTable, network.Name, network.Id, 1, true, false,
-										  false, SelectionMenuItemType.NormalItem, network);
+										  false, SelectionMenuItemType.Object, network);
 
 								foundSubstation = true;
 							}
@@ -917,12 +917,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 							if (!foundBay)
 							{
 								InsertAssignmentItemIntoTable(resultTable, station.Name, station.Id, 2, true, false,
-										  false, SelectionMenuItemType.NormalItem, station);
+										  false, SelectionMenuItemType.Object, station);
 								foundBay = true;
 							}
 
 							InsertAssignmentItemIntoTable(resultTable, feeder.Name, feeder.Id, 3, false, matches,
-									  isMyself, SelectionMenuItemType.NormalItem, feeder);
+									  isMyself, SelectionMenuItemType.Object, feeder);
 						}
 					}
 				}
@@ -935,7 +935,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				InsertAssignmentItemIntoTable(resultTable,
 											  "no assignable object found",
 											  0, 1, false, false, false,
-											  SelectionMenuItemType.DeleteItem,
+											  SelectionMenuItemType.Neutral,
 											  "##/Resources/EditCommands/Assignment/Empty");
 			}
 
@@ -1212,7 +1212,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 			Values.AcceptChanges();
 
-			Notify(NotificationType.Changed);
+			Notify(NotificationType.ModifyAttributes);
 		}
 		public override void ValidateValues(ObjectDataContainer values)
 		{
@@ -2300,7 +2300,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 		private void assignedObjectLeftChanged_Notification(object sender, NotificationEventArgs e)
 		{
-			if (e.Type == NotificationType.ChildNameModified)
+			if (e.Type == NotificationType.ModifyName)
 			{
 				AttributeTable attrTable = new AttributeTable(Data);
 				
@@ -2314,19 +2314,19 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 					{
 						attrTable.SetValue("leftFeeder", ValueAttributeText, GetHierarchicalName(m_LeftFeederObject));
 					}
-					Notify(NotificationType.Changed);
+					Notify(NotificationType.ModifyAttributes);
 				}
 			}
 
 			// If the feeder or one of its parents is deleted, both field layouts are cleared, the
 			// id is set to 0 and the handlers are detached.
-			if (e.Type == NotificationType.ObjectDeleted)
+			if (e.Type == NotificationType.Delete)
 			{
 				AttributeTable attrTable = new AttributeTable(Data);
 				attrTable.SetValue("leftFeeder", ValueAttributeText, " ");
 				attrTable.SetValue("feeder1", ValueAttributeText, " ");
 				attrTable.SetValue("leftFeederId", ValueAttributeText, "0");
-				Notify(NotificationType.Changed);
+				Notify(NotificationType.ModifyAttributes);
 
 				RemoveNotificationHandlerFromAssignedFeeder(m_LeftFeederObject, m_NotificationAssignedObjLeftChanged);
 			}
@@ -2334,7 +2334,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 		private void assignedObjectRightChanged_Notification(object sender, NotificationEventArgs e)
 		{
-			if (e.Type == NotificationType.ChildNameModified)
+			if (e.Type == NotificationType.ModifyName)
 			{
 				AttributeTable attrTable = new AttributeTable(Data);
 				
@@ -2349,17 +2349,17 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 						attrTable.SetValue("rightFeeder", ValueAttributeText, GetHierarchicalName(m_RightFeederObject));
 					}
 					
-					Notify(NotificationType.Changed);
+					Notify(NotificationType.ModifyAttributes);
 				}
 			}
 
-			if (e.Type == NotificationType.ObjectDeleted)
+			if (e.Type == NotificationType.Delete)
 			{
 				AttributeTable attrTable = new AttributeTable(Data);
 				attrTable.SetValue("rightFeeder", ValueAttributeText, " ");
 				attrTable.SetValue("feeder2", ValueAttributeText, " ");
 				attrTable.SetValue("rightFeederId", ValueAttributeText, "0");
-				Notify(NotificationType.Changed);
+				Notify(NotificationType.ModifyAttributes);
 				RemoveNotificationHandlerFromAssignedFeeder(m_RightFeederObject, m_NotificationAssignedObjRightChanged);
 			}
 		}

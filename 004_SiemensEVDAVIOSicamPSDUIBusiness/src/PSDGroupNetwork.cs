@@ -18,7 +18,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		public PSDGroupNetwork(IObjectBase parent)
 			: base(parent)
 		{
-			m_Type = ObjectType.NETWORK;
+			m_Type = ObjectType.PSDGroupNetwork;
 
 			DataTable dataTable = m_DataBase.CreateDefaultItem(m_Type);
 			m_Data.Tables.Add(dataTable);
@@ -27,7 +27,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		public PSDGroupNetwork(long id, IObjectBase parent)
 			: base(id, parent)
 		{
-			m_Type = ObjectType.NETWORK;
+			m_Type = ObjectType.PSDGroupNetwork;
 
 			UpdateAttributes();
 		}
@@ -55,7 +55,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			{
 				// Busbars reference a network through m_AssignedNetworkObject, so the check walks
 				// every station and busbar of the config object with id -4.
-				IObjectBase config = Manager.FindObject(-4, ObjectType.CONFIG);
+				IObjectBase config = Manager.FindObject(-4, ObjectType.PSDTopologyDummy);
 
 				foreach (ObjectBase station in config.Children)
 				{
@@ -129,12 +129,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 					}
 				}
 			}
-			Notify(NotificationType.UPDATE_CHILDS);
+			Notify(NotificationType.ModifyChildren);
 		}
 
 		public override IObjectBase Copy(IObjectBase copyNetwork)
 		{
-            if (copyNetwork == null || copyNetwork.Type != ObjectType.NETWORK)
+            if (copyNetwork == null || copyNetwork.Type != ObjectType.PSDGroupNetwork)
 				throw new InfoException("Line can only be copied to a network!");
 
 			foreach (PSDGroupLine childLine in Children)
@@ -166,7 +166,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			// the foreach would change the collections being walked.
 			ArrayList deleteList = new ArrayList();
 
-			IObjectBase lConfig = Manager.FindObject(-4, ObjectType.CONFIG);
+			IObjectBase lConfig = Manager.FindObject(-4, ObjectType.PSDTopologyDummy);
 			foreach (ObjectBase station in lConfig.Children)
 			{
 				foreach (ObjectBase bus in station.Children)

@@ -22,7 +22,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		public PSDGroupStation(IObjectBase parent)
 			: base(parent)
 		{
-			m_Type = ObjectType.SUBSTATION;
+			m_Type = ObjectType.PSDGroupStation;
 
 			DataTable dataTable = m_DataBase.CreateDefaultItem(m_Type);
 			m_Data.Tables.Add(dataTable);
@@ -31,7 +31,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		public PSDGroupStation(long id, IObjectBase parent)
 			: base(id, parent)
 		{
-			m_Type = ObjectType.SUBSTATION;
+			m_Type = ObjectType.PSDGroupStation;
 			
 			UpdateAttributes();
 		}
@@ -115,7 +115,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				}
 			}
 			
-			Notify(NotificationType.UPDATE_CHILDS);
+			Notify(NotificationType.ModifyChildren);
 		}
 
 		public override void SaveAttributesToDatabase()
@@ -128,18 +128,18 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 			if (bCreate)
 			{
-                            IObjectBase config = Manager.FindObject(-4, ObjectType.CPSYSTEM);
+                            IObjectBase config = Manager.FindObject(-4, ObjectType.PSDConfigStationDummy);
 				if (config != null)
 				{
 					// A newly stored substation gets its config station counterpart with the same
 					// id.
 					new PSDConfigStation(Id,config);
-					config.Notify(NotificationType.NEW);
+					config.Notify(NotificationType.NewObject);
 				}
 			}
 			else								// change or restore name
 			{
-				IObjectBase Station = Manager.FindObject(Id, ObjectType.STATION);
+				IObjectBase Station = Manager.FindObject(Id, ObjectType.PSDConfigStation);
 				if (Station != null && Station.Name != Name)
 				{
 					Station.Name = Name;
@@ -147,7 +147,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 					// The config station's name is copied both to the property and to its
 					// folderName attribute, so the two stay equal.
 					Data.SetValue("folderName", ValueAttributeText, Name.ToString());
-                    Station.Notify(NotificationType.PROPERTIES);
+                    Station.Notify(NotificationType.ModifyAttributes);
 				}
 			}
 		}		
@@ -156,7 +156,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		{
             // The config station is looked up before the base delete, while Id still refers to
             // this substation.
-            IObjectBase lConfigStation = Manager.FindObject(Id, ObjectType.STATION);
+            IObjectBase lConfigStation = Manager.FindObject(Id, ObjectType.PSDConfigStation);
 
             base.Delete(removeFromParentList, removeDataBaseEntry);
 
@@ -167,7 +167,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 		public override IObjectBase Copy(IObjectBase copyStation)
 		{
-			if (copyStation == null || copyStation.Type != ObjectType.SUBSTATION)
+			if (copyStation == null || copyStation.Type != ObjectType.PSDGroupStation)
 				throw new InfoException("Busbar can only be copied to a substation!");
 
 			foreach (IObjectBase childBus in Children)

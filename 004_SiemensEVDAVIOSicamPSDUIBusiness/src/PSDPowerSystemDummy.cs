@@ -12,12 +12,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 	/// </summary>
 	public class PSDPowerSystemDummy : PSDGroupBase
 	{
+		protected static readonly string ValueAttributeText = "attributeValue";
+
 		public PSDPowerSystemDummy(long id, IObjectBase parent)
 			: base(id, parent)
 		{
 			// to handle update of powersystem dummy, we need a static id
 			m_Id = -4;			
-			m_Type = ObjectType.POWERSYSTEM;
+			m_Type = ObjectType.PSDPowerSystemDummy;
 
 			UpdateAttributes();
 		}
@@ -41,7 +43,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 		public override int PossibleOperations
 		{
-			get { return (int) (Operation.None); }
+			get { return 0; }
 		}
 		
 		#endregion
@@ -88,7 +90,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				}
 			}
 			// NEW is sent rather than UPDATE_CHILDS.
-			Notify(NotificationType.NEW);
+			Notify(NotificationType.NewObject);
 		}
 
 		public override void ValidateAttributes(AttributeTable data)

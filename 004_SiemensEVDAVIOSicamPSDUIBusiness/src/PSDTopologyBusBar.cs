@@ -43,7 +43,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
     public PSDTopologyBusBar(IObjectBase parent) : base (parent)
     {
       m_IsNew = true;
-      m_Type = Common.ObjectType.TOP_BUSBAR;
+      m_Type = Common.ObjectType.PSDTopologyBusBar;
 
       //Normal assignments
       System.Data.DataTable newTable = m_DataBase.CreateDefaultItem(m_Type);
@@ -70,7 +70,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
     {
       m_IsNew = false;
 
-      m_Type = Common.ObjectType.TOP_BUSBAR;
+      m_Type = Common.ObjectType.PSDTopologyBusBar;
 
       UpdateAttributes();
 
@@ -98,9 +98,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
     {
       get
       { 
-       return (Int32)PossibleOperationsEnum.DELETE | 
-               (Int32)PossibleOperationsEnum.MOVE | 
-                (Int32)PossibleOperationsEnum.COPY;
+       return (Int32)ObjectOperations.Delete | 
+               (Int32)ObjectOperations.Move | 
+                (Int32)ObjectOperations.Copy;
       }
     }
 
@@ -207,7 +207,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             break;
         }
       }
-      Notify(NotificationType.NotificationAttributeModified);
+      Notify(NotificationType.ModifyAttributes);
     }
 
     /// <summary>
@@ -223,7 +223,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
       AttributeTable attrTable = new AttributeTable(Data);
 
       Int64 id =  Convert.ToInt64(attrTable.GetValue(Constants.NETWORK_ID, Constants.ATTRIBUTE_VALUE));
-      m_AssignedNetworkObject = Manager.FindObject(id, Common.ObjectType.TOP_NETWORK);
+      m_AssignedNetworkObject = Manager.FindObject(id, Common.ObjectType.PSDGroupNetwork);
 
       // Set name of network
       if (m_AssignedNetworkObject != null)
@@ -263,7 +263,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
       AddNotificationHandlerToAssignedNetwork();
       AddNotificationHandlerToAssignedChannels(m_voltageMeasurementObject, m_NotificationAssignedObjVoltageChanged);
 
-      Notify(NotificationType.NotificationAttributeModified);
+      Notify(NotificationType.ModifyAttributes);
 
       base.UpdateAssignments();
     }
@@ -384,7 +384,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
       // The copy target must be a busbar. The message says feeder because this method copies the
       // busbar's feeders into the target.
       if (copy == null ||
-          copy.Type != Common.ObjectType.TOP_BUSBAR)
+          copy.Type != Common.ObjectType.PSDTopologyBusBar)
         throw new InfoException("Feeder can only be copied to a busbar!");
 
       PSDTopologyBusBar dest = copy as PSDTopologyBusBar;
@@ -470,7 +470,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         if (userHasDeleted)
         {
           Parent.Children.Remove(Id);
-          Notify(NotificationType.NotificationObjectDeleted);
+          Notify(NotificationType.Delete);
 
           Parent = movedObj.Parent;
           // The moved object's data replaces this busbar's data, and the save then writes it under
@@ -482,8 +482,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
       }
 
       // Always notify
-      Parent.Notify(NotificationType.NotificationObjectAdded);
-      Notify(NotificationType.NotificationAttributeModified);
+      Parent.Notify(NotificationType.ModifyChildren);
+      Notify(NotificationType.ModifyAttributes);
     }
 
     public override void Delete(bool removeFromParentList, bool removeDataBaseEntry)
@@ -516,7 +516,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
     {      
       if (p_pPartnerObj == null)
       {
-        Report(false, ReportType.WARNING,
+        Report(false, ReportType.Warning,
          Common.ResourceManager.Format(m_csResImportBasePath + "NoPartnerObject",
                   p_strOldSourceId,
                   "busbar",
@@ -559,7 +559,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         Int64 teflDeviceId = Convert.ToInt64(oldName, m_scPSD_NFInfo);
 
         String newName = "";
-        IObjectBase device = Manager.FindObject(teflDeviceId, Common.ObjectType.DEV_DEVICE);
+        IObjectBase device = Manager.FindObject(teflDeviceId, Common.ObjectType.PSDGroupDevice);
         if (device != null)
         {
           newName = device.Name;
@@ -590,7 +590,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
          " ",
          p_xmlObj.GetAttribute(Constants.XML_NAME),
          refName);
-        Report(true, ReportType.ERROR, resultmsg);
+        Report(true, ReportType.Error, resultmsg);
         return false;
       }
 
@@ -622,7 +622,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         idName,
         p_xmlObj.GetAttribute(Constants.XML_NAME),
         refName);
-      Report(false, ReportType.WARNING, resultmsg);       
+      Report(false, ReportType.Warning, resultmsg);       
       return false;
     }
 
@@ -673,7 +673,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
               string resultmsg = Common.ResourceManager.Format(m_csResImportBasePath + "UnknownXMLReference4Feeder",
                                                                 elemP_xmlRef.GetAttribute(Constants.XML_NAME),
                                                                 p_xmlObj.GetAttribute(Constants.XML_NAME));
-              Report(false, ReportType.WARNING, resultmsg);
+              Report(false, ReportType.Warning, resultmsg);
               continue;
             }
           }
@@ -727,7 +727,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
     {
       // The network folder is looked up with the fixed id -4. The capacity is only a size hint for
       // the list of names joined by the delimiter.
-      IObjectBase networkFolder = Manager.FindObject(-4L, Common.ObjectType.TOP_NETWORKS);
+      IObjectBase networkFolder = Manager.FindObject(-4L, Common.ObjectType.PSDPowerSystemDummy);
       StringBuilder sb = new StringBuilder(1 + 2 * networkFolder.Children.Count);
       
       string sNetwork = attrTable.GetValue(Constants.NETWORK, Constants.ATTRIBUTE_VALUE).ToString();
@@ -740,7 +740,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
       }
       else
       {
-        IObjectBase network = Manager.FindObject(sNetwork, Common.ObjectType.TOP_NETWORK);
+        IObjectBase network = Manager.FindObject(sNetwork, Common.ObjectType.PSDGroupNetwork);
         if (network != null)
         {
           bool deleteLinksToLine = false;
@@ -792,7 +792,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 {
                   fedTable.SetValue(Constants.LINE_ID, Constants.ATTRIBUTE_VALUE, "0");
                  
-                  IObjectBase line = Manager.FindObject(idLine, Common.ObjectType.TOP_LINE);
+                  IObjectBase line = Manager.FindObject(idLine, Common.ObjectType.PSDGroupLine);
                   if (line != null)
                   {
                     AttributeTable lineTable = new AttributeTable(line.Data);
@@ -819,7 +819,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             else
             {
               // On refusal the old network name is shown again and NETWORK_ID is left untouched.
-              IObjectBase oldNetObject = Manager.FindObject(existingNetworkID, Common.ObjectType.TOP_NETWORK);
+              IObjectBase oldNetObject = Manager.FindObject(existingNetworkID, Common.ObjectType.PSDGroupNetwork);
               if (oldNetObject != null)
               {
                 attrTable.SetValue(Constants.NETWORK, Constants.ATTRIBUTE_VALUE, oldNetObject.Name);
@@ -939,20 +939,20 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
       // Row 0 is the delete entry and is pre-selected when nothing is assigned. This keeps
       // ValidateAssignment's "pos > 0" rule consistent.
       InsertAssignmentItemIntoTable(assignmentSelectionTable, "delete assignment", rowCount++, 1, false, true, (availableId <= 0),
-        SelectionMenuItemType.DELETE, "##/Resources/EditCommands/Assignment/Delete");
+        SelectionMenuItemType.Delete, "##/Resources/EditCommands/Assignment/Delete");
       
       System.Collections.ArrayList plants = new System.Collections.ArrayList();
 
       // Candidate plants are the children of the parent's substations folder plus all channel maps
       // under the fixed id -4.
       Int64 idSubstation = Parent.Id;
-      IObjectBase substationsFolder = Manager.FindObject(idSubstation, Common.ObjectType.TOP_SUBSTATIONS);
+      IObjectBase substationsFolder = Manager.FindObject(idSubstation, Common.ObjectType.PSDConfigStation);
       foreach (ObjectBase sub in substationsFolder.Children)
       {
         plants.Add(sub);
       }
 
-      IObjectBase chmapsFolder = Manager.FindObject(-4L, Common.ObjectType.CSM_CHANNELMAPS);
+      IObjectBase chmapsFolder = Manager.FindObject(-4L, Common.ObjectType.PSDConfigurationDummy);
       foreach (ObjectBase plant in chmapsFolder.Children)
       {
         plants.Add(plant);
@@ -977,7 +977,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             continue;
           }
 
-          if (substObj.Type == Common.ObjectType.DEV_DAU)
+          if (substObj.Type == Common.ObjectType.PSDGroupDau)
           {
             AttributeTable deviceAttrTable = new AttributeTable(substObj.Data);
             string dauType = deviceAttrTable.GetValue(Constants.DAU_TYPE, Constants.ATTRIBUTE_VALUE).ToString();
@@ -1013,7 +1013,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             }
             // Phase channels qualify only with star or "Triple" wiring. Other wirings are excluded
             // even when the quantity matches.
-            if (measurementObj.Type == Common.ObjectType.DEV_PHASE)
+            if (measurementObj.Type == Common.ObjectType.PSDGroupChannelGroup)
             {
               string phaseWiring = attrTableChModule.GetValue("wiringType", Constants.ATTRIBUTE_VALUE).ToString();
 
@@ -1051,17 +1051,17 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
               if (!deviceAdded)
               {
                 InsertAssignmentItemIntoTable(assignmentSelectionTable, plant.Name, rowCount++, 1, 
-                                (plant.Children.Count > 0), false, false, SelectionMenuItemType.TEXTONLY, plant);
+                                (plant.Children.Count > 0), false, false, SelectionMenuItemType.Object, plant);
                 deviceAdded = true;
               }
               if (!channelAdded)
               {
                 InsertAssignmentItemIntoTable(assignmentSelectionTable, substObj.Name, rowCount++, 2, 
-                                (substObj.Children.Count > 0), false, false, SelectionMenuItemType.TEXTONLY, substObj);
+                                (substObj.Children.Count > 0), false, false, SelectionMenuItemType.Object, substObj);
                 channelAdded = true;
               }
               InsertAssignmentItemIntoTable(assignmentSelectionTable, measurementObj.Name, rowCount++, 3,
-                            !assignable, assignable, selected, SelectionMenuItemType.TEXTONLY, measurementObj);
+                            !assignable, assignable, selected, SelectionMenuItemType.Object, measurementObj);
             }
           }
         }
@@ -1071,7 +1071,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
       if (assignmentSelectionTable.Rows.Count == 0)
       {
         InsertAssignmentItemIntoTable(assignmentSelectionTable, "no assignable object found", -1, 1, false, false, false, 
-                        SelectionMenuItemType.DELETE, "##/Resources/EditCommands/Assignment/Empty");        
+                        SelectionMenuItemType.Neutral, "##/Resources/EditCommands/Assignment/Empty");        
       }
 
       DataSet ds = attrTable.GetValue(measurement, Constants.ROW_NAME_ADDITIONAL_DATA) as System.Data.DataSet;
@@ -1099,7 +1099,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
       {
         parent = parent.Parent;
       }
-      while (parent.Type != Common.ObjectType.DEV_DEVICE);
+      while (parent.Type != Common.ObjectType.PSDGroupDevice);
 
       return parent.Id;
     }
@@ -1109,7 +1109,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
       AttributeTable attrTable = new AttributeTable(Data);
       Int64 id =  Convert.ToInt64(attrTable.GetValue(Constants.TEFL_DEVICE_ID, Constants.ATTRIBUTE_VALUE));
 
-      IObjectBase device = Manager.FindObject(id,Common.ObjectType.DEV_DEVICE);
+      IObjectBase device = Manager.FindObject(id,Common.ObjectType.PSDGroupDevice);
       if (device != null)
       {
         AttributeTable deviceAttrTable = new AttributeTable(device.Data);
@@ -1172,7 +1172,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             {
               // For other recorder types only the L1 phase-voltage channel is considered. The
               // check uses the busbar's own ELEMENT_ID attribute, not the channel's.
-              IObjectBase channelObject = device.FindObject(Constants.PHASE_VOLTAGE_L1, Common.ObjectType.DEV_PHASE);
+              IObjectBase channelObject = Manager.FindObject(Constants.PHASE_VOLTAGE_L1, Common.ObjectType.PSDGroupChannelGroup);
               if (channelObject != null)
               {
                 Int64 elementId = Convert.ToInt64(attrTable.GetValue(Constants.ELEMENT_ID, Constants.ATTRIBUTE_VALUE));
@@ -1295,22 +1295,22 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
     {
       // A rename refreshes the shown network name. A deletion blanks it and detaches, but leaves
       // NETWORK_ID unchanged.
-      if (e.Type == NotificationType.NotificationNameChanged)
+      if (e.Type == NotificationType.ModifyName)
       {
         if (this.m_AssignedNetworkObject != null)
         {
           AttributeTable attrTable = new AttributeTable(Data);
           attrTable.SetValue(Constants.NETWORK, Common.Constants.ATTRIBUTE_VALUE, this.m_AssignedNetworkObject.Name);
-          Notify(NotificationType.NotificationAttributeModified);
+          Notify(NotificationType.ModifyAttributes);
         }
       }
 
       //notify if the assigned object is deleted
-      if (e.Type == NotificationType.NotificationObjectDeleted)
+      if (e.Type == NotificationType.Delete)
       {
         AttributeTable attrTable = new AttributeTable(Data);
         attrTable.SetValue(Constants.NETWORK, Common.Constants.ATTRIBUTE_VALUE, " ");
-        Notify(NotificationType.NotificationAttributeModified);
+        Notify(NotificationType.ModifyAttributes);
 
         RemoveNotificationHandlerFromAssignedNetwork();
       }
@@ -1321,7 +1321,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
       // different action for attribute change, name change and deletion
 
       //respond attribute change
-      if (e.Type == NotificationType.NotificationAttributeModified)
+      if (e.Type == NotificationType.ModifyAttributes)
       {
         // notification is sent even if out not assigned
         if (m_voltageMeasurementObject != null)
@@ -1340,7 +1340,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
       }
 
       //respond name change
-      if (e.Type == NotificationType.NotificationNameChanged)
+      if (e.Type == NotificationType.ModifyName)
       {
         // notification is sent even if out not assigned
         if (m_voltageMeasurementObject != null)
@@ -1349,19 +1349,19 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
           attrTable.SetValue(Constants.VOLTAGE_MEASUREMENT_OBJECT, Constants.ATTRIBUTE_VALUE, 
                                   GetHierarchicalName(m_voltageMeasurementObject));
 
-          Notify(NotificationType.NotificationAttributeModified);
+          Notify(NotificationType.ModifyAttributes);
         }
       }
 
       //notify if the assigned object is deleted
-      if (e.Type == NotificationType.NotificationObjectDeleted)
+      if (e.Type == NotificationType.Delete)
       {
         // On deletion both the name and the id are cleared. The id is also cleared so the next
         // save does not find a stale channel.
         AttributeTable attrTable = new AttributeTable(Data);
         attrTable.SetValue(Constants.VOLTAGE_MEASUREMENT_OBJECT, Constants.ATTRIBUTE_VALUE, " ");
         attrTable.SetValue(Constants.VOLTAGE_MEASUREMENT_ID, Constants.ATTRIBUTE_VALUE, "0");        
-        Notify(NotificationType.NotificationAttributeModified);
+        Notify(NotificationType.ModifyAttributes);
 
         RemoveNotificationHandlerFromAssignedChannels(m_voltageMeasurementObject, m_NotificationAssignedObjVoltageChanged);        
       }

@@ -13,7 +13,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
       // The id passed in is always replaced by -4, so every instance loads its children under the
       // same Topology key.
       m_Id = -4;
-      m_Type = Siemens.EVDAVIO.Sicam.PSD.Common.ObjectType.Topology;
+      m_Type = Siemens.EVDAVIO.Sicam.PSD.Common.ObjectType.PSDTopologyDummy;
       UpdateAttributes();
     }
 
@@ -89,7 +89,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
           }
         }
       }
-      Notify(NotificationType.Updated);
+      Notify(NotificationType.ModifyAttributes);
     }
     
     public override void ValidateAttributes(AttributeTable data)

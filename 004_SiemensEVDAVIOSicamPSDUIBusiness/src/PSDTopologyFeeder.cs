@@ -50,7 +50,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			m_OldCurrentMeasurementObject = null;
 
             m_IsNew = true;
-            m_Type = ObjectType.T_PSDFEEDER;
+            m_Type = ObjectType.PSDTopologyFeeder;
 
             // The default row for the feeder type forms the table every later attribute write goes
             // to.
@@ -99,7 +99,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         {
 			// Loads an existing feeder from the database.
 			m_IsNew = false;
-			m_Type = ObjectType.T_PSDFEEDER;
+			m_Type = ObjectType.PSDTopologyFeeder;
 			UpdateAttributes();
 			InitNotificationHandlers();
         }
@@ -119,7 +119,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		{
 			get
 			{ 
-				return (int) (PSDOperations.PR_OP_CUT | PSDOperations.PR_OP_COPY | PSDOperations.PR_OP_DELETE);
+				return (int) (ObjectOperations.Move | ObjectOperations.Copy | ObjectOperations.Delete);
 			}
 		}
 
@@ -162,7 +162,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			m_TakeChannelAssignmentsFromTeflDevice = true;
 			
 			//update all attributes in GUI
-			Notify(NotificationType.PR_UPDATE);
+			Notify(NotificationType.ModifyAttributes);
 		}
 
 		public override void UpdateAssignments ()
@@ -257,7 +257,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			AddNotificationHandlerToAssignedChannels (m_currentMeasurementObject, m_NotificationAssignedObjCurrentChanged);
 
 			//update all attributes in GUI
-			Notify(NotificationType.PR_UPDATE);
+			Notify(NotificationType.ModifyAttributes);
 		}
 
 		public override void ValidateAttributes(AttributeTable data)
@@ -324,7 +324,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				if (voltageMeasurementId > 0)
 				{
 					string selectedItem = data.GetValue("voltageMeasurementId", "availableValues").ToString();
-					if (selectedItem == ObjectType.T_PSDPROTECTIONDEVICE.ToString())
+					if (selectedItem == ObjectType.PSDGroupDevice.ToString())
 					{
 						currentMeasurementId = voltageMeasurementId;
 						data.SetValue("currentMeasurementId", ValueAttributeText, data.GetValue("voltageMeasurementId", ValueAttributeText));
@@ -338,7 +338,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 					if (currentMeasurementId > 0)
 					{
 						string selectedItem = data.GetValue("currentMeasurementId", "availableValues").ToString();
-						if (selectedItem == ObjectType.T_PSDPROTECTIONDEVICE.ToString())
+						if (selectedItem == ObjectType.PSDGroupDevice.ToString())
 						{
 							voltageMeasurementId = currentMeasurementId;
 							data.SetValue("voltageMeasurementId", ValueAttributeText, data.GetValue("currentMeasurementId", ValueAttributeText));
@@ -487,15 +487,15 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 					// The feeder is removed from the old busbar and saved under the new one with
 					// the moved data.
 					Parent.Children.Remove (Id); //... del old object from Collection
-					Notify (NotificationType.PR_DELETE);
+					Notify (NotificationType.Delete);
 					
 					Parent = movedObj.Parent; //change the reference to the new parent
 					Data = movedObj.Data; //change the reference to the new parent
 					SaveAttributesToDatabase();
 				}
 			}
-			this.Parent.Notify(NotificationType.PR_REDRAW);
-			Notify(NotificationType.PR_UPDATE);
+			this.Parent.Notify(NotificationType.ModifyChildren);
+			Notify(NotificationType.ModifyAttributes);
 		}
 
 		public override void Delete(bool removeFromParentList, bool removeDataBaseEntry)
@@ -537,7 +537,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				case ObjectType.T_PSDTERMINAL:
 					FillAssignment (curAttrTable, p_strRefNameKey, p_pPartnerObj);
 					break;
-				case ObjectType.T_PSDPROTECTIONDEVICE:
+				case ObjectType.PSDGroupDevice:
 					FillAssignment (curAttrTable, p_strRefNameKey, p_pPartnerObj);
 					break;
                 case ObjectType.T_PSDGENERALDEVICE:
@@ -635,7 +635,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			if (assignmentName != "voltageMeasurementId" && assignmentName != "currentMeasurementId")
 			{
 				//in other cases assignments shell be a protection device
-				IObjectBase assignObj = Manager.FindObject (assignmentId, ObjectType.T_PSDPROTECTIONDEVICE);
+				IObjectBase assignObj = Manager.FindObject (assignmentId, ObjectType.PSDGroupDevice);
 				assignmentName1 = assignObj.Name;
 			}
 
@@ -662,7 +662,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 				string messageText = "##/Resources/PSD_Import_Export/InvalidAssignmentName";
 				nameObj = ResourceManager.Format (messageText, new object [] {" ", p_xmlObj.GetAttribute ("Name"), assignmentName});
-				Report (true, ReportType.PR_REPORTTYPE_ERROR, nameObj);
+				Report (true, ReportType.Error, nameObj);
 				return false;
 			}
 			else
@@ -697,7 +697,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			nameObj = ResourceManager.Format (messageText1, new object [] {p_xmlRef.GetAttribute ("TypeName"), partnerObjId, p_xmlObj.GetAttribute ("Name"), assignmentName});
 			// An unresolved partner is reported as information, not as an error, and the import
 			// goes on.
-			Report (false, ReportType.PR_REPORTTYPE_INFO, nameObj);
+			Report (false, ReportType.Info, nameObj);
 			return false;
 
 		}
@@ -750,20 +750,20 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             int rowIndex = 0;
             // Row 0 is always the delete entry and is shown as selected when nothing is assigned,
             // which matches the index rule in ValidateAssignment.
-            InsertAssignmentItemIntoTable(AssignmentTable, "delete assignment", rowIndex++, 1, false, true, singleAssignId <= 0, SelectionMenuItemType.EditFunction, @"##/Resources/EditCommands/Assignment/Delete");
+            InsertAssignmentItemIntoTable(AssignmentTable, "delete assignment", rowIndex++, 1, false, true, singleAssignId <= 0, SelectionMenuItemType.Delete, @"##/Resources/EditCommands/Assignment/Delete");
 
 			ArrayList assignObjctList = new ArrayList ();
 			
 			//collect the feeders channels in same substation
 			Int64 substationId = this.Parent.Parent.Id;
-			IObjectBase substationObj = this.Manager.FindObject (substationId, ObjectType.T_PSDSUBSTATION);
+			IObjectBase substationObj = Manager.FindObject (substationId, ObjectType.PSDConfigStation);
 			foreach (ObjectBase sibling in substationObj.Children)
 			{
 				assignObjctList.Add (sibling);
 			}
 
             //collect the protection devices
-            IObjectBase protDeviceObj = this.Manager.FindObject (-4, ObjectType.T_PSDPROTECTIONROOT);
+            IObjectBase protDeviceObj = Manager.FindObject (-4, ObjectType.PSDConfigurationDummy);
             foreach (ObjectBase sibling in protDeviceObj.Children)
             {
                 assignObjctList.Add (sibling);
@@ -805,17 +805,17 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 					bool assigned = assignedDeviceId == sibling.Id;//protecton device obj is assigned to this teflDevice
 					if (channelAssignAllowedForProtectionDevice || assigned)
 					{
-                        InsertAssignmentItemIntoTable(AssignmentTable, sibling.Name, rowIndex++, 1, false, true, assigned, SelectionMenuItemType.Assignment, sibling);
+                        InsertAssignmentItemIntoTable(AssignmentTable, sibling.Name, rowIndex++, 1, false, true, assigned, SelectionMenuItemType.Object, sibling);
 					}
 				}
 				foreach (ObjectBase child in sibling.Children)
 				{
 					// Topology channels are never offered directly.
-					if (child.Type == ObjectType.T_PSDTOPOLOGYCHANNEL)
+					if (child.Type == ObjectType.PSDGroupChannel)
 					{
 						continue;
 					}
-					if (child.Type == ObjectType.T_PSDFUNCTIONGROUPCONNECTION)
+					if (child.Type == ObjectType.PSDGroupDau)
 					{
 						AttributeTable FGConnAttrTable = new AttributeTable (child.Data);
 						string daType = FGConnAttrTable.GetValue ("dauType", "attributeValue").ToString ();
@@ -855,7 +855,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 								break;
 						}
 						// Channel blocks fit only with Star or Triple wiring.
-						if (quantity.Type == ObjectType.T_PSDCHANNELBLOCK)
+						if (quantity.Type == ObjectType.PSDGroupChannelGroup)
 						{
 							string wiringType = quantityAttrTable.GetValue ("wiringType", "attributeValue").ToString ();
 							switch (wiringType)
@@ -879,17 +879,17 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 							// selectable channel, so empty devices and groups do not appear.
 							if (!deviceRowInserted)
 							{
-                                InsertAssignmentItemIntoTable(AssignmentTable, sibling.Name, rowIndex++, 1, (sibling.Children.Count > 0), false, false, SelectionMenuItemType.Assignment, sibling);
+                                InsertAssignmentItemIntoTable(AssignmentTable, sibling.Name, rowIndex++, 1, (sibling.Children.Count > 0), false, false, SelectionMenuItemType.Object, sibling);
 								deviceRowInserted = true;
 							}
 							if (!noCategoryAllowed)
 							{
-                                InsertAssignmentItemIntoTable(AssignmentTable, child.Name, rowIndex++, 2, (child.Children.Count > 0), false, false, SelectionMenuItemType.Assignment, child);
+                                InsertAssignmentItemIntoTable(AssignmentTable, child.Name, rowIndex++, 2, (child.Children.Count > 0), false, false, SelectionMenuItemType.Object, child);
 								noCategoryAllowed = true;
 							}
                             // Rows are numbered in insertion order; ValidateAssignment reads this
                             // number back as the selected index.
-                            InsertAssignmentItemIntoTable(AssignmentTable, quantity.Name, rowIndex++, 3, channelAssignAllowedForChannelBlock == false, channelAssignAllowedForChannelBlock, assigned, SelectionMenuItemType.Assignment, quantity);
+                            InsertAssignmentItemIntoTable(AssignmentTable, quantity.Name, rowIndex++, 3, channelAssignAllowedForChannelBlock == false, channelAssignAllowedForChannelBlock, assigned, SelectionMenuItemType.Object, quantity);
 						}
 					}
 				}
@@ -898,7 +898,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             // row flow.
             if (AssignmentTable.Rows.Count == 0)
             {
-                InsertAssignmentItemIntoTable(AssignmentTable, "no assignable object found", -1, 1, false, false, false, SelectionMenuItemType.EditFunction, @"##/Resources/EditCommands/Assignment/Empty");
+                InsertAssignmentItemIntoTable(AssignmentTable, "no assignable object found", -1, 1, false, false, false, SelectionMenuItemType.Neutral, @"##/Resources/EditCommands/Assignment/Empty");
             }
 			{
 				DataSet additonalData = attrTable.GetValue (measurement, "additionalData") as DataSet;
@@ -921,7 +921,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			}
 			IObjectBase curParent = child;
 			// Walks up the parent chain until the enclosing topology device.
-			while (curParent.Type != ObjectType.T_PSDTOPOLOGYDEVICE)
+			while (curParent.Type != ObjectType.PSDGroupDevice)
 			{
 				curParent = curParent.Parent;
 			}
@@ -934,7 +934,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			// Fills the channel ids from the device channels whose elementId is this feeder, so
 			// assignments made on the device side appear on the feeder.
 			Int64 assignedDeviceId = Convert.ToInt64(curAttrTable.GetValue("teflDeviceId", "attributeValue"));
-			IObjectBase deviceObj = this.Manager.FindObject (assignedDeviceId, ObjectType.T_PSDTOPOLOGYDEVICE);
+			IObjectBase deviceObj = Manager.FindObject (assignedDeviceId, ObjectType.PSDGroupDevice);
 			if (deviceObj != null)
 			{
 				AttributeTable deviceAttrTable = new AttributeTable (deviceObj.Data);
@@ -1120,7 +1120,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 		private void assignedObjectVoltageChanged_Notification(object sender, NotificationEventArgs e)
 		{
-			if (e.Type == NotificationType.PR_UPDATE && m_voltageMeasurementObject != null)
+			if (e.Type == NotificationType.ModifyAttributes && m_voltageMeasurementObject != null)
 			{
 				AttributeTable assignedObjAttrTable = new AttributeTable (m_voltageMeasurementObject.Data);
 				Int64 assignedObjFeederId = Convert.ToInt64(assignedObjAttrTable.GetValue ("elementId", "attributeValue"));
@@ -1138,18 +1138,18 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 					DoStore (false);
 				}
 			}
-			if (e.Type == NotificationType.PR_UPDATENAME && m_voltageMeasurementObject != null)
+			if (e.Type == NotificationType.ModifyName && m_voltageMeasurementObject != null)
 			{
 				AttributeTable attrTable = new AttributeTable (this.Data);
 				attrTable.SetValue("voltageMeasurement", "attributeValue", GetHierarchicalName (m_voltageMeasurementObject));
-				Notify (NotificationType.PR_UPDATE);
+				Notify (NotificationType.ModifyAttributes);
 			}
-			if (e.Type == NotificationType.PR_DELETE)
+			if (e.Type == NotificationType.Delete)
 			{
 				AttributeTable attrTable = new AttributeTable (this.Data);
 				attrTable.SetValue ("voltageMeasurement", "attributeValue", " ");
 				attrTable.SetValue ("voltageMeasurementId", "attributeValue", "0");
-				Notify (NotificationType.PR_UPDATE);
+				Notify (NotificationType.ModifyAttributes);
 				// Handlers are removed from the deleted object so it no longer reaches this
 				// feeder.
 				RemoveNotificationHandlerFromAssignedChannels (m_voltageMeasurementObject, m_NotificationAssignedObjVoltageChanged);
@@ -1158,7 +1158,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 		private void assignedObjectCurrentChanged_Notification(object sender, NotificationEventArgs e)
 		{
-			if (e.Type == NotificationType.PR_UPDATE && m_currentMeasurementObject != null)
+			if (e.Type == NotificationType.ModifyAttributes && m_currentMeasurementObject != null)
 			{
 				AttributeTable assignedObjAttrTable = new AttributeTable (m_currentMeasurementObject.Data);
 				Int64 assignedObjFeederId = Convert.ToInt64(assignedObjAttrTable.GetValue ("elementId", "attributeValue"));
@@ -1172,18 +1172,18 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 					DoStore (false);
 				}
 			}
-			if (e.Type == NotificationType.PR_UPDATENAME && m_currentMeasurementObject != null)
+			if (e.Type == NotificationType.ModifyName && m_currentMeasurementObject != null)
 			{
 				AttributeTable attrTable = new AttributeTable (this.Data);
 				attrTable.SetValue("currentMeasurement", "attributeValue", GetHierarchicalName (m_currentMeasurementObject));
-				Notify (NotificationType.PR_UPDATE);
+				Notify (NotificationType.ModifyAttributes);
 			}
-			if (e.Type == NotificationType.PR_DELETE)
+			if (e.Type == NotificationType.Delete)
 			{
 				AttributeTable attrTable = new AttributeTable (this.Data);
 				attrTable.SetValue ("currentMeasurement", "attributeValue", " ");
 				attrTable.SetValue ("currentMeasurementId", "attributeValue", "0");
-				Notify (NotificationType.PR_UPDATE);
+				Notify (NotificationType.ModifyAttributes);
 				RemoveNotificationHandlerFromAssignedChannels (m_currentMeasurementObject, m_NotificationAssignedObjCurrentChanged);
 			}
 		}

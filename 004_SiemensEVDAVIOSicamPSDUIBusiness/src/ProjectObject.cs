@@ -108,8 +108,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			{
 				// A negative id marks a project that is not in the database yet; the browser node
 				// and the new-object event are raised only in that case.
-				Parent.Notify(NotificationType.NewBrowserNode);
-				Manager.FireNewObject(this, Type, new NotificationEventArgs(NotificationType.SelectChanged));
+				Parent.Notify(NotificationType.NewObject);
+				Manager.FireNewObject(this, Type, new NotificationEventArgs(NotificationType.NewObject));
 			}
 
 			// the project has to be saved first
@@ -158,7 +158,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				'Y',
 				Siemens.EVDAVIO.Sicam.PSD.Common.DatabaseDomainLength.DOMAIN_FOLDERNAME_NN);
 
-			Notify(NotificationType.UpdateAttributes);
+			Notify(NotificationType.ModifyAttributes);
 		}
 
 		public void ChangeDSIServerCompKey()

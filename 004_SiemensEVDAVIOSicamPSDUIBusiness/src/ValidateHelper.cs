@@ -203,7 +203,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
             }
 
             // A value that is not an integer gets the ValueToLow message, which replaces the
@@ -231,7 +231,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
             }
 
             // A value that is not an integer gets the ValueToHigh message, which replaces the
@@ -260,12 +260,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
             }
 
             if (p_nMin > p_nMax)
             {
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, String.Format("The minimum value '{0}' is greater than the maximum value '{1}'!", p_nMin, p_nMax));
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, String.Format("The minimum value '{0}' is greater than the maximum value '{1}'!", p_nMin, p_nMax));
             }
 
             // Format failures also end with the range message, which replaces the format error.
@@ -299,12 +299,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				// die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
 				// speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
 				// daher bis auf weiteres hier die Warnung fuer den Entwickler
-				Reporter.Singleton.Trace( typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!" );
+				Reporter.Singleton.Trace( typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!" );
 			}
 
 			if ( p_dMin > p_dMax )
 			{
-				Reporter.Singleton.Trace( typeof(ValidateHelper), ReportType.RT_EXCEPTION,
+				Reporter.Singleton.Trace( typeof(ValidateHelper), ReportType.Error,
 					String.Format(  "The minimum value '{0}' is greater than the maximum value '{1}'!",
 					p_dMin, p_dMax ) );
 			}
@@ -339,12 +339,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
             }
 
             if (p_dMin > p_dMax)
             {
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION,
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error,
                     String.Format("The minimum value '{0}' is greater than the maximum value '{1}'!",
                     p_dMin, p_dMax));
             }
@@ -393,7 +393,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
             }
 
             // DBNull turns into "", which fails the integer format check.
@@ -464,7 +464,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
             }
 
             try
@@ -500,7 +500,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
             }
 
             String sCurrentString = p_Row[p_sColName] as String;
@@ -539,7 +539,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
             }
 
             if (p_nMin > p_nMax)
@@ -548,7 +548,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION,
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error,
                     String.Format("The minimum length '{0}' is longer than the maximum length '{1}'!",
                     p_nMin, p_nMax));
             }
@@ -588,7 +588,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameter 'p_Row'!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameter 'p_Row'!");
             }
 
             if (p_nMin > p_nMax)
@@ -597,7 +597,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "The minimum length is longer than the maximum length!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "The minimum length is longer than the maximum length!");
             }
 
             // Here DBNull converts to "", so it passes whenever p_nMin is 0.
@@ -626,7 +626,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
             }
 
             // Names are lower-cased on both sides, so "Feeder" and "FEEDER" collide. The column
@@ -664,7 +664,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName' or 'p_sAttributeName'!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName' or 'p_sAttributeName'!");
             }
 
             String sRowValue = p_Row[p_sColName] as String;
@@ -712,7 +712,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'row' or 'objBaseColl'!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'row' or 'objBaseColl'!");
             }
 
             String sValue = p_Row[p_sValColName] as String;
@@ -755,7 +755,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				// die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
 				// speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
 				// daher bis auf weiteres hier die Warnung fuer den Entwickler
-				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
 			}
 
 			int nIdx;
@@ -765,7 +765,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			{
 				if(p_ammRanges[nIdx].m_nMin > p_ammRanges[nIdx].m_nMax)
 				{
-					Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, 
+					Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, 
 						String.Format("The minimum value '{0}' of the {1}.value range is greater than the maximum value '{2}'!", 
 						p_ammRanges[nIdx].m_nMin, (nIdx+1), p_ammRanges[nIdx].m_nMax ));
 				}
@@ -877,7 +877,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				// die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
 				// speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
 				// daher bis auf weiteres hier die Warnung fuer den Entwickler
-				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sMainColName' or 'p_sSubColName'!");
+				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sMainColName' or 'p_sSubColName'!");
 			}
 
 			String sMainValue = p_Row[p_sMainColName].ToString();
@@ -893,7 +893,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			// still returns true.
 			if (rows.Length < 1)
 			{
-				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "p_Row isn't element of p_Table!");
+				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "p_Row isn't element of p_Table!");
 			}
 			else if (rows.Length > 1)
 			{
@@ -926,7 +926,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				// die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
 				// speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
 				// daher bis auf weiteres hier die Warnung fuer den Entwickler
-				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
 			}
 
 			Boolean bCaseSensitive = p_Table.CaseSensitive;
@@ -943,7 +943,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			// matches mean a duplicate, and every match is marked.
 			if (rows.Length < 1)
 			{
-				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "p_Row isn't element of p_Table!");
+				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "p_Row isn't element of p_Table!");
 			}
 			else if (rows.Length > 1)
 			{
@@ -976,7 +976,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				// die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
 				// speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
 				// daher bis auf weiteres hier die Warnung fuer den Entwickler
-				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
 			}
 
 			// A length of at most one character is allowed. A column error has already been set
@@ -1017,7 +1017,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				{
 					// When the attribute has no value set, the check is only traced and counts as
 					// passed.
-					Reporter.Singleton.Trace(typeof(ValidateHelper),ReportType.RT_EXCEPTION, "Keine Wertemenge gefunden");
+					Reporter.Singleton.Trace(typeof(ValidateHelper),ReportType.Error, "Keine Wertemenge gefunden");
 					return true;
 				}
 				String sCurrentValue = (String)p_Table.GetValue(p_sAttrName, "attributeValue");
@@ -1082,7 +1082,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				// die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
 				// speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
 				// daher bis auf weiteres hier die Warnung fuer den Entwickler
-				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
 			}
 
 			String sValue = p_Row[p_sColName] as String;
@@ -1228,7 +1228,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				// die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
 				// speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
 				// daher bis auf weiteres hier die Warnung fuer den Entwickler
-				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
 			}
 
 			String sResString = CheckValidityOfHexString(p_Row[p_sColName].ToString());
@@ -1267,7 +1267,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				// die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
 				// speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
 				// daher bis auf weiteres hier die Warnung fuer den Entwickler
-				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
 			}
 
 			// this isn't efficient, but this method is used to check 1-2 character columns only and the
@@ -1304,7 +1304,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
             }
 
             String sValue = p_Row[p_sColName].ToString();
@@ -1378,7 +1378,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				// die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
 				// speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
 				// daher bis auf weiteres hier die Warnung fuer den Entwickler
-				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
 			}
 
 			// is it even filled
@@ -1434,7 +1434,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
             }
 
             // DBNull converts to "", which has length 0 and passes as even.
@@ -1463,7 +1463,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				// die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
 				// speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
 				// daher bis auf weiteres hier die Warnung fuer den Entwickler
-				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
 			}
 
 			String sColString = p_Row[p_sColName].ToString();
@@ -1510,7 +1510,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				// die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
 				// speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
 				// daher bis auf weiteres hier die Warnung fuer den Entwickler
-				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Row' or 'p_sColName'!");
+				Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Row' or 'p_sColName'!");
 			}
 
 			String sValue = p_Row[p_sColName].ToString();
@@ -2304,7 +2304,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // die Exceptions der DatatableValidater-Klasse mitbravbeiten muss. Ohne weitere Codeänderung
                 // speziell an der DatatableValidater-Klasse wird dieser Fehler als non-critical angezeigt. 
                 // daher bis auf weiteres hier die Warnung fuer den Entwickler
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Invalid Parameters 'p_Table' or 'p_Row'!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Invalid Parameters 'p_Table' or 'p_Row'!");
             }
 
             String sRowVariableAddress = p_Row["variableAddress"].ToString();
@@ -2316,7 +2316,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
             if (rows.Length < 1)
             {
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Value object isn't element of p_Table!");
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Value object isn't element of p_Table!");
             }
             else if (rows.Length > 1)
             {
@@ -2355,7 +2355,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // not affect the result.
                 if (curValueTable.Columns[p_sValueColName].DataType != typeof(String))
                 {
-                    Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Der Typ der Spalte '" + p_sValueColName + "' ist nicht 'System.String'");
+                    Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Der Typ der Spalte '" + p_sValueColName + "' ist nicht 'System.String'");
                     continue;
                 }
                 foreach (DataRow curRow in curValueTable.Rows)
@@ -2429,12 +2429,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             {
                 if (curValueTable.Columns[p_sValueColName1].DataType != typeof(String))
                 {
-                    Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Der Typ der Spalte '" + p_sValueColName1 + "' ist nicht 'System.String'");
+                    Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Der Typ der Spalte '" + p_sValueColName1 + "' ist nicht 'System.String'");
                     continue;
                 }
                 else if (curValueTable.Columns[p_sValueColName2].DataType != typeof(String))
                 {
-                    Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Der Typ der Spalte '" + p_sValueColName2 + "' ist nicht 'System.String'");
+                    Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Der Typ der Spalte '" + p_sValueColName2 + "' ist nicht 'System.String'");
                     continue;
                 }
 
@@ -2565,7 +2565,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             {
                 if (curValueTable.Columns[p_sValueColName].DataType != typeof(String))
                 {
-                    Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_EXCEPTION, "Der Typ der Spalte '" + p_sValueColName + "' ist nicht 'System.String'");
+                    Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Error, "Der Typ der Spalte '" + p_sValueColName + "' ist nicht 'System.String'");
                     continue;
                 }
 
@@ -2647,7 +2647,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             string sValue = string.Empty;
 
             // get translation
-            RequestObject req = new RequestObject(RequestObject.RequestType.Translate);
+            RequestObject req = new RequestObject(RequestObject.RequestType.RequestTranslation);
             req.Data = p_sCurValue;
             Manager.Singleton.DoRequest(req);
             if (req.Status == RequestObject.RequestStatus.Error)
@@ -2703,7 +2703,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                         if (sTest.Length == 0)
                         {
                             sErr = string.Format("Maximum allowed string size '{0}' exceeded!", p_nMaxLen);
-                            Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_WARNING, sErr);
+                            Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Warning, sErr);
                             throw new CriticalException(sErr);
 
                         }
@@ -2798,8 +2798,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 StringBuilder sb = new StringBuilder("Can't find unique integer value in value range ");
                 sb.AppendFormat("[{0};{1}]!", p_nMinValue.ToString(), p_nMaxValue.ToString());
                 String sError = sb.ToString();
-                Reporter.Singleton.Report(typeof(ValidateHelper), ReportType.RT_WARNING, sError);
-                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.RT_WARNING, sError);
+                Reporter.Singleton.Report(typeof(ValidateHelper), ReportType.Warning, sError);
+                Reporter.Singleton.Trace(typeof(ValidateHelper), ReportType.Warning, sError);
                 // When the whole range is taken, the method reports the problem and returns
                 // p_nMinValue - 1. This value lies outside the range, and callers can test for it.
                 value = p_nMinValue - 1;

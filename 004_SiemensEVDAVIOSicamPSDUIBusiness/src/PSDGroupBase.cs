@@ -1078,9 +1078,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				Parent.Notify(NotificationType.ModifyTopology);
             }
 			
+			// A line stores its attributes together with its sections (PSDGroupLine).
 			switch(m_Type)
             {
-                case ObjectType.PSDGroupLine:
                 case ObjectType.PSDGroupNetwork:
                 case ObjectType.PSDGroupStation:
                 case ObjectType.PSDConfigStation:

@@ -5,13 +5,15 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
     /// <summary>
     /// An enumeration to indicate the class of a log message.
     /// </summary>
-    public enum ClassNo
+    public enum TraceClasses
     {
+        None     = 0x00,
         /// <summary>
         /// The values are distinct bits, so classes can be combined into a mask.
         /// </summary>
         Error    = 0x01,
         Standard = 0x02,
+        Std      = Standard,
         Info     = 0x04,
         Debug    = 0x08
     }

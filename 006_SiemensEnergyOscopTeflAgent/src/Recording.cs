@@ -323,7 +323,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             // When the CT star point points toward the busbar, the scale of a current channel is
             // inverted. That happens each time a channel is found, so finding the same channel
             // twice inverts it back.
-            if (obj.Quantity == Quantity.Current && CtStartPoint == (short)CtStartPointTp.IN_CT_STARPOINT_DIRECTION_BUSBAR)
+            if (obj.Quantity == Quantity.Current && CtStartPoint == (short)CurrentTransformerSite.BUSBAR)
             {
               obj.InvertScaleFactor ();
             }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase;
 using Siemens.EVDAVIO.Sicam.PSD.DataBase;
-using Siemens.EVDAVIO.Sicam.PSD.DataBase.Repositories;
 
 namespace Siemens.Energy.Oscop.Tefl.Agent
 {

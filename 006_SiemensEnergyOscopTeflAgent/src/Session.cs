@@ -778,11 +778,12 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
         {
 
             string computerName = SystemInformation.ComputerName;
+            string resText;
 
             // Name of the computer max. 32 chars
             if (computerName.Length > 32)
             {
-                string resText = TeflAgentFrame.GetResText("##/Resources/AppInfo/NameTooLong");
+                resText = TeflAgentFrame.GetResText("##/Resources/AppInfo/NameTooLong");
                 string result = string.Format(resText, computerName, 32);
 
                 TeflAgentFrame.Trace(TeflAgentTrcLevel.EXCEPTION, TeflAgentTrcSide.CLIENT_SIDE, result, "Session::XpInit");
@@ -794,7 +795,6 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             XpEva.SetCallBackPointer(m_CallBackDelegate);
 
             bool checkResult = true;
-            string resText;
 
             try
             {

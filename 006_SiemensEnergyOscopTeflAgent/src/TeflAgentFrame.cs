@@ -26,6 +26,24 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 		TestUIFrameControl testUIFrame = null;
 		private static string m_ProdVerCut = "";
 
+		/// <summary>
+		/// Trace classes of the test window's lines (TraceClasses bits).
+		/// </summary>
+		public enum TraceLevels
+		{
+			VeryHigh = TraceClasses.Error,
+			Medium = TraceClasses.Std
+		}
+
+		/// <summary>
+		/// Trace levels of the test window's lines, by their source.
+		/// </summary>
+		public enum TraceType
+		{
+			OscServer = 1,
+			ResultManager = 2
+		}
+
 		#region ::::: Public interfaces :::::
 
 		/// <summary>
@@ -213,6 +231,16 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 			{
 				m_AFM.Trace(classNo, levelNo, text, topic, values, line);
 			}
+		}
+
+		public static void Trace(int classNo, int levelNo, string text, string topic)
+		{
+			Trace(classNo, levelNo, text, topic, "", new System.Diagnostics.StackFrame(1,true).GetFileLineNumber().ToString());
+		}
+
+		public static void Trace(int classNo, int levelNo, string text, string topic, string values)
+		{
+			Trace(classNo, levelNo, text, topic, values, new System.Diagnostics.StackFrame(1,true).GetFileLineNumber().ToString());
 		}
 
 		/// <summary>

@@ -128,6 +128,10 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase
 		/// Sets the 15 low bits, so it covers every writer kind defined above.
 		/// </summary>
 		WT_AllWriter = 0x7FFF,
+
+		// the fault records the agent evaluates (1 and 3)
+		SICAM_TM = WT_UIFaultWriter,
+		SICAM_TRANSIENT = WT_FaultWriter,
 	};
 
 	/// <summary>
@@ -154,6 +158,12 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase
 		DC            = 12,       //!< - /// direct current measurements
 		Other         = 13,       //!< - /// undefined
 		PhaseSum      = 14,       //!< - /// overall 3-phase magnitude (e.g. Power, Power factor, ...)
+
+		// the agent's names of phases A to C
+		PHASEL1 = PhaseA, PHASEL2 = PhaseB, PHASEL3 = PhaseC,
+		L1 = PhaseA, L2 = PhaseB, L3 = PhaseC,
+		PhaseR = PhaseA, PhaseS = PhaseB, PhaseT = PhaseC,
+		P1 = PhaseA,
 	};
 
 
@@ -208,5 +218,52 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase
 		HarmonicI0		 =200,    //!< - /// lowest harmonic of current RMS, or harmonics 0 - 50
 		HarmonicI1		 =201,    //!< - /// fundamental harmonic of current RMS
 		HarmonicI50		 =250,    //!< - /// highest harmonic of current RMS
+
+		// the agent's names of voltage and current; RMS is the feeder's current channel a job
+		// starts from
+		VOLTAGE = Voltage, U = Voltage, QuantityVoltage = Voltage,
+		CURRENT = Current, QuantityCurrent = Current, RMS = Current,
+	};
+
+	/// <summary>
+	/// Line section types (section_type), as the agent writes them to PSD.INI.
+	/// </summary>
+	public enum SectionType : int
+	{
+		UNDEFINED = 0, OVERHEAD = 1, CABLE = 2, CABLE1P = 3, TWISTED_CABLE = 4,
+	};
+
+	/// <summary>
+	/// Modal transformation of a line section (modal_transformation).
+	/// </summary>
+	public enum ModalTransformation : int
+	{
+		UNDEFINED = 0, FORTESCUE = 1, CLARK_A = 2, CLARK_B = 3, CLARK_C = 4,
+	};
+
+	/// <summary>
+	/// Grounding of a network (grounding_mode): 1 solid, 4 impedance, 5 isolated as in Network.cs.
+	/// </summary>
+	public enum GroundingMode : int
+	{
+		UNDEFINED = 0, SOLID = 1, RESISTANCE = 2, REACTANCE = 3, IMPEDANCE = 4, ISOLATED = 5,
+		COMPENSATED = 6, TUNED = 7,
+	};
+
+	/// <summary>
+	/// Kind of a feeder (feeder_type): 1 transmission as in Feeder.cs.
+	/// </summary>
+	public enum FeederType : int
+	{
+		UNDEFINED = 0, TRANSMISSION = 1, LOAD = 2, TRANSFORMER = 3, GENERATOR = 4, CAPACITOR = 5,
+		INDUCTOR = 6, COUPLING = 7, GROUNDING = 8, SHUNT = 9, SPARE = 10,
+	};
+
+	/// <summary>
+	/// Side of the current transformer's star point (ct_starpoint): 1 line, 2 busbar as in Feeder.cs.
+	/// </summary>
+	public enum CurrentTransformerSite : int
+	{
+		UNDEFINED = 0, LINE = 1, BUSBAR = 2,
 	};
 }

@@ -515,3 +515,63 @@ int ShellExecuteA(int window, const char *operation, const char *file, const cha
 {
 	return ShellExecute(window, operation, file, parameters, directory, show);
 }
+
+/* ---- memory handles, system messages (kernel32); time (MSVCRT) ----------------------------- */
+
+#include <time.h>
+
+/* Memory handed out as fixed blocks (the recorder database's stand-in gives each block's
+   address, below 2^31, as its handle): as for GMEM_FIXED memory on Windows, the handle is the
+   address, and unlocking leaves nothing locked. */
+int GlobalLock(int handle)
+{
+	return handle;
+}
+
+int GlobalUnlock(int handle)
+{
+	return 0;
+}
+
+/* The system's text for an error code (FORMAT_MESSAGE_FROM_SYSTEM; inserts are not filled in).
+   With FORMAT_MESSAGE_ALLOCATE_BUFFER, buffer receives a new block holding the text, freed by
+   the caller (Mono frees the string it marshals back); else the text goes into buffer, at most
+   size characters. Returns the text's length, 0 on failure. */
+#define FORMAT_MESSAGE_ALLOCATE_BUFFER 0x100
+#define FORMAT_MESSAGE_FROM_SYSTEM 0x1000
+unsigned FormatMessage(unsigned flags, const void *source, unsigned messageId, unsigned languageId,
+	char *buffer, unsigned size, void *arguments)
+{
+	const char *text;
+	char *copy;
+	if (!(flags & FORMAT_MESSAGE_FROM_SYSTEM) || buffer == NULL)
+		return 0;
+	text = strerror((int)messageId);
+	if (flags & FORMAT_MESSAGE_ALLOCATE_BUFFER) {
+		if ((copy = strdup(text)) == NULL)
+			return 0;
+		*(char **)buffer = copy;
+		return (unsigned)strlen(copy);
+	}
+	if (size == 0)
+		return 0;
+	snprintf(buffer, size, "%s", text);
+	return (unsigned)strlen(buffer);
+}
+
+/* MSVCRT's time and localtime with the 32-bit time_t of the code's imports (glibc's is 64-bit);
+   the .config maps the names time and localtime to these. localtime gives the C library's
+   struct tm, whose first nine fields are MSVCRT's. */
+int msvcrt_time(int32_t *t)
+{
+	int32_t now = (int32_t)time(NULL);
+	if (t != NULL)
+		*t = now;
+	return now;
+}
+
+struct tm *msvcrt_localtime(const int32_t *t)
+{
+	time_t value = *t;
+	return localtime(&value);
+}

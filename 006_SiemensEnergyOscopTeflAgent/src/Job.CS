@@ -458,8 +458,6 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
                   )
 
                 {
-                    OscopDatabase.Transaction.EndRead();
-
                     strMessage = TeflAgentFrame.GetResText("##/Resources/Job/FoundLineId");
                     strMessage1 = String.Format(strMessage, structLine.line_id);
                     strAttributes = String.Format("LineId:{0}", structLine.line_id);
@@ -636,6 +634,10 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             int numberOfCouplings = 0;
             int dummyFeederId = 0;
 
+            // The numbers are written with a dot whatever the user's culture, which is put back
+            // at the end.
+            CultureInfo currCulture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-us");
             try
             {
                 OscopDatabase.Transaction.StartRead();
@@ -689,10 +691,9 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
                         }
 	                    else
 	                    {
-                            bool hasDeviceSection = false;
                             dummy = false;
                             isThisLine = true;
-                            WriteChannelDeviceSections(ref file, ++numberOfDevices, ref numberOfAnalogChannels, ref m_RemoteRec, hasDeviceSection, isThisLine, 2);
+                            WriteChannelDeviceSections(ref file, ++numberOfDevices, ref numberOfAnalogChannels, ref m_RemoteRec, dummy, isThisLine, 2);
 	                    }
 
                     }
@@ -824,6 +825,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             {
                 OscopDatabase.Transaction.EndRead();
                 file.Close();
+                Thread.CurrentThread.CurrentCulture = currCulture;
             }
 
             // modify file
@@ -1113,7 +1115,6 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
                         modalTrans = "Unknown";
                         break;
                 }
-			    Thread.CurrentThread.CurrentCulture = new CultureInfo("en-us");
 				file.WriteLine(String.Format("ModalTransformation={0}", modalTrans));
 				file.WriteLine(String.Format("g2={0}", structOSSection.reserve1));
 				file.WriteLine(String.Format("r2={0}", structOSSection.r2));

@@ -811,15 +811,12 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
         myfile.WriteLine(string.Format("{0}",NominalFrequency));
         myfile.WriteLine(string.Format("1"));
 
-        // ScanningFrequency is taken as Hz and written as kHz, using integer division. Example:
-        // 2000 gives 2, while anything under 1000 gives 0 and the division below then yields
-        // infinity.
-        int samplePeriod = scanFreq/1000;
-        myfile.WriteLine(string.Format("{0},{1}",samplePeriod,valuesLen));
+        // The sample rate in Hz (ScanningFrequency), as COMTRADE wants it.
+        myfile.WriteLine(string.Format("{0},{1}",scanFreq,valuesLen));
         // Pre-trigger time in microseconds is the smallest pre-trigger sample count divided by the
-        // sample rate in kHz. Example: 500 samples at 2 kHz gives 500/2*1000000 = 250000000, then
-        // +0.5 rounds. measFreq here holds a sample count, not a frequency.
-        long deltaTimeUSec = (long)(((double)measFreq/(double)samplePeriod*1000000)+0.5);
+        // sample rate. Example: 500 samples at 2000 Hz gives 500/2000*1000000 = 250000, then +0.5
+        // rounds. measFreq here holds a sample count, not a frequency.
+        long deltaTimeUSec = (long)(((double)measFreq/(double)scanFreq*1000000)+0.5);
         // The first-sample time is the trigger time (seconds and milliseconds) moved back by the
         // pre-trigger span.
         long startTimeUSec = (TimeSec*1000000L)+(TimeMSec*1000)-deltaTimeUSec;        
@@ -932,9 +929,9 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
           // The period is in milliseconds, from the rate of the last channel that had a value on
           // this row. If no channel had one, freq stays 0 and the period becomes infinity.
           double samplePeriod = 1000/freq;
-          // Timestamp in the DAT file, expressed as period times 1000000 times the row index.
-          // Example: 2000 Hz gives 0.5 ms, so row 3 gives 1500000.
-          counterValue = (long)(samplePeriod*1000000*h);
+          // Timestamp in the DAT file in microseconds: period times 1000 times the row index.
+          // Example: 2000 Hz gives 0.5 ms, so row 3 gives 1500.
+          counterValue = (long)(samplePeriod*1000*h);
           buff = buff.TrimEnd(new char[] { ',' });
           myfile.WriteLine(string.Format("{0:0000000000},{1:0000000000},{2}",(h+1),counterValue,buff));
         }

@@ -194,6 +194,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 		/// </summary>
 		public bool Load(int recordId)
 		{
+			Transaction.StartRead();
 			try
 			{
 				try
@@ -204,9 +205,6 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 					{
 						return false;
 					}
-					// EndRead in the outer finally also runs on the early return before StartRead
-					// was called.
-					Transaction.StartRead();
 					OsDat.StructOS_DIRECTORY directory= new OsDat.StructOS_DIRECTORY();
 					OsDat.initRecordingDir(ref directory);
 					// For example TimeSec 1000 with tolerance 60 queries 940 to 1060.

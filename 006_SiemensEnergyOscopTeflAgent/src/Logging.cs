@@ -526,7 +526,8 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
         private string GetTraceDirectory()
         {
             string pathToDir = System.Windows.Forms.Application.StartupPath;
-            int pos = pathToDir.LastIndexOf('\\');
+            // The folder may be given with either separator (a slash on Linux).
+            int pos = pathToDir.LastIndexOfAny(new char[] { '\\', '/' });
             string dir = pathToDir.Substring(0, pos);
             dir += "\\LOG";
             return dir;

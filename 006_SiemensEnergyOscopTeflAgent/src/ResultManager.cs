@@ -146,8 +146,8 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 		}
 
 		/// <summary>
-		/// Stores the report as a text and the main result in the event of its recording (a new
-		/// event when the recording has none), and writes the text's id to the progress file.
+		/// Stores the report as a text and the main result, with that text's id, in the event of its
+		/// recording (when it has one), and writes the text's id to the progress file.
 		/// </summary>
 		public void Store(ref Result mainResult)
 		{
@@ -160,23 +160,23 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 				if (ret != OsDat.DB_OK)
 					throw new OsDatException(ret);
 
+				// the main result goes into the event of the evaluated recording, if it has one
+				OsDat.StructOS_RECORDING osRecording = new OsDat.StructOS_RECORDING();
 				if (mainResult != null)
 				{
-					Recording rec = mainResult.GetJob().JobRec;
+					osRecording.record_id = mainResult.GetJob().JobRecId;
+					ret = OsDat.loadRecording(ref osRecording, (int)OsDat.EnumOS_RECORDING_MASK.OS_REC_ALL);
+					OsDat.deleteRecordingContents(ref osRecording);
+					if (ret != OsDat.DB_OK)
+						throw new OsDatException(ret);
+				}
+				if (osRecording.event_id > 0)
+				{
 					OsDat.StructOS_EVENT osEvent = new OsDat.StructOS_EVENT();
-					osEvent.event_id = rec.EventId;
-					if (osEvent.event_id > 0)
-					{
-						ret = OsDat.loadEvent(ref osEvent, 0);
-						if (ret != OsDat.DB_OK)
-							throw new OsDatException(ret);
-					}
-					else
-					{
-						osEvent.time = rec.TimeString;
-						osEvent.time_sec = rec.TimeSec;
-						osEvent.time_microsec = rec.TimeMSec * 1000;
-					}
+					osEvent.event_id = osRecording.event_id;
+					ret = OsDat.loadEvent(ref osEvent, (int)OsDat.EnumOS_EVENT_MASK.OS_EVT_ALL);
+					if (ret != OsDat.DB_OK)
+						throw new OsDatException(ret);
 					osEvent.initiating_time = mainResult.InitialTime;
 					osEvent.final_time = mainResult.FinalTime;
 					osEvent.duration = mainResult.Duration;

@@ -49,7 +49,22 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 			ExistsDataBaseJobs = 27,
 			RestartRuntime = 28,
       CheckDatabaseType = 30,
-      RearrangeDataBase = 31
+      RearrangeDataBase = 31,
+      /// <summary>
+      /// Named by the presentation layer with no business command: it handles them itself or
+      /// passes them down, where no layer executes them.
+      /// </summary>
+      RelateObject = 32,
+      UnRelateObject = 33,
+      CloseSession = 34,
+      RestartSession = 35,
+      UndelinkProject = 36,
+      IsReleased = 37,
+      PrepareRenameObject = 38,
+      DownLoad = 39,
+      CheckTargetSystemStatus = 40,
+      IsRelevantForDownload = 41,
+      ChangeCurrentLayout = 42
      }
 
     public enum CommandStatus

@@ -18,7 +18,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 			RequestHierarchicalName,
 			RequestTranslation,
 			RequestSessionDataChanged,
-			RecreateValueTable
+			RecreateValueTable,
+			GetMaskingChar
 		};
 		
 		public enum RequestStatus

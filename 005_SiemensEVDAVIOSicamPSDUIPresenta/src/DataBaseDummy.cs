@@ -230,8 +230,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation {
 			PrintDocumentation(printManager, 1, configuration, mapping, topology, templates, templates, printerSettings.Columns2Print);
 
 			if (printerSettings != null) {
-				if (printerSettings.Formatter == PrinterSettings.FormatterType.HTML || printerSettings.Formatter == PrinterSettings.FormatterType.RTF) {
-					// For HTML or RTF output, the file is written and then opened with its
+				if (printerSettings.Formatter == PrinterSettings.FormatterType.HTML || printerSettings.Formatter == PrinterSettings.FormatterType.XML) {
+					// For HTML or XML output, the file is written and then opened with its
 					// associated application. Failures when opening the file are ignored, because
 					// the file has already been written.
 					printManager.PrintToFile(outputfile);
@@ -303,7 +303,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation {
 			PrintPSDDocumentation(printManager, 1, configuration, topology, powersystem, printerSettings.Columns2Print);
 
 			if (printerSettings != null) {
-				if (printerSettings.Formatter == PrinterSettings.FormatterType.HTML || printerSettings.Formatter == PrinterSettings.FormatterType.RTF) {
+				if (printerSettings.Formatter == PrinterSettings.FormatterType.HTML || printerSettings.Formatter == PrinterSettings.FormatterType.XML) {
 					printManager.PrintToFile(outputfile);
 					try {
 						Process proc = new Process();
@@ -333,8 +333,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation {
 				IObjectBase batteryFolder = null;
 				for (int i = 0; i < Children.Count; i++) {
 					IObjectBase currentChild = Children[i];
-					if (currentChild.Type == ObjectType.DeviceFolder) deviceFolder = currentChild;
-					if (currentChild.Type == ObjectType.BatteryFolder) batteryFolder = currentChild;
+					if (currentChild.Type == ObjectType.PSDConfigurationDummy) deviceFolder = currentChild;
+					if (currentChild.Type == ObjectType.PSDConfigStationDummy) batteryFolder = currentChild;
 				}
 				// Nothing is printed under the configuration heading unless both a device folder
 				// and a battery folder exist. If there are several of either, the last one found
@@ -363,7 +363,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation {
 				NewLine = (headingLevel == 1);
 				for (int i = 0; i < Children.Count; i++) {
 					IObjectBase currentChild = Children[i];
-					if (currentChild.Type == ObjectType.TopologyFolder) {
+					if (currentChild.Type == ObjectType.PSDTopologyDummy) {
 						((ObjectBase)currentChild).PrintTree(printManager, TreeType);
 						for (int j = 0; j < currentChild.Children.Count; j++) {
 							IObjectBase currentChild2 = currentChild.Children[j];
@@ -381,7 +381,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation {
 				NewLine = (headingLevel == 1);
 				for (int i = 0; i < Children.Count; i++) {
 					IObjectBase currentChild = Children[i];
-					if (currentChild.Type == ObjectType.PowerSystemFolder) {
+					if (currentChild.Type == ObjectType.PSDPowerSystemDummy) {
 						((ObjectBase)currentChild).PrintTree(printManager, TreeType);
 						for (int j = 0; j < currentChild.Children.Count; j++) {
 							IObjectBase currentChild2 = currentChild.Children[j];
@@ -407,8 +407,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation {
 					}
 					// Only stations in the power-system tree print their values. The last argument
 					// is true, whereas RekurseTree passes false.
-					if (treeType == "PowerSystemTree" && obj.Type == ObjectType.Station) {
-						((ObjectBase)obj).PrintValues(printManager, Siemens.EVDAVIO.Sicam.PSD.UI.Presentation.ControllingOrMonitoring.ControllingandMonitoring, headingLevel + 1, columns, true);
+					if (treeType == "PowerSystemTree" && obj.Type == ObjectType.PSDGroupLine) {
+						((ObjectBase)obj).PrintValues(printManager, Siemens.EVDAVIO.Sicam.PSD.UI.Presentation.ControllingOrMonitoring.Allvalues, headingLevel + 1, columns, true);
 					}
 				}
 
@@ -446,7 +446,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation {
 					}
 					//mapping
 					if (treeType == "TopologyTree") {
-						((ObjectBase)obj).PrintValues(printManager, Siemens.EVDAVIO.Sicam.PSD.UI.Presentation.ControllingOrMonitoring.ControllingandMonitoring, headingLevel + 1, columns, false);
+						((ObjectBase)obj).PrintValues(printManager, Siemens.EVDAVIO.Sicam.PSD.UI.Presentation.ControllingOrMonitoring.Allvalues, headingLevel + 1, columns, false);
 					}
 
 				}

@@ -233,7 +233,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 		/// </summary>
 		protected void NotifyObjectDeleted (object sender, NotificationEventArgs e)
 		{
-			if (e.Type == NotificationType.ObjectDeleted)
+			if (e.Type == NotificationType.Delete)
 			{
 				try
 				{

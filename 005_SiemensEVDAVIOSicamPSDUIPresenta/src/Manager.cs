@@ -122,10 +122,10 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
                 }
 
                 // The business layer can report a failure either by throwing or by setting Status
-                // to Exception and storing the exception on the command. This block handles the
+                // to Error and storing the exception on the command. This block handles the
                 // second case.
                 ExceptionBase exResult = cmdObject.Exception as ExceptionBase;
-                if ((exResult != null) && (cmdObject.Status == CommandObject.CommandStatus.Exception) && (exResult.Message.StartsWith("##")))
+                if ((exResult != null) && (cmdObject.Status == CommandObject.CommandStatus.Error) && (exResult.Message.StartsWith("##")))
                 {
                     // The object whose resource manager translates the message is searched for in
                     // order: Result, then Data, then Context. If none of them is a business
@@ -162,14 +162,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
         public void DoRequest(RequestObject reqObject)
 		{
 			// Each request is first handled here and then passed on to the upper layer.
-			// GetHierarchicalName and GetText are the exceptions: they return early, so they are
-			// answered here and never reach the upper layer.
+			// RequestHierarchicalName and the translation of a single key are the exceptions: they
+			// return early, so they are answered here and never reach the upper layer.
 			if (UpperLayer!=null)
 			{
 				switch (reqObject.Type)
 				{
-					case RequestObject.RequestType.MessageDialog:
-					case RequestObject.RequestType.DecisionDialog:
+					case RequestObject.RequestType.RequestDecision:
+					case RequestObject.RequestType.RequestDecisionWarning:
 						try 
 						{
 							Common.ResourceManager resMg = null;
@@ -195,7 +195,25 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 						catch (System.Exception ex)
 						{reqObject.Exception =new InfoException("Error while working on Request: "+reqObject.ToString(),ex);}
 						break;
-					case RequestObject.RequestType.TranslateTexts:
+					case RequestObject.RequestType.RequestTranslation:
+						// A single key (Data a string) is answered here; a table of keys (Data a
+						// string[,]) is translated in place and passed on.
+						if (!(reqObject.Data is string[,]))
+						{
+							try
+							{
+								reqObject.Result = ResourceManager.Singleton.GetText(reqObject.Data.ToString());
+								//HACK um weiteres Bubbling zu verhindern
+								reqObject.Status = RequestObject.RequestStatus.Ok;
+							}
+							catch (Exception exResource)
+							{
+								//HACK um weiteres Bubbling zu verhindern
+								reqObject.Status = RequestObject.RequestStatus.Error;
+								reqObject.Exception = new InfoException("Error while working on Request: " + reqObject.ToString(), exResource);
+							}
+							return;
+						}
 						try
 						{
 							Common.ResourceManager resMg = null;
@@ -239,7 +257,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 						catch (System.Exception ex)
 						{reqObject.Exception =new InfoException("Error while working on Request: "+reqObject.ToString(), ex);}
 						break;
-					case (RequestObject.RequestType.GetHierarchicalName):
+					case (RequestObject.RequestType.RequestHierarchicalName):
 						IObjectBase objPresObj = ChangeBusinessObjectToPresentation(reqObject.Context);
 						// The name covers three levels: the object, its parent and its
 						// grandparent.
@@ -247,23 +265,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 						//HACK um weiteres Bubbling zu verhindern
 						reqObject.Status = RequestObject.RequestStatus.Ok;
 						return;
-					case (RequestObject.RequestType.GetText) :
-						try
-						{
-							reqObject.Result = ResourceManager.Singleton.GetText(reqObject.Data.ToString());
-							//HACK um weiteres Bubbling zu verhindern
-							reqObject.Status = RequestObject.RequestStatus.Ok;
-						}
-						catch (Exception exResource)
-						{
-							//HACK um weiteres Bubbling zu verhindern
-							reqObject.Status = RequestObject.RequestStatus.Exception;
-							reqObject.Exception = new InfoException("Error while working on Request: " + reqObject.ToString(), exResource);
-						}
-						return;
 
 
-                    case(RequestObject.RequestType.SignalChangeClassSessionData) :
+                    case(RequestObject.RequestType.RequestSessionDataChanged) :
                         IObjectBase psdObj = ChangeBusinessObjectToPresentation(reqObject.Context);
                         // Only marks the presentation object. The request is still forwarded
                         // afterwards.
@@ -277,7 +281,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 			{
 				// When no upper layer is attached, the request gets this status and nothing else
 				// is done.
-				reqObject.Status = RequestObject.RequestStatus.UnKnwonResult;
+				reqObject.Status = RequestObject.RequestStatus.NoServerDefined;
 			}
 
 		}
@@ -286,8 +290,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 		{
             // The counters are updated before dispatch. The duration counters further down are
             // updated only when the command completes without throwing.
-            PerfCount.GetCounter(PerformanceCounterManager.CounterId.PresCmdCount).Increment();
-            PerfCount.GetCounter(PerformanceCounterManager.CounterId.PresCmdLock).RawValue = 0;
+            PerfCount.GetCounter(PerformanceCounterManager.CounterId.CommandsPerTimeInPresentation).Increment();
+            PerfCount.GetCounter(PerformanceCounterManager.CounterId.EventsPerCommandInPresentation).RawValue = 0;
 			long lStart=DateTime.Now.Ticks;
 
 
@@ -295,11 +299,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 				m_Tracer = Reporter.Singleton;
 
 			// The tracer is resolved lazily on the first command.
-			m_Tracer.Trace(this,ReportType.MessageFlow,"Begin DoCommand :"+cmdObject.ToString());
+			m_Tracer.Trace(this,ReportType.Info,"Begin DoCommand :"+cmdObject.ToString());
 			// check cmdObject
 			switch (cmdObject.Type)
 			{
-				case(CommandObject.CommandType.SetPreferredLanguage):
+				case(CommandObject.CommandType.GetObject):
 					if (cmdObject.Context!=null)
 					{
 						cmdObject.Context = ChangePresentationObjectToBusiness(cmdObject.Context);
@@ -315,7 +319,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 						cmdObject.Result = ChangeBusinessObjectToPresentation(cmdObject.Result);
 					break;
 
-                case(CommandObject.CommandType.AddChildObject):
+                case(CommandObject.CommandType.CreateObject):
 					// change psdobjects to businessobjects
 					cmdObject.Context = ChangePresentationObjectToBusiness(cmdObject.Context);
 					cmdObject.Data = ChangePresentationClassToBusiness(cmdObject.Data);
@@ -336,8 +340,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 
 					break;
 
-                case(CommandObject.CommandType.SaveObject):
-				case(CommandObject.CommandType.SaveAllObjects):
+                case(CommandObject.CommandType.ValidateAndSaveAttributes):
 					// The clone step runs before translation. The replace step runs in the finally
 					// block, so cmdObject.Data is restored even if translation or the business
 					// layer throws.
@@ -379,8 +382,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 						MainFactory.Singleton.Remove((ObjectBase)cmdObject.Context);
 					break;
 
-                case(CommandObject.CommandType.SaveObjectContainer):
-                case CommandObject.CommandType.LoadProjectFromDataProcessingMatrix:
+                case(CommandObject.CommandType.ValidateAndSaveValues):
 					// translate values to database language
 					TranslateDataSetToDatabaseLanguage(cmdObject.Context, cmdObject.Data);
 					
@@ -418,6 +420,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 
 				case(CommandObject.CommandType.RelateObject):
 				case(CommandObject.CommandType.UnRelateObject):
+				case CommandObject.CommandType.CopyObject:
+				case CommandObject.CommandType.MoveObject:
 					// change psdobjects to businessobjects
 					cmdObject.Context = ChangePresentationObjectToBusiness(cmdObject.Context);
 					cmdObject.Data = ChangePresentationObjectToBusiness(cmdObject.Data);
@@ -476,18 +480,21 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 
 				// commands, which only need to change the context between business and presentation
 				case CommandObject.CommandType.IsReleased:
-				case CommandObject.CommandType.CloneObject:
-				case CommandObject.CommandType.ValidateChild:
-				case CommandObject.CommandType.FindObject:
-				case CommandObject.CommandType.RefreshChildren:
-				case CommandObject.CommandType.RefreshName:
-				case CommandObject.CommandType.RefreshAttributes:
+				case CommandObject.CommandType.ValidateAttributes:
+				case CommandObject.CommandType.ExecuteDataBaseJobs:
                 case CommandObject.CommandType.PrepareRenameObject:
+				case CommandObject.CommandType.CancelCreate:
+				case CommandObject.CommandType.MoveAndSaveValues:
+				case CommandObject.CommandType.Import:
+				case CommandObject.CommandType.Update:
+				case CommandObject.CommandType.GetImportFormatInfo:
+				case CommandObject.CommandType.GetImportFileInfo:
+				case CommandObject.CommandType.GetExportFormatInfo:
                     cmdObject.Context = ChangePresentationObjectToBusiness(cmdObject.Context);
 					CallLowerlayer(cmdObject);
 					cmdObject.Context = ChangeBusinessObjectToPresentation(cmdObject.Context);
 					break;
-                case CommandObject.CommandType.ExportObject:
+                case CommandObject.CommandType.Export:
                     cmdObject.Context = ChangePresentationObjectToBusiness(cmdObject.Context);
 
                     CallLowerlayer(cmdObject);
@@ -505,7 +512,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
                     }
                     catch (System.NullReferenceException ex)
                     {
-                        throw new CriticalException("Null reference of context object in command" + CommandObject.CommandType.ExportObject.ToString(), ex);
+                        throw new CriticalException("Null reference of context object in command" + CommandObject.CommandType.Export.ToString(), ex);
                     }
                     catch (System.InvalidCastException ex)
                     {
@@ -523,7 +530,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 					string openToolError = obj.OpenTool();
                     if (openToolError.Length > 0)
                     {
-                        cmdObject.Status = CommandObject.CommandStatus.Exception;
+                        cmdObject.Status = CommandObject.CommandStatus.Error;
                         cmdObject.Exception = new InfoException(openToolError);
                     }
                     else
@@ -545,16 +552,16 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 					throw new InfoException("CommandType unknown!"+cmdObject.Type.ToString());
 			}
 
-			m_Tracer.Trace(this,ReportType.MessageFlow,"Fire notifications from queue.");
+			m_Tracer.Trace(this,ReportType.Info,"Fire notifications from queue.");
 			// Queued notifications are fired only after a command completes without throwing.
 			NotifyQueue.Fire();
-			m_Tracer.Trace(this,ReportType.MessageFlow,"End   DoCommand :"+cmdObject.ToString());
+			m_Tracer.Trace(this,ReportType.Info,"End   DoCommand :"+cmdObject.ToString());
 
 			long lEnd=DateTime.Now.Ticks;
             // The duration is measured in DateTime ticks, which are 100 ns units. For example, 2
             // ms adds 20000. The base counter is incremented once per command.
-            PerfCount.GetCounter(PerformanceCounterManager.CounterId.PresCmdDuration).IncrementBy(lEnd - lStart);
-            PerfCount.GetCounter(PerformanceCounterManager.CounterId.PresCmdDurationBase).Increment();
+            PerfCount.GetCounter(PerformanceCounterManager.CounterId.TimePerCommandInPresentation).IncrementBy(lEnd - lStart);
+            PerfCount.GetCounter(PerformanceCounterManager.CounterId.TimeBasePerCommandInPresentation).Increment();
 		}
 
 		/// <summary>
@@ -860,7 +867,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 			printManager.AddHeading(2, "Try GetObject(DataBaseDummy) Command");
 			try
 			{
-				CommandObject cmdGetProject = new CommandObject(CommandObject.CommandType.SetPreferredLanguage);
+				CommandObject cmdGetProject = new CommandObject(CommandObject.CommandType.GetObject);
 				cmdGetProject.Data = new ObjectIdentifier(-1, ObjectType.DataBaseDummy);
 				Singleton.DoCommand(cmdGetProject);
 				if (cmdGetProject.Status != CommandObject.CommandStatus.Ok)

@@ -115,7 +115,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
                 {
                     ObjectBase.s_PerfCount = PerformanceCounterManager
                         .Singleton
-                        .GetCounter(PerformanceCounterManager.CounterId.PresentationObjects);
+                        .GetCounter(PerformanceCounterManager.CounterId.NumberOfPresentationObjects);
                     // The value is reset only when the counter is first fetched.
                     ObjectBase.s_PerfCount.RawValue = 0;
                 }
@@ -539,29 +539,29 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
             {
                 // An attribute change also raises a name change, because the name is itself one of
                 // the attributes.
-                case NotificationType.AttributesModified:
+                case NotificationType.ModifyAttributes:
                     {
                         OnModifyAttributes();
-                        FireNotification(NotificationType.AttributesModified);
-                        FireNotification(NotificationType.ObjectNameModified);
+                        FireNotification(NotificationType.ModifyAttributes);
+                        FireNotification(NotificationType.ModifyName);
                         break;
                     }
-                case NotificationType.ObjectDeleted:
+                case NotificationType.Delete:
                     {
                         OnDeleteAttributes();
-                        FireNotification(NotificationType.ObjectDeleted);
+                        FireNotification(NotificationType.Delete);
                         break;
                     }
-                case NotificationType.ChildrenModified:
+                case NotificationType.ModifyChildren:
                     {
                         OnModifyChildren();
-                        FireNotification(NotificationType.ChildrenModified);
+                        FireNotification(NotificationType.ModifyChildren);
                         break;
                     }
-                case NotificationType.ObjectNameModified:
+                case NotificationType.ModifyName:
                     {
                         OnModifyName();
-                        FireNotification(NotificationType.ObjectNameModified);
+                        FireNotification(NotificationType.ModifyName);
                         break;
                     }
             }
@@ -575,22 +575,22 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
         {
             switch (type)
             {
-                case NotificationType.AttributesModified:
+                case NotificationType.ModifyAttributes:
                     {
                         m_NotificationAttributesModified.QueueEvent(this, new NotificationEventArgs(type));
                         break;
                     }
-                case NotificationType.ObjectNameModified:
+                case NotificationType.ModifyName:
                     {
                         m_NotificationNameModified.QueueEvent(this, new NotificationEventArgs(type));
                         break;
                     }
-                case NotificationType.ChildrenModified:
+                case NotificationType.ModifyChildren:
                     {
                         m_NotificationChildrenModified.QueueEvent(this, new NotificationEventArgs(type));
                         break;
                     }
-                case NotificationType.ObjectDeleted:
+                case NotificationType.Delete:
                     {
                         // deleted objects must be announced at once
                         m_NotificationObjectDeleted.FireEvent(this, new NotificationEventArgs(type));
@@ -732,37 +732,37 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
                     NotificationType notificationType = (NotificationType)m_NotificationType[i];
                     switch (notificationType)
                     {
-                        case NotificationType.AttributesModified:
+                        case NotificationType.ModifyAttributes:
                             {
                                 Siemens.EVDAVIO.Sicam.PSD.UI.Business.Manager.DeregisterObjectAttributesModified(objectType, Handler);
                                 break;
                             }
-                        case NotificationType.ChildrenModified:
+                        case NotificationType.ModifyChildren:
                             {
                                 Siemens.EVDAVIO.Sicam.PSD.UI.Business.Manager.DeregisterObjectChildrenModified(objectType, Handler);
                                 break;
                             }
-                        case NotificationType.ObjectDeleted:
+                        case NotificationType.Delete:
                             {
                                 Siemens.EVDAVIO.Sicam.PSD.UI.Business.Manager.DeregisterObjectDeletedHandler(objectType, Handler);
                                 break;
                             }
-                        case NotificationType.MonitoringValuesModified:
+                        case NotificationType.ModifyMonitoringValues:
                             {
                                 Siemens.EVDAVIO.Sicam.PSD.UI.Business.Manager.DeregisterMonitoringValuesModified(objectType, Handler);
                                 break;
                             }
-                        case NotificationType.ControllingValuesModified:
+                        case NotificationType.ModifyControllingValues:
                             {
                                 Siemens.EVDAVIO.Sicam.PSD.UI.Business.Manager.DeregisterControllingValuesModified(objectType, Handler);
                                 break;
                             }
-                        case NotificationType.TopologyValuesModified:
+                        case NotificationType.ModifyTopologyValues:
                             {
                                 Siemens.EVDAVIO.Sicam.PSD.UI.Business.Manager.DeregisterTopologyValuesModified(objectType, Handler);
                                 break;
                             }
-                        case NotificationType.ObjectNameModified:
+                        case NotificationType.ModifyName:
                             {
                                 Siemens.EVDAVIO.Sicam.PSD.UI.Business.Manager.DeregisterObjectNameModified(objectType, Handler);
                                 break;
@@ -790,38 +790,38 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
                     NotificationType notificationType = (NotificationType)m_NotificationType[i];
                     switch (notificationType)
                     {
-                        case NotificationType.AttributesModified:
+                        case NotificationType.ModifyAttributes:
                             {
                                 Siemens.EVDAVIO.Sicam.PSD.UI.Business.Manager.RegisterObjectAttributesModified(objectType, Handler);
                                 break;
                             }
-                        case NotificationType.ChildrenModified:
+                        case NotificationType.ModifyChildren:
                             {
                                 Siemens.EVDAVIO.Sicam.PSD.UI.Business.Manager.RegisterObjectChildrenModified(objectType, Handler);
                                 break;
                             }
-                        case NotificationType.ObjectDeleted:
+                        case NotificationType.Delete:
                             {
                                 Siemens.EVDAVIO.Sicam.PSD.UI.Business.Manager.RegisterObjectDeletedHandler(objectType, Handler);
                                 break;
                             }
 
-                        case NotificationType.MonitoringValuesModified:
+                        case NotificationType.ModifyMonitoringValues:
                             {
                                 Siemens.EVDAVIO.Sicam.PSD.UI.Business.Manager.RegisterMonitoringValuesModified(objectType, Handler);
                                 break;
                             }
-                        case NotificationType.ControllingValuesModified:
+                        case NotificationType.ModifyControllingValues:
                             {
                                 Siemens.EVDAVIO.Sicam.PSD.UI.Business.Manager.RegisterControllingValuesModified(objectType, Handler);
                                 break;
                             }
-                        case NotificationType.TopologyValuesModified:
+                        case NotificationType.ModifyTopologyValues:
                             {
                                 Siemens.EVDAVIO.Sicam.PSD.UI.Business.Manager.RegisterTopologyValuesModified(objectType, Handler);
                                 break;
                             }
-                        case NotificationType.ObjectNameModified:
+                        case NotificationType.ModifyName:
                             {
                                 Siemens.EVDAVIO.Sicam.PSD.UI.Business.Manager.RegisterObjectNameModified(objectType, Handler);
                                 break;
@@ -1553,7 +1553,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
             {
                 switch ((SelectionMenuItemType)row[ordItemType])
                 {
-                    case SelectionMenuItemType.ObjectItem:
+                    case SelectionMenuItemType.Object:
                         // include new element
                         Siemens.EVDAVIO.Sicam.PSD.UI.Business.IObjectBase americaObject =
                             row[ordItemObject] as Siemens.EVDAVIO.Sicam.PSD.UI.Business.IObjectBase;
@@ -1577,14 +1577,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
                         }
                         break;
 
-                    case SelectionMenuItemType.Replace:
+                    case SelectionMenuItemType.Neutral:
                         // replace
                         row[ordItemName] = this.GetResourceManager().GetText(row[ordItemObject].ToString());
                         row[ordIcon] =
                             Siemens.EVDAVIO.Sicam.PSD.Common.ResourceManager.GetIcon("FunctionToolbar_NEW.ico", 16, 16);
                         break;
 
-                    case SelectionMenuItemType.Remove:
+                    case SelectionMenuItemType.Delete:
                         // remove
                         row[ordItemName] = this.GetResourceManager().GetText(row[ordItemObject].ToString());
                         row[ordIcon] =
@@ -1772,7 +1772,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
             if (!m_TranslationTablesForAvailableValues.ContainsKey(visibleName))
             {
                 m_TranslationTablesForAvailableValues[visibleName] = GetResourceManager().CreateTranslationTables(visibleName, out sortType, out sortOrder);
-                if (sortType == Siemens.EVDAVIO.Sicam.PSD.Common.ResourceManager.ComboboxSortType.Alphanumeric)
+                if (sortType == Siemens.EVDAVIO.Sicam.PSD.Common.ResourceManager.ComboboxSortType.AlphaNumeric)
                 {
                     if (sortOrder == Siemens.EVDAVIO.Sicam.PSD.Common.ResourceManager.ComboboxSortOrder.Ascending)
                     {
@@ -1922,7 +1922,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 
             printManager.Reset();
 
-            if (this.Type == ObjectType.NetworkObjectFolder)
+            if (this.Type == ObjectType.DataBaseDummy)
             {
                 Siemens.EVDAVIO.Sicam.PSD.UI.Business.ObjectBaseCollection projects =
                     BusinessObject.FindChildren(ObjectType.Project);
@@ -1948,7 +1948,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
             PrintTree(printManager, treeType);
 
             if ((printerSettings != null) &&
-                (printerSettings.Formatter == PrinterSettings.FormatterType.PrinterModel))
+                (printerSettings.Formatter == PrinterSettings.FormatterType.Paper))
             {
                 // The first heading size is set on the caller's settings object, so the change
                 // stays after printing.
@@ -2009,7 +2009,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
                 PrintProperties(printManager, 1);
 
                 if ((printerSettings != null) &&
-                    (printerSettings.Formatter == PrinterSettings.FormatterType.PrinterModel))
+                    (printerSettings.Formatter == PrinterSettings.FormatterType.Paper))
                 {
                     printerSettings.FontSizeHeading1 = 12;
                     printManager.Print(printerSettings);
@@ -2081,7 +2081,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
         {
             // The Context setting reads the "hidden" column; other settings read "hiddenDefault".
             // All ignores both.
-            string hiddenXX = (columns == PrinterSettings.PrintColumns.Context) ? "hidden" : "hiddenDefault";
+            string hiddenXX = (columns == PrinterSettings.PrintColumns.Custom) ? "hidden" : "hiddenDefault";
 
             IObjectValues map = this as IObjectValues;
 
@@ -2303,7 +2303,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
                                     }
                                 case ControllingOrMonitoring.Allvalues:
                                     {
-                                        if (this.Type == ObjectType.PSD)
+                                        if (this.Type == ObjectType.PSDGroupLine)
                                         {
                                             printManager.AddHeading(headingLevel,
                                                 ResourceManager.Singleton.GetText("##/Resources/Printing/PSDGroupLine"));
@@ -2620,7 +2620,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
             if (obj.Parent != null)
             {
                 if ((obj.Parent.Parent != null) &&
-                    (obj.Parent.Parent.Type != ObjectType.NetworkObjectFolder))
+                    (obj.Parent.Parent.Type != ObjectType.DataBaseDummy))
                 {
                     // The path stops below the level whose grandparent is a network object folder,
                     // so the top levels are left out of the path.

@@ -90,8 +90,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 				((IPSDValues)this.BusinessObject).NotificationTopologyValuesModified);
 
 			m_NotificationTopologyValuesModified.AddDependency(
-				NotificationType.BusinessObjectInserted,
-				ObjectType.StationType
+				NotificationType.NewObject,
+				ObjectType.PSDConfigStation
 				);
 
 
@@ -238,7 +238,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 
 			SessionManager sm = GetSessionManager();
 
-			ResourceManager rmTranslation = GetResourceManager();
+			Common.ResourceManager rmTranslation = GetResourceManager();
 
 			ObjectDataContainer layoutSet = new
 				ObjectDataContainer("LayoutSet");
@@ -358,7 +358,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 									DataTable datasource = enumsAvail.Tables[rowToAlter["dataSource"].ToString()];
 									if (!datasource.Columns.Contains(columnToLayout))
 									{
-										datasource.Columns.Add(columnToLayout, Type.GetType("System.String"));
+										datasource.Columns.Add(columnToLayout, System.Type.GetType("System.String"));
 									}
 
 									// Translates each enumeration entry into the displayMember
@@ -466,7 +466,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 			printMan.Reset();
 			printMan.HeaderTextLeft = GetHierachicalName(this);
 			printMan.HeaderTextRight = ResourceManager.Singleton.GetText("##/Resources/Printing/" + ValueTypes.ToString());
-			if (this.Type == ObjectType.PSDTopologyLine)
+			if (this.Type == ObjectType.PSDGroupLine)
 			{
 				printMan.HeaderTextRight = ResourceManager.Singleton.GetText("##/Resources/Printing/PSDGroupLine");
 			}
@@ -474,16 +474,16 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 
 			// The table name is cleared before the table is handed to the print manager.
 			tabViewData.TableName = "";
-			printMan.FooterTextLeft = PSDGroupBase.GetCurrentTimeString();
+			printMan.FooterTextLeft = GetCurrentTimeString();
 			printMan.PageOfPagesText = ResourceManager.Singleton.GetText("##/Resources/Printing/PageOfPages");
 
 			printMan.AddTable(tabViewData);
 
-			// Only an RDLC formatter prints directly, in landscape with table font size 8. Every
+			// Only a Paper formatter prints directly, in landscape with table font size 8. Every
 			// other case, including null settings, writes "Values.HTML" to the working directory
 			// and opens it with the program registered for that file type.
 			if (printerSettings != null &&
-			    printerSettings.Formatter == PrinterSettings.FormatterType.RDLC)
+			    printerSettings.Formatter == PrinterSettings.FormatterType.Paper)
 			{
 				printerSettings.PageSettings.Landscape = true;
 				printerSettings.FontSizeTable = 8;
@@ -550,11 +550,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 		{
 			switch (type)
 			{
-				case NotificationType.BusinessObjectModified:
+				case NotificationType.ModifyTopologyValues:
 					((NotificationPresentation) NotificationTopologyValuesModified).QueueEvent(this,
 					                                              new NotificationEventArgs(type));
 					break;
-				case NotificationType.GlobalPowerSystemModelModified:
+				case NotificationType.ModifyPowerSystemValues:
 					((NotificationPresentation) NotificationPowerSystemValuesModified).QueueEvent(this,
 					                                                 new NotificationEventArgs(type));
 					break;
@@ -566,28 +566,28 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 
 		/// <summary>
 		/// Every handled change refreshes the topology values first and then fires
-		/// BusinessObjectModified, so listeners see the refreshed values.
+		/// ModifyTopologyValues, so listeners see the refreshed values.
 		/// </summary>
 		protected void MergeNotificationFromBusiness(object sender, NotificationEventArgs e)
 		{
 			switch (e.Type)
 			{
-				case NotificationType.BusinessObjectModified:
+				case NotificationType.ModifyTopologyValues:
 					OnModifyTopologyValues();
-					FireNotification(NotificationType.BusinessObjectModified);
+					FireNotification(NotificationType.ModifyTopologyValues);
 					break;
-				case NotificationType.BusinessObjectDeleted:
+				case NotificationType.Delete:
 					OnModifyTopologyValues();
-					FireNotification(NotificationType.BusinessObjectModified);
+					FireNotification(NotificationType.ModifyTopologyValues);
 					break;
-				case NotificationType.BusinessObjectInserted:
+				case NotificationType.NewObject:
 					// Inserts count only when the sender is one of the listed group or station
 					// types; any other sender is ignored.
 					if (sender != null)
 					{
 						Siemens.EVDAVIO.Sicam.PSD.UI.Business.IObjectBase obj = sender as Siemens.EVDAVIO.Sicam.PSD.UI.Business.IObjectBase;
 						if ((obj != null)
-						    && ((obj.Type == ObjectType.StationType)
+						    && ((obj.Type == ObjectType.PSDConfigStation)
 						        || (obj.Type == ObjectType.PSDGroupNetwork)
 						        || (obj.Type == ObjectType.PSDGroupDevice)
 						        || (obj.Type == ObjectType.PSDGroupLine)
@@ -595,12 +595,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 						        || (obj.Type == ObjectType.PSDGroupStation)))
 						{
 							OnModifyTopologyValues();
-							FireNotification(NotificationType.BusinessObjectModified);
+							FireNotification(NotificationType.ModifyTopologyValues);
 						}
 					}
 					break;
-				case NotificationType.BusinessObjectChildInserted:
-				case NotificationType.BusinessObjectChildModified:
+				case NotificationType.ModifyChildren:
 					if (sender != null)
 					{
 						Siemens.EVDAVIO.Sicam.PSD.UI.Business.IObjectBase obj = sender as Siemens.EVDAVIO.Sicam.PSD.UI.Business.IObjectBase;
@@ -612,27 +611,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 						        || (obj.Type == ObjectType.PSDGroupDau)))
 						{
 							OnModifyTopologyValues();
-							FireNotification(NotificationType.BusinessObjectModified);
-						}
-					}
-					break;
-				case NotificationType.BusinessValuesInserted:
-				case NotificationType.BusinessValuesModified:
-					// With a non-null sender both branches refresh, so the type test does not
-					// change the outcome; a null sender is ignored.
-					if (sender != null)
-					{
-						Siemens.EVDAVIO.Sicam.PSD.UI.Business.IObjectBase obj = sender as Siemens.EVDAVIO.Sicam.PSD.UI.Business.IObjectBase;
-						if ((obj != null)
-						    && (obj.Type == ObjectType.PSDGroupDau || obj.Type == ObjectType.PSDGroupStation))
-						{
-							OnModifyTopologyValues();
-							FireNotification(NotificationType.BusinessObjectModified);
-						}
-						else
-						{
-							OnModifyTopologyValues();
-							FireNotification(NotificationType.BusinessObjectModified);
+							FireNotification(NotificationType.ModifyTopologyValues);
 						}
 					}
 					break;
@@ -742,7 +721,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 			attributes = base.GetInitializedAttributes();
 			// The default name gets the number of siblings appended, e.g. "Group" with 3 siblings
 			// becomes "Group 3".
-			ObjectBaseCollection siblings = this.BusinessObject.Parent.GetSiblings(this.BusinessObject);
+			Business.ObjectBaseCollection siblings = this.BusinessObject.Parent.GetSiblings(this.BusinessObject);
 			attributes.SetValue(NameAttributeKey,
 			                    "attributeValueText",
 			                    attributes.DataTable.Rows[0]["attributeValueText"]
@@ -786,7 +765,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 				try
 				{
 					Manager.Singleton.DoCommand(cmdCreateObj);
-					if (cmdCreateObj.Status != CommandObject.CommandStatus.Execute)
+					if (cmdCreateObj.Status != CommandObject.CommandStatus.Ok)
 					{
 						// The delete command is only built and never executed, so a failed create
 						// is simply skipped.
@@ -808,7 +787,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 				//--- we have to copy the data into the new folder first before moving or deleting   
 
 				CommandObject cmdSetBA = new CommandObject(
-					CommandObject.CommandType.SetObjectAttributes);
+					CommandObject.CommandType.ValidateAndSaveAttributes);
 				cmdSetBA.Context = cmdCreateObj.Result;
 				cmdSetBA.Data =
 					((PSDGroupBase) cmdCreateObj.Result).GetInitializedAttributes();
@@ -823,7 +802,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 						printMan.AddError(rdError.RowError);
 					}
 				}
-				if (cmdSetBA.Status == CommandObject.CommandStatus.Execute)
+				if (cmdSetBA.Status == CommandObject.CommandStatus.Ok)
 				{
 					TestFolders.SetValue(cmdSetBA.Context, i);
 					printMan.AddParameter("Neue Topologische Gruppe " + p_strAdditionalText,
@@ -970,12 +949,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 						{
 							// from topo obj to itself
 							CommandObject command = new CommandObject(
-								CommandObject.CommandType.MoveValues);
+								CommandObject.CommandType.MoveAndSaveValues);
 							command.Context = dest;
 							command.Data = valueIdsToMove;
 							Manager.Singleton.DoCommand(command);
 							printMan.AddParameter("Werte verschieben Roundtrip", command.Status.ToString());
-							if (command.Status != CommandObject.CommandStatus.Execute)
+							if (command.Status != CommandObject.CommandStatus.Ok)
 							{
 								testResult = false;
 							}
@@ -984,12 +963,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 					}
 				}
 				// this folder to itself
-				CommandObject cmdMoveVals = new CommandObject(CommandObject.CommandType.MoveValues);
+				CommandObject cmdMoveVals = new CommandObject(CommandObject.CommandType.MoveAndSaveValues);
 				cmdMoveVals.Context = this;
 				cmdMoveVals.Data = valueIdsToMove;
 				Manager.Singleton.DoCommand(cmdMoveVals);
 				printMan.AddParameter("Werte verschieben nach \'this\'", cmdMoveVals.Status.ToString());
-				if (cmdMoveVals.Status != CommandObject.CommandStatus.Execute)
+				if (cmdMoveVals.Status != CommandObject.CommandStatus.Ok)
 				{
 					testResult = false;
 				}
@@ -1007,12 +986,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 				}
 				if (firstDest != null)
 				{
-					CommandObject cmdMoveVals2 = new CommandObject(CommandObject.CommandType.MoveValues);
+					CommandObject cmdMoveVals2 = new CommandObject(CommandObject.CommandType.MoveAndSaveValues);
 					cmdMoveVals2.Context = firstDest;
 					cmdMoveVals2.Data = containerIdForValuesToGo;
 					Manager.Singleton.DoCommand(cmdMoveVals2);
 					printMan.AddParameter("Werte verschieben in erstes Ziel", cmdMoveVals2.Status.ToString());
-					if (cmdMoveVals2.Status != CommandObject.CommandStatus.Execute)
+					if (cmdMoveVals2.Status != CommandObject.CommandStatus.Ok)
 					{
 						testResult = false;
 					}
@@ -1059,13 +1038,13 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 							{
 								if (folderToDelete.Id >= 0)
 								{
-									CommandObject cmdMoveV = new CommandObject(CommandObject.CommandType.MoveValues);
+									CommandObject cmdMoveV = new CommandObject(CommandObject.CommandType.MoveAndSaveValues);
 									cmdMoveV.Context = folderToDelete;
 									cmdMoveV.Data = valuesForDelete;
 									Manager.Singleton.DoCommand(cmdMoveV);
 									printMan.AddParameter("Werte verschieben für Löschtest",
 									                      cmdMoveV.Status.ToString());
-									if (cmdMoveV.Status != CommandObject.CommandStatus.Execute)
+									if (cmdMoveV.Status != CommandObject.CommandStatus.Ok)
 									{
 										testResult = false;
 									}
@@ -1081,7 +1060,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 											cmdDelObj.Context = folderToDelete;
 											Manager.Singleton.DoCommand(cmdDelObj);
 											printMan.AddParameter("Folder löschen", cmdDelObj.Status.ToString());
-											if (cmdDelObj.Status != CommandObject.CommandStatus.Execute)
+											if (cmdDelObj.Status != CommandObject.CommandStatus.Ok)
 											{
 												testResult = false;
 											}

@@ -20,7 +20,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 
         public void SessionTableData_Changed(object sender, DataColumnChangeEventArgs e)
         {
-            Reporter.Singleton.Trace(this, ReportType.INFORMATION, "SessionTableData_Changed: col:" + e.Column.ColumnName + " colindex:" + e.Column.Ordinal + " row key:" + e.Row[0].ToString() + " value:" + e.Row[e.Column.Ordinal].ToString() );
+            Reporter.Singleton.Trace(this, ReportType.Info, "SessionTableData_Changed: col:" + e.Column.ColumnName + " colindex:" + e.Column.Ordinal + " row key:" + e.Row[0].ToString() + " value:" + e.Row[e.Column.Ordinal].ToString() );
             // Columns are matched by name, not by position, so the two tables may order their
             // columns differently.
             int originalIndex = m_OriginalTable.Columns.IndexOf(e.Column.ColumnName);

@@ -241,6 +241,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
                     // In this case only Context is converted to a presentation object before the
                     // request is passed on.
                     case RequestObject.RequestType.GetMaskingChar:
+                    case RequestObject.RequestType.RecreateValueTable:
 						try
 						{
 							Common.ResourceManager resMg = null;
@@ -407,14 +408,17 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 					// change psdobjects to businessobjects
 					cmdObject.Context = ChangePresentationObjectToBusiness(cmdObject.Context);
 					CallLowerlayer(cmdObject);
-					// change businessobjects to psd objects
-					if (cmdObject.Status == CommandObject.CommandStatus.Ok)
+					// change businessobjects to psd objects; a deletion the user declined ends Ok
+					// too, with the object kept in Result
+					if ((cmdObject.Status == CommandObject.CommandStatus.Ok) && (cmdObject.Result == null))
 					{
 						cmdObject.Context = null;
 					}
 					else
 					{
 						cmdObject.Context = ChangeBusinessObjectToPresentation(cmdObject.Context);
+						if (cmdObject.Result != null)
+							cmdObject.Result = cmdObject.Context;
 					}
 					break;
 

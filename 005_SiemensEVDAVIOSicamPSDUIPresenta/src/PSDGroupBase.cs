@@ -56,7 +56,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 		{
 			get
 			{
-				string resId = "Resources/PSDGroupBase/TypeName";
+				string resId = "##/Resources/PSDGroupBase/TypeName";
 				ResourceManager resman = ResourceManager.Singleton;
 				return resman.GetText(resId);
 			}
@@ -641,11 +641,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 				// even if the session data has changed since.
 				sessionData = GetSessionManager().GetSessionDataTypeOfDataTable(XPathKey);
 
-				foreach (DataRow datarow in sessionData.Rows)
+				// A key without session data gives null, which AddLayout checks for.
+				if (sessionData != null)
 				{
-					// DataRow.ItemArray returns a copy of the row's values, so this assignment
-					// changes the copy and the stored row keeps its original first column.
-					datarow.ItemArray[0] = ((string) datarow.ItemArray[0]).Replace('.', '$');
+					foreach (DataRow datarow in sessionData.Rows)
+					{
+						// The first column (the column name) keeps '$' for '.' while cached.
+						datarow[0] = ((string) datarow[0]).Replace('.', '$');
+					}
 				}
 				s_ClassSessionTableData[XPathKey] = sessionData;
 			}
@@ -706,9 +709,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 				{
 					foreach (DataRow datarow in sessionData.Rows)
 					{
-						// ItemArray is a copy here as well, so the '$' to '.' replacement does not
-						// reach the rows handed to SetSessionData.
-						datarow.ItemArray[0] = ((string) datarow.ItemArray[0]).Replace('$', '.');
+						// The column names are stored with '.' again.
+						datarow[0] = ((string) datarow[0]).Replace('$', '.');
 					}
 					sessionManager.SetSessionData(key, sessionData);
 				}

@@ -147,7 +147,8 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 
 		/// <summary>
 		/// Stores the report as a text and the main result, with that text's id, in the event of its
-		/// recording (when it has one), and writes the text's id to the progress file.
+		/// recording (when it has one), and writes the text's id and the main result's conclusion
+		/// to the progress file.
 		/// </summary>
 		public void Store(ref Result mainResult)
 		{
@@ -211,6 +212,8 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 			}
 
 			TeflAgentFrame.WriteIniValue("Info", "ResultTextId", textId.ToString());
+			if (mainResult != null)
+				TeflAgentFrame.SetMainResultStatus(mainResult.Conclusion, "ResultManager::Store", ResultStatus.OK);
 		}
 
 		private static int ToInt(string value)

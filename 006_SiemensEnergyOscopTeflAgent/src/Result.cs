@@ -981,8 +981,8 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 			beginTimeInSec = referenceTimeInSec + this.InitialTime + microsec;
 			endTimeInSec = referenceTimeInSec + this.FinalTime + microsec;
 
-			// Convert the microsec
-			string microsecBeginSec = System.Convert.ToString(beginTimeInSec);
+			// Convert the microsec (with a dot and six digits, whatever the culture)
+			string microsecBeginSec = beginTimeInSec.ToString("F6", System.Globalization.CultureInfo.InvariantCulture);
 			int pos = microsecBeginSec.LastIndexOf(".");
 			if(pos != -1)
 			{
@@ -996,7 +996,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 			else
 				microsecBeginSec = ".000";
 
-			string microsecEndSec = System.Convert.ToString(endTimeInSec);
+			string microsecEndSec = endTimeInSec.ToString("F6", System.Globalization.CultureInfo.InvariantCulture);
 			pos = microsecEndSec.LastIndexOf(".");
 			if(pos != -1)
 			{

@@ -3,9 +3,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Siemens.Energy.Oscop.Tefl.Agent;
-using Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase;
 using Xunit;
 
 namespace Tests.Agent
@@ -13,13 +11,14 @@ namespace Tests.Agent
 	/// <summary>
 	/// The agent (006). Its batch run is started as the program is: mono TeflAgent.exe
 	/// progress.ini, on a copy of the program (the LOG folder and the session folders lie beside
-	/// and in it), with the data file data/line.txt: one line from Alpha (feeder 2, recorder 1)
-	/// to Beta (feeder 12, recorder 2), both ends' recordings (10, 20) of one fault, and a
-	/// recording without channels (30) with its event. The diagnosis engine is not part of this
-	/// build, so the batch run ends where a session needs the engine's files; the job's PSD.INI
-	/// and COMTRADE pairs are written through the job as the session does.
+	/// and in it), in a culture with a decimal comma, with the data file data/line.txt: one line
+	/// from Alpha (feeder 2, recorder 1) to Beta (feeder 12, recorder 2), both ends' recordings of
+	/// an L1-E fault at 9 km (10, 20) and of an L2-L3 fault at 17 km (40, 50), written by
+	/// data/faults.py, both ends' recordings too short to be evaluated (60, 70), and a recording
+	/// without channels (30) with its event. The diagnosis engine is the stand-in
+	/// libxpevainterface.so.
 	/// </summary>
-	public class AgentTests : IDisposable
+	public class AgentTests
 	{
 		readonly string run = Path.Combine(TestEnvironment.Root, "agent-" + Guid.NewGuid().ToString("N"));
 		readonly string program, dataFile, progressFile;
@@ -31,16 +30,12 @@ namespace Tests.Agent
 			dataFile = Path.Combine(run, "db.txt");
 			progressFile = Path.Combine(run, "progress.ini");
 			Directory.CreateDirectory(Path.Combine(program, "resources"));
-			foreach (string pattern in new string[] { "TeflAgent.exe*", "Siemens.*", "Stubs.dll", "lib*.so" })
+			foreach (string pattern in new string[] { "TeflAgent.exe*", "Siemens.*", "Stubs.dll", "lib*.so",
+				"DiaFilt.bin", "DIAGNOSE_*.INI", "DiaPrMsg.txt", "DiaSign.txt", "XpEva.dll", "SicaroTextPool.txt" })
 				foreach (string file in Directory.GetFiles(TestEnvironment.BaseDirectory, pattern))
 					File.Copy(file, Path.Combine(program, Path.GetFileName(file)));
 			CopyFolder(Path.Combine(TestEnvironment.BaseDirectory, "resources"), Path.Combine(program, "resources"));
 			File.Copy(Path.Combine(TestEnvironment.BaseDirectory, "Agent", "data", "line.txt"), dataFile);
-		}
-
-		public void Dispose()
-		{
-			try { Connect.DisconnectDB(); } catch (Exception) { }
 		}
 
 		static void CopyFolder(string from, string to)
@@ -64,6 +59,7 @@ namespace Tests.Agent
 			start.UseShellExecute = false;
 			start.RedirectStandardError = true;
 			start.EnvironmentVariables["MONO_IOMAP"] = "all";
+			start.EnvironmentVariables["LANG"] = "de_DE.UTF-8";
 			start.EnvironmentVariables["OSDAT_DATA_FILE"] = dataFile;
 			start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(run, "registry");
 			using (Process agent = Process.Start(start))
@@ -91,82 +87,65 @@ namespace Tests.Agent
 			return lines[lines.Length - 1];
 		}
 
-		[Fact]
-		public void BatchRunLoadsBothEndsBuildsTheLineJobAndStartsItsSession()
+		/// <summary>The value of a field of the record in the data file that starts with the given line.</summary>
+		string Stored(string record, string field)
 		{
-			RunAgent("[Calculation]\nRecordId=10\n", "<value name=\"DeleteRuntimeFolder\" type=\"int\">0</value>");
+			Match value = Regex.Match(File.ReadAllText(dataFile), Regex.Escape(record) + @"\n(?:[^\[].*\n)*?" + field + " = (.*)\n");
+			return value.Success ? value.Groups[1].Value : null;
+		}
+
+		static double Number(string text)
+		{
+			return double.Parse(text, CultureInfo.InvariantCulture);
+		}
+
+		[Theory]
+		[InlineData(10, 8, "L1-E", 9.0, 5.0, 6.306, "03/12/2021, 08:15:30.251", "03/12/2021, 08:15:30.310", 0.06)]
+		[InlineData(40, 9, "L2-L3", 17.0, 1.0, 6.880, "03/13/2021, 11:02:07.501", "03/13/2021, 11:02:07.550", 0.05)]
+		public void BatchRunLocatesTheFaultFromBothEndsAndStoresTheReport(int recordId, int eventId, string type,
+			double distance, double resistance, double peak, string begin, string end, double duration)
+		{
+			RunAgent("[Calculation]\nRecordId=" + recordId + "\n", "");
 
 			Assert.Equal("End", Progress("Status"));
-			Assert.Equal("Disconnecting from the database", Progress("CurrentStatus"));
-			Assert.Equal("Disconnected from the database", Progress("Result"));
-			string log = Log();
-			Assert.Contains("6 analog channels found in recording 10", log);
-			Assert.Contains("6 analog channels found in recording 20", log);
-			Assert.Contains("Remote feeder 12 found", log);
-			Assert.Contains("Jobs found: 1", log);
-			// the session of the job (SessionIndex 1), kept; without the engine's files it ends there
-			Assert.True(Directory.Exists(Path.Combine(program, "1")));
-			Assert.Contains("DiaFilt.bin not found", Progress("MainResult"));
-			Assert.Contains("\tTEFL agent ended\t", LastLine(log));
+			Assert.Contains("Jobs found: 1", Log());
+			string evt = "[event]\nevent_id = " + eventId;
+			Assert.Equal(type, Stored(evt, "tefl_type_short"));
+			Assert.Equal(distance, Number(Stored(evt, "fault_distance")), 2);
+			Assert.Equal(resistance, Number(Stored(evt, "fault_resistance")), 1);
+			Assert.Equal(peak * 1000, Number(Stored(evt, "fault_current")), 0);
+			// from the first to the last sample of the fault
+			Assert.InRange(Number(Stored(evt, "duration")) - duration, -0.002, 0);
+			Assert.Equal(type + " fault, " + distance.ToString("0.00", CultureInfo.InvariantCulture) + " km from Alpha",
+				Progress("MainResult"));
+
+			// the report, named in the progress file and the event
+			Assert.Equal("1", Progress("ResultTextId"));
+			Assert.Equal("1", Stored(evt, "full_text_id"));
+			string report = Stored("[text]\ntext_id = 1", "text");
+			Assert.Contains(@"Fault distance:         " + distance.ToString("0.000", CultureInfo.InvariantCulture) + @"km", report);
+			Assert.Contains(@"Fault begin:            " + begin + @"\n  Fault end:              " + end + @"\n", report);
+			Assert.Contains(@"Remote station / busbar: Beta / Busbar B\n", report);
+			// the runtime folders are deleted (DeleteRuntimeFolder defaults to 1)
+			Assert.False(Directory.Exists(Path.Combine(program, "1")));
+			Assert.False(Directory.Exists(Path.Combine(program, "Output")));
+			Assert.Contains("\tTEFL agent ended\t", LastLine(Log()));
 		}
 
 		[Fact]
-		public void JobWritesPsdIniAndTheComtradePairsOfBothEndsInAnyCulture()
+		public void InputTheEngineRejectsGivesAnErrorResult()
 		{
-			Environment.SetEnvironmentVariable("OSDAT_DATA_FILE", dataFile);
-			Connect.ConnectToDB();
-			RecordingRepository recs = new RecordingRepository();
-			recs.Load(10);
-			JobManager jobs = new JobManager();
-			Assert.True(jobs.Initialize(ref recs));
-			Assert.Equal(1, jobs.GetJobsSize());
-			Job job = jobs.GetJob(0);
+			RunAgent("[Calculation]\nRecordId=60\n", "<value name=\"DeleteRuntimeFolder\" type=\"int\">0</value>");
 
-			// a culture with a decimal comma, as the user's may be; it is kept
-			CultureInfo original = Thread.CurrentThread.CurrentCulture;
-			CultureInfo culture = (CultureInfo)new CultureInfo("de-DE").Clone();
-			Thread.CurrentThread.CurrentCulture = culture;
-			try
-			{
-				Assert.True(job.CreatePsdIniFile(run));
-				Assert.True(job.ExportComtrade(Path.Combine(run, "Comtrade.cfg"), Path.Combine(run, "Comtrade.dat")));
-				Assert.True(job.ExportComtradeRemote(Path.Combine(run, "ComtradeRemote.cfg"), Path.Combine(run, "ComtradeRemote.dat")));
-				Assert.Same(culture, Thread.CurrentThread.CurrentCulture);
-			}
-			finally
-			{
-				Thread.CurrentThread.CurrentCulture = original;
-			}
-
-			string psd = File.ReadAllText(Path.Combine(run, "PSD.INI"));
-			Assert.Contains("[Station1]\nName=Alpha\n", psd);
-			Assert.Contains("[Station2]\nName=Beta\n", psd);
-			Assert.Contains("[AnalogChannel1]\nDevice=Recorder Alpha\nChannel=1\n", psd);
-			Assert.Contains("MonitoredFeederName=ID:12,Feeder B1\n", psd);
-			Assert.Contains("ScaleFactor=0.5\n", psd);
-			Assert.Contains("[Line1]\nName=Line Alpha-Beta\n", psd);
-			Assert.Contains("NominalVoltage=110000\nNominalFrequency=50\nGroundingMode=SOLID\n", psd);
-			Assert.Contains("Node1=ID:2,Feeder A1\nNode2=ID:12,Feeder B1\nLength=25.5\nType=OVERHEAD\nModalTransformation=FORTESCUE\n", psd);
-			Assert.Contains("r1=0.0625\nl1=0.00125\nc1=9E-09\n", psd);
-			Assert.Contains("r0=0.25\nl0=0.004\nc0=5E-09\n", psd);
-			Assert.Contains("NumberOfStations=2\n", psd);
-			Assert.Contains("NumberOfAnalogChannels=12\n", psd);
-
-			// samples at 1 kHz, 2 before the trigger (08:15:30.250 at Alpha, .260 at Beta)
-			string[] cfg = File.ReadAllLines(Path.Combine(run, "Comtrade.cfg"));
-			Assert.Equal("Recorder Alpha,Recorder Alpha,1997", cfg[0]);
-			Assert.Equal("6,6A,0D", cfg[1]);
-			Assert.Equal("1,IL1 Alpha,A,IL1,A,2,0,0,-32767,32767,1,1,P", cfg[2]);
-			Assert.Equal("4,UL1 Alpha,A,UL1,kV,1,0,0,-32767,32767,1,1,P", cfg[5]);
-			Assert.Equal(new string[] { "50", "1", "1000,8", "12/03/2021,08:15:30.248000", "12/03/2021,08:15:30.250000", "ASCII" },
-				new string[] { cfg[8], cfg[9], cfg[10], cfg[11], cfg[12], cfg[13] });
-			string[] dat = File.ReadAllLines(Path.Combine(run, "Comtrade.dat"));
-			Assert.Equal(8, dat.Length);
-			Assert.Equal("0000000001,0000000000,00000000,00000000,00000000,00000900,-00000450,-00000450", dat[0]);
-			Assert.Equal("0000000003,0000002000,00001500,-00000040,00000040,00000200,00000300,-00000500", dat[2]);
-			Assert.Equal("12/03/2021,08:15:30.258000", File.ReadAllLines(Path.Combine(run, "ComtradeRemote.cfg"))[11]);
-			Assert.Equal("0000000003,0000002000,00000750,-00000020,00000020,00000200,00000300,-00000500",
-				File.ReadAllLines(Path.Combine(run, "ComtradeRemote.dat"))[2]);
+			const string rejected = "Comtrade.dat: 4 samples, two cycles (40) needed";
+			Assert.Equal("End", Progress("Status"));
+			Assert.Contains("The diagnosis of session 1 failed (error 3): " + rejected, Log());
+			Assert.Equal(rejected, Progress("MainResult"));
+			Assert.Equal(rejected, Stored("[event]\nevent_id = 10", "conclusion"));
+			Assert.Contains(@"Conclusion:             " + rejected + @"\n", Stored("[text]\ntext_id = 1", "text"));
+			// kept with DeleteRuntimeFolder=0
+			Assert.True(File.Exists(Path.Combine(program, "1", "PSD.INI")));
+			Assert.Contains("\tTEFL agent ended\t", LastLine(Log()));
 		}
 
 		[Fact]

@@ -423,9 +423,13 @@ static int diagnose(void)
 	if (end[0] == NULL || end[1] == NULL)
 		return fail(XP_ERR_DIAGNOSIS, op, line, "The two-ended fault location needs the recordings of both ends of line %s",
 			line);
+	/* whole cycles of n samples: the pre-fault cycle repeated is compared with the samples after */
 	n = (int)(end[0]->rate / end[0]->freq + 0.5);
 	for (e = 0; e < 2; e++)
-		if (end[e]->ns < 2 * n || (int)(end[e]->rate / end[e]->freq + 0.5) != n)
+		if (fabs(end[e]->rate / end[e]->freq - n) > 1e-6)
+			return fail(XP_ERR_DIAGNOSIS, op, end[e]->file, "%s: %g Hz is no whole multiple of %g Hz",
+				end[e]->file, end[e]->rate, end[0]->freq);
+		else if (end[e]->ns < 2 * n)
 			return fail(XP_ERR_DIAGNOSIS, op, end[e]->file, "%s: %d samples, two cycles (%d) needed",
 				end[e]->file, end[e]->ns, 2 * n);
 
@@ -522,17 +526,18 @@ static int diagnose(void)
 	snprintf(result.line, sizeof result.line, "%s", line);
 	snprintf(result.from, sizeof result.from, "%s", end[0]->substation);
 
-	/* fault resistance from the loop at the fault, as seen from end 1: a phase to earth (the
-	   first faulted phase) or, without earth, between the first two faulted phases */
+	/* fault resistance from the loop at the fault, as seen from end 1: the first faulted phase
+	   to earth (or to the star point of a three-phase fault) or, for a phase-to-phase fault,
+	   between its two phases */
 	for (p = 0; !faulted[p]; p++)
 		;
 	for (k = p + 1; k < 3 && !faulted[k]; k++)
 		;
-	vf = ground || k == 3 ? U[0][p] : U[0][p] - U[0][k];
+	ground |= nfaulted == 3;
+	vf = ground ? U[0][p] : U[0][p] - U[0][k];
 	for (start = 0, s = 0; s < nsec && start < result.distance; start += sec[s++].length) {
 		double part = fmin(sec[s].length, result.distance - start);
-		drop = ground || k == 3 ? sec[s].z1 * J[0][p] + (sec[s].z0 - sec[s].z1) * I0[0]
-			: sec[s].z1 * (J[0][p] - J[0][k]);
+		drop = ground ? sec[s].z1 * J[0][p] + (sec[s].z0 - sec[s].z1) * I0[0] : sec[s].z1 * (J[0][p] - J[0][k]);
 		vf -= part * drop;
 	}
 	jf = J[0][p] + J[1][p];

@@ -219,7 +219,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView {
                         strErrorMessage,
                         Common.MessageBoxType.OK,
                         System.Windows.Forms.MessageBoxIcon.Error,
-                        Common.DefaultButton.Button1);
+                        Common.DefaultButton.OK);
                     erroMessageBox.Icon = Common.ResourceManager.GetIcon("PSDConfig_Application.ico");
                     erroMessageBox.ShowDialog();
                     this.textBox_Password.Text = string.Empty;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Siemens.EVDAVIO.Sicam.PSD.UI.Business;
 using Siemens.EVDAVIO.Sicam.PSD.UI.Presentation;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View.PropertyGrid;

@@ -10,12 +10,10 @@ using System.Collections;
 using Siemens.EVDAVIO.Sicam.PSD.UI.Presentation;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View;
 using Siemens.EVDAVIO.Sicam.PSD.Common;
-using Siemens.EVDAVIO.Sicam.PSD.UI.Business;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View.Tree;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View.ValueGrid;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View.PropertyGrid;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View.TopologyValueGridControl;
-using Siemens.EVDAVIO.Sicam.PSD.UI.View.Dialog;
 
 
 

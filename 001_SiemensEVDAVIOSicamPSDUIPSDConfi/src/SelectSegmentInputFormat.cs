@@ -263,7 +263,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			for(int iCntr=0;iCntr<oDataBase.Children.Count;iCntr++)
 			{
 				m_presentationObject = oDataBase.Children[iCntr];
-				if (m_presentationObject.Type == Common.ObjectType.LINE)
+				if (m_presentationObject.Type == Common.ObjectType.PSDGroupLine)
 				{
 					m_dtTabPages = m_presentationObject.ClassSessionTableData(GetXPathOfLineTabPages());
 					break;

@@ -6,16 +6,9 @@ using System.Resources;
 using System.Collections;
 
 using Siemens.EVDAVIO.Sicam.PSD.Common;
-using Siemens.EVDAVIO.Sicam.PSD.Common.Utils;
-using Siemens.EVDAVIO.Sicam.PSD.Common.Int;
-using Siemens.EVDAVIO.Sicam.PSD.UI.Business;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View.Tree;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View.PropertyGrid;
-using Siemens.EVDAVIO.Sicam.PSD.UI.View.Diagram;
-using Siemens.EVDAVIO.Sicam.PSD.UI.View.FileExplorer;
-using Siemens.EVDAVIO.Sicam.PSD.UI.View.Layout;
 using Siemens.EVDAVIO.Sicam.PSD.UI.Presentation;
-using Siemens.EVDAVIO.Sicam.PSD.UI.Presentation.Int;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View;
 
 namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView

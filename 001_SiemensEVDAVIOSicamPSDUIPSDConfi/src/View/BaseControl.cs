@@ -1,0 +1,66 @@
+using System;
+using System.Windows.Forms;
+
+namespace Siemens.EVDAVIO.Sicam.PSD.UI.View
+{
+	/// <summary>
+	/// Base of the view controls a sub manager shows (trees, grids, HTML view). A control puts
+	/// itself into the parent it is given and reports to its sub manager with ControlMessage; the
+	/// sub manager's active control answers the menu bar (IMenubarController), prints and shows
+	/// its help.
+	/// </summary>
+	public class BaseControl : UserControl, IMenubarController
+	{
+		public event ControlMessageHandler ControlMessage;
+
+		public BaseControl()
+		{
+		}
+
+		public BaseControl(Control parent)
+		{
+			parent.Controls.Add(this);
+		}
+
+		/// <summary>
+		/// Sends a message to the sub manager; without a listener nothing happens.
+		/// </summary>
+		protected void SendControlMessage(object objectToProceed, ControlMessageType messageType)
+		{
+			if (ControlMessage != null)
+				ControlMessage(objectToProceed, messageType);
+		}
+
+		/// <summary>
+		/// False while the control holds an input it cannot take; the sub manager then keeps it active.
+		/// </summary>
+		public virtual bool IsValid
+		{
+			get { return true; }
+		}
+
+		public virtual MenuActions PossibleMenuActions
+		{
+			get { return MenuActions.None; }
+		}
+
+		public virtual BaseControlType ControlType
+		{
+			get { return BaseControlType.Unknown; }
+		}
+
+		/// <summary>
+		/// Prints what the control shows; a control that prints overrides it.
+		/// </summary>
+		public virtual void Print(Siemens.EVDAVIO.Sicam.PSD.Common.PrinterSettings printerSettings)
+		{
+		}
+
+		/// <summary>
+		/// Shows the help of what the control shows; a control with a help topic overrides it.
+		/// </summary>
+		public virtual void HelpContext()
+		{
+		}
+	}
+}

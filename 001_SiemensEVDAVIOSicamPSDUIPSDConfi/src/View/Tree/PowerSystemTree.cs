@@ -1,0 +1,16 @@
+using System;
+using System.Windows.Forms;
+
+namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.Tree
+{
+	/// <summary>
+	/// The tree of the power system (networks with their lines).
+	/// </summary>
+	public class PowerSystemTree : BaseTree
+	{
+		public PowerSystemTree(Control parent, ILayerManagerInternal manager)
+			: base(parent, manager)
+		{
+		}
+	}
+}

@@ -415,6 +415,14 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 				bar.Refill();
 				Form.Controls.Add(bar.Control);
 			}
+			// Docked in reverse order of the form's controls: the bars are docked first, in the
+			// order they were added (the menu bar above the toolbars).
+			int index = Form.Controls.Count - 1;
+			foreach (Bar bar in m_Bars)
+			{
+				if (bar.Control != null)
+					Form.Controls.SetChildIndex(bar.Control, index--);
+			}
 		}
 
 		/// <summary>The tool strip of a toolbar bar, null for the menu bar or before EndInit.</summary>

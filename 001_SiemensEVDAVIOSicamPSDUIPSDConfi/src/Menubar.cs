@@ -224,7 +224,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
             m_BarItemCut.Click += new EventHandler(BarItemCut_Click);
             m_BarItemCut.Selected += new EventHandler(BarItem_Selected);
             m_BarItemCut.Unselected += new EventHandler(BarItem_Unselected);
-			Icon icon = ResourceManager.GetIcon("FunctionToolbar_CUT.ico", 16, 16);
+			Icon icon = ResourceManager.GetIcon("FunctionToolbar_CUT.ICO", 16, 16);
 			if (icon != null)
 			{
 				m_ImageList.Images.Add(icon);
@@ -244,7 +244,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
             m_BarItemCopy.Click += new EventHandler(BarItemCopy_Click);
             m_BarItemCopy.Selected += new EventHandler(BarItem_Selected);
             m_BarItemCopy.Unselected += new EventHandler(BarItem_Unselected);
-            icon = ResourceManager.GetIcon("FunctionToolbar_COPY.ico", 16, 16);
+            icon = ResourceManager.GetIcon("FunctionToolbar_COPY.ICO", 16, 16);
 			if (icon != null)
 			{
 				m_ImageList.Images.Add(icon);
@@ -264,7 +264,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
             m_BarItemPaste.Click += new EventHandler(BarItemPaste_Click);
             m_BarItemPaste.Selected += new EventHandler(BarItem_Selected);
             m_BarItemPaste.Unselected += new EventHandler(BarItem_Unselected);
-			icon = ResourceManager.GetIcon("FunctionToolbar_PASTE.ico", 16, 16);
+			icon = ResourceManager.GetIcon("FunctionToolbar_PASTE.ICO", 16, 16);
 			if (icon != null)
 			{
 				m_ImageList.Images.Add(icon);
@@ -284,7 +284,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
             m_BarItemDelete.Click += new EventHandler(BarItemDelete_Click);
             m_BarItemDelete.Selected += new EventHandler(BarItem_Selected);
             m_BarItemDelete.Unselected += new EventHandler(BarItem_Unselected);
-			icon = ResourceManager.GetIcon("FunctionToolbar_Delete.ico", 16, 16);
+			icon = ResourceManager.GetIcon("FunctionToolbar_Delete.ICO", 16, 16);
 			if (icon != null)
 			{
 				m_ImageList.Images.Add(icon);
@@ -304,7 +304,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
             m_BarItemRename.Click += new EventHandler(BarItemRename_Click);
             m_BarItemRename.Selected += new EventHandler(BarItem_Selected);
             m_BarItemRename.Unselected += new EventHandler(BarItem_Unselected);
-			icon = ResourceManager.GetIcon("FunctionToolbar_RENAME.ico", 16, 16);
+			icon = ResourceManager.GetIcon("FunctionToolbar_RENAME.ICO", 16, 16);
 			if (icon != null)
 			{
 				m_ImageList.Images.Add(icon);
@@ -357,7 +357,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			m_BarItemPowerSystemView.Click += new EventHandler(BarItemPowerSystemView_Click);
 			m_BarItemPowerSystemView.Selected += new EventHandler(BarItem_Selected);
 			m_BarItemPowerSystemView.Unselected += new EventHandler(BarItem_Unselected);
-            Icon icon = ResourceManager.GetIcon("ViewToolbar_PowerSystem.ico", 16, 16);
+            Icon icon = ResourceManager.GetIcon("ViewToolbar_PowerSystem.ICO", 16, 16);
 			if (icon != null)
 			{
 				m_ImageList.Images.Add(icon);
@@ -377,7 +377,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			m_BarItemTopologyView.Click += new EventHandler(BarItemTopologyView_Click);
 			m_BarItemTopologyView.Selected += new EventHandler(BarItem_Selected);
 			m_BarItemTopologyView.Unselected += new EventHandler(BarItem_Unselected);
-			icon = ResourceManager.GetIcon("ViewToolbar_Topology.ico", 16, 16);
+			icon = ResourceManager.GetIcon("ViewToolbar_Topology.ICO", 16, 16);
 			if (icon != null)
 			{
 				m_ImageList.Images.Add(icon);
@@ -397,7 +397,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			m_BarItemConfigView.Click += new EventHandler(BarItemConfigView_Click);
 			m_BarItemConfigView.Selected += new EventHandler(BarItem_Selected);
 			m_BarItemConfigView.Unselected += new EventHandler(BarItem_Unselected);
-			icon = ResourceManager.GetIcon("ViewToolbar_Configuration.ico", 16, 16);
+			icon = ResourceManager.GetIcon("ViewToolbar_Configuration.ICO", 16, 16);
 			if (icon != null)
 			{
 				m_ImageList.Images.Add(icon);
@@ -417,7 +417,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			m_BarItemInfoView.Click += new EventHandler(BarItemInfoView_Click);
 			m_BarItemInfoView.Selected += new EventHandler(BarItem_Selected);
 			m_BarItemInfoView.Unselected += new EventHandler(BarItem_Unselected);
-			icon = ResourceManager.GetIcon("ViewToolbar_Information.ico", 16, 16);
+			icon = ResourceManager.GetIcon("ViewToolbar_Information.ICO", 16, 16);
 			if (icon != null)
 			{
 				m_ImageList.Images.Add(icon);

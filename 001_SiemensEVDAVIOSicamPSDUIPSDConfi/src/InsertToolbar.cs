@@ -207,7 +207,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
                         if (ViewType == BaseControlType.DataBaseTreeView)
                         {
                             RemoveAllBarItems(m_InsertToolbar.Items);
-                            CreateAllBarItems(m_InsertToolbar.Items, m_RootType, Node);
+                            CreateAllBarItems(m_InsertToolbar.Items, m_RootType, m_Manager.SubManager.SelectedObject);
                             this.m_mainFrameBarManager.GetCommandBarManager().RedrawBar(m_InsertToolbar);
                         }
 

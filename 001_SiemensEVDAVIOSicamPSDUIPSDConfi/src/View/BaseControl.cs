@@ -13,10 +13,6 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View
 	{
 		public event ControlMessageHandler ControlMessage;
 
-		public BaseControl()
-		{
-		}
-
 		public BaseControl(Control parent)
 		{
 			parent.Controls.Add(this);

@@ -161,15 +161,27 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 			for (int i=0; i < m_arrayListJobs.Count; i++)
 			{
 				Job job = (Job)m_arrayListJobs[i];
-				// A new SessionManager is created for every job.
-				SessionManager sm = new SessionManager();
-				Session session = sm.CreateSession(ref job);
-				if (!session.ExportComtrade())
+				if (!ExportComtrade(ref job))
 				{
 					return false;
 				}
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// Export the COMTRADEs of one Job into the folder of a session of its own. The session is
+		/// ended, so the next session gets the next number and folder and the export is kept.
+		/// </summary>
+		public static bool ExportComtrade(ref Job job)
+		{
+			// A new SessionManager is created for every job.
+			SessionManager sm = new SessionManager();
+			Session session = sm.CreateSession(ref job);
+			bool exported = session.ExportComtrade();
+			ResultManager results = new ResultManager();
+			session.EndSession(ref results);
+			return exported;
 		}
 
 		/// <summary>

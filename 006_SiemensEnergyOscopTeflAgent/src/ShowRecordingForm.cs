@@ -144,7 +144,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 
          // Substring over the full length copies the whole string into the struct field.
          dbTimeFrom.db_time = dateTimeFrom.Substring(0, dateTimeFrom.Length);
-         dbTimeTo.db_time   = dateTimeTo.Substring(0, dateTimeFrom.Length);
+         dbTimeTo.db_time   = dateTimeTo.Substring(0, dateTimeTo.Length);
 
          unixFrom = OsDat.stringToUnix(ref dbTimeFrom);
          unixTo   = OsDat.stringToUnix(ref dbTimeTo);
@@ -161,7 +161,8 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             dir.filter.startTime = unixFrom;  
             dir.filter.endTime = unixTo;      
             short result = OsDat.loadRecordingDir(ref dir, 524289);
-            if(result != 0)
+            // A negative result is an error code, as RecordingRepository reads it.
+            if(result < 0)
                throw new OsDatException(result);
 
             string foundMsg  = TeflAgentFrame.GetResText("##/Resources/Recording/Records/Found");
@@ -957,12 +958,14 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
          // System-Garbage-Collector "explizit" aufrufen
          GC.Collect();
 
-         // The status is written before Application.Exit, so it is recorded even though every open
-         // form closes right after.
+         // The status is written before the window closes, so it is recorded even though every
+         // open form closes right after.
          TeflAgentFrame.WriteIniValue("Application", "Status", "End");
 
-         // alle geöffneten Fenster schließen
-         Application.Exit();
+         // Closing this dialog ends the run, and StartCalc then closes all open windows. An
+         // Application.Exit from within the dialog's loop would, under Mono, leave the main loop
+         // of the program waiting.
+         Close();
       }
 
       /// <summary>
@@ -1089,12 +1092,11 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             return;
         }
 
-        JobManager jobs = null;
-
         // Column 2 of a job row is the local record id, because ShowColumName puts row number,
-        // session number and then RecId first. The remote record id is never read here. Reordering
-        // those columns changes which record is exported.
+        // session number and then RecId first. The remote record id is never read here.
         m_RecordId = Convert.ToInt32(m_ListView.FocusedItem.SubItems[2].Text);
+        // Only the selected job is exported, from the Job kept in its row.
+        Job job = (Job)m_ListView.FocusedItem.Tag;
 
 
         s = TeflAgentFrame.GetResText("##/Resources/TestUIView/ClickButtonExportComtrade");
@@ -1105,15 +1107,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 
 
 
-        RecordingRepository repository = new RecordingRepository();
-        repository.Load(m_RecordId);
-
-        if (jobs == null)
-        {
-            jobs = new JobManager();
-        }
-        jobs.Initialize(ref repository);
-        jobs.ExportComtrade(ref repository);
+        JobManager.ExportComtrade(ref job);
     }
 
     private void buttonRunSession_Click(object sender, System.EventArgs e)

@@ -376,7 +376,11 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 			{
 				if (m_AFM.ShowRecForm != null)
 				{
+					// The run's window is open: closing it ends the run (and writes the status), and
+					// StartCalc then ends the program. An Application.Exit from within the window's
+					// dialog loop would, under Mono, leave the main loop waiting.
 					m_AFM.ShowRecForm.Close();
+					return;
 				}
 			}
 

@@ -28,6 +28,39 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View
 		}
 
 		/// <summary>
+		/// The object the control shows, sent with its focus message.
+		/// </summary>
+		protected virtual object FocusObject
+		{
+			get { return null; }
+		}
+
+		/// <summary>
+		/// The message the control sends when it gets the focus: the one its view listens for, which
+		/// the view's tree names (GotFocus outside a view with a tree).
+		/// </summary>
+		protected virtual ControlMessageType FocusMessage
+		{
+			get
+			{
+				BaseSubManager view = FindForm() as BaseSubManager;
+				BaseControl tree = view == null ? null : view.TreeControl;
+				return tree != null && tree != this ? tree.FocusMessage : ControlMessageType.GotFocus;
+			}
+		}
+
+		/// <summary>
+		/// The view takes the control that gets the focus as its active control (not one only made
+		/// the active control of a view without the focus).
+		/// </summary>
+		protected override void OnEnter(EventArgs e)
+		{
+			base.OnEnter(e);
+			if (ContainsFocus)
+				SendControlMessage(FocusObject, FocusMessage);
+		}
+
+		/// <summary>
 		/// False while the control holds an input it cannot take; the sub manager then keeps it active.
 		/// </summary>
 		public virtual bool IsValid

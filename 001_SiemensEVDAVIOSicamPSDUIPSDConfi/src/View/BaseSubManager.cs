@@ -31,6 +31,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View
 		/// <summary>Handler of a panel's Validating: CategoryGrid_Validating.</summary>
 		protected CancelEventHandler m_CategoryGrid_Validating = null;
 		private IObjectBase m_SelectedObject = null;
+		private BaseControl m_TreeControl = null;
 
 		public BaseSubManager(IContainer components, ILayerManagerInternal manager)
 		{
@@ -78,6 +79,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View
 		}
 
 		/// <summary>
+		/// The view's tree: the first control put into the tree panel.
+		/// </summary>
+		internal BaseControl TreeControl
+		{
+			get { return m_TreeControl; }
+		}
+
+		/// <summary>
 		/// What the menu bar and the toolbars ask: the active control.
 		/// </summary>
 		public IMenubarController MenubarController
@@ -92,12 +101,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View
 		}
 
 		/// <summary>
-		/// A control put into the tree panel fills the room under the caption label; the first
-		/// becomes the active control.
+		/// A control put into the tree panel fills the room under the caption label; the first is
+		/// the view's tree and becomes the active control.
 		/// </summary>
 		private void PanelTree_ControlAdded(object sender, ControlEventArgs e)
 		{
 			e.Control.BringToFront();
+			if (m_TreeControl == null)
+				m_TreeControl = e.Control as BaseControl;
 			if (m_ActiveControl == null)
 				m_ActiveControl = e.Control as BaseControl;
 		}

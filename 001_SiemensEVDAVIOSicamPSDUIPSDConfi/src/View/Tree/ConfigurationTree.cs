@@ -4,7 +4,8 @@ using System.Windows.Forms;
 namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.Tree
 {
 	/// <summary>
-	/// The tree of the configuration (stations with their devices, devices without a substation).
+	/// The tree of the configuration (substations with their devices, DAUs and channels; devices
+	/// without a substation).
 	/// </summary>
 	public class ConfigurationTree : BaseTree
 	{
@@ -13,9 +14,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.Tree
 		{
 		}
 
-		/// <summary>Puts back the context menu of the selected object; the tree has none yet.</summary>
-		public void ResetContextMenu()
+		/// <summary>
+		/// The message its view listens for when the tree gets the focus or the user selects in it.
+		/// </summary>
+		protected override ControlMessageType FocusMessage
 		{
+			get { return ControlMessageType.SetFocus; }
 		}
 	}
 }

@@ -12,5 +12,13 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.Tree
 			: base(parent, manager)
 		{
 		}
+
+		/// <summary>
+		/// The message its view listens for when the tree gets the focus or the user selects in it.
+		/// </summary>
+		protected override ControlMessageType FocusMessage
+		{
+			get { return ControlMessageType.GotFocus; }
+		}
 	}
 }

@@ -1,34 +1,181 @@
 using System;
 using System.Data;
+using System.Drawing;
 using System.Windows.Forms;
+using Siemens.EVDAVIO.Sicam.PSD.Common;
+using Siemens.EVDAVIO.Sicam.PSD.UI.Presentation;
 
 namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.PropertyGrid
 {
 	/// <summary>
-	/// The grid of an object's attributes by category, filling the panel it is put into.
+	/// The grid of an object's attributes by category, filling the panel it is put into: the
+	/// visible rows of the object's attribute table (Data) in the order of their category and
+	/// position, a heading row per category, the name and the value of each attribute; a read-only
+	/// attribute cannot be edited, one with available values is chosen from them. An edited value
+	/// goes into attributeValueText and the table is handed on (SelectedIndexChanged with the
+	/// attribute table) to be validated; the errors the validation leaves in the table are shown
+	/// at their rows, and the grid is not valid while there are any.
 	/// </summary>
 	public class PASCategoryGridView : BaseControl
 	{
 		private object m_MainPresentationObject = null;
 		private DataTable m_DataSource = null;
+		private DataGridView m_Grid = null;
+		/// <summary>True while the grid fills its rows; no value is edited then.</summary>
+		private bool m_Filling = false;
 
 		public PASCategoryGridView(Control parent)
 			: base(parent)
 		{
 			Dock = DockStyle.Fill;
+			m_Grid = new DataGridView();
+			m_Grid.Dock = DockStyle.Fill;
+			m_Grid.AllowUserToAddRows = false;
+			m_Grid.AllowUserToDeleteRows = false;
+			m_Grid.AllowUserToResizeRows = false;
+			m_Grid.RowHeadersVisible = false;
+			m_Grid.ColumnHeadersVisible = false;
+			m_Grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+			m_Grid.Columns.Add("visibleNameText", "");
+			m_Grid.Columns.Add("attributeValueText", "");
+			m_Grid.Columns[0].ReadOnly = true;
+			m_Grid.CurrentCellDirtyStateChanged += new EventHandler(Grid_CurrentCellDirtyStateChanged);
+			m_Grid.CellValueChanged += new DataGridViewCellEventHandler(Grid_CellValueChanged);
+			Controls.Add(m_Grid);
 		}
 
 		/// <summary>The object whose attributes the grid shows.</summary>
 		public object MainPresentationObject
 		{
 			get { return m_MainPresentationObject; }
-			set { m_MainPresentationObject = value; }
+			set
+			{
+				m_MainPresentationObject = value;
+				m_DataSource = value == null ? null : ((IObjectProperties)value).Data;
+				FillRows();
+			}
 		}
 
 		/// <summary>The attribute rows the grid edits; null while it edits none.</summary>
 		public DataTable DataSource
 		{
 			get { return m_DataSource; }
+		}
+
+		/// <summary>
+		/// False while the attribute table holds errors of the last validation.
+		/// </summary>
+		public override bool IsValid
+		{
+			get { return m_DataSource == null || !m_DataSource.HasErrors; }
+		}
+
+		public override MenuActions PossibleMenuActions
+		{
+			get { return m_MainPresentationObject == null ? MenuActions.None : MenuActions.Print; }
+		}
+
+		protected override object FocusObject
+		{
+			get { return m_MainPresentationObject; }
+		}
+
+		/// <summary>
+		/// Prints the object's properties.
+		/// </summary>
+		public override void Print(PrinterSettings printerSettings)
+		{
+			if (m_MainPresentationObject != null)
+				((IObjectProperties)m_MainPresentationObject).PrintProperties(printerSettings);
+		}
+
+		/// <summary>
+		/// Shows the help of the object.
+		/// </summary>
+		public override void HelpContext()
+		{
+			if (m_MainPresentationObject != null)
+				HelpManager.ShowHelp(this, ((IObjectBase)m_MainPresentationObject).HelpKey);
+		}
+
+		/// <summary>
+		/// A heading row per category, then the category's attributes, each grid row's Tag its
+		/// attribute row.
+		/// </summary>
+		private void FillRows()
+		{
+			m_Filling = true;
+			m_Grid.Rows.Clear();
+			if (m_DataSource != null && m_DataSource.Columns.Contains("categoryPosition"))
+			{
+				DataView attributes = new DataView(m_DataSource, "visible = 'Y'", "categoryPosition, visibleNamePosition", DataViewRowState.CurrentRows);
+				string category = null;
+				foreach (DataRowView attribute in attributes)
+				{
+					if (attribute["categoryText"].ToString() != category)
+					{
+						category = attribute["categoryText"].ToString();
+						DataGridViewRow heading = m_Grid.Rows[m_Grid.Rows.Add(category, "")];
+						heading.ReadOnly = true;
+						heading.DefaultCellStyle.BackColor = SystemColors.ControlLight;
+						heading.DefaultCellStyle.Font = new Font(m_Grid.Font, FontStyle.Bold);
+					}
+					DataGridViewRow row = m_Grid.Rows[m_Grid.Rows.Add(attribute["visibleNameText"], attribute["attributeValueText"])];
+					row.Tag = attribute.Row;
+					// a value of a list is chosen from it; an assignment (a drop-down of its own) is not typed
+					if (attribute["controlTypeName"].ToString() == "PGComboBox")
+					{
+						DataGridViewComboBoxCell values = new DataGridViewComboBoxCell();
+						values.Items.AddRange(attribute["availableValuesText"].ToString().Split(';'));
+						if (!values.Items.Contains(attribute["attributeValueText"].ToString()))
+							values.Items.Add(attribute["attributeValueText"].ToString());
+						row.Cells[1] = values;
+						values.Value = attribute["attributeValueText"].ToString();
+					}
+					row.ReadOnly = attribute["readOnly"].ToString() == "Y" || attribute["controlTypeName"].ToString() == "PGDropDownCtrl";
+				}
+			}
+			ShowErrors();
+			m_Filling = false;
+		}
+
+		/// <summary>
+		/// Shows the errors of each attribute row at its value.
+		/// </summary>
+		private void ShowErrors()
+		{
+			foreach (DataGridViewRow row in m_Grid.Rows)
+			{
+				DataRow attribute = row.Tag as DataRow;
+				if (attribute == null)
+					continue;
+				string error = attribute.RowError;
+				foreach (DataColumn column in attribute.GetColumnsInError())
+					error = (error + " " + attribute.GetColumnError(column)).Trim();
+				row.Cells[1].ErrorText = error;
+			}
+		}
+
+		/// <summary>
+		/// A value chosen from a list is taken at once.
+		/// </summary>
+		private void Grid_CurrentCellDirtyStateChanged(object sender, EventArgs e)
+		{
+			if (m_Grid.CurrentCell is DataGridViewComboBoxCell)
+				m_Grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+		}
+
+		/// <summary>
+		/// An edited value goes into its attribute row and the table is handed on to be validated.
+		/// </summary>
+		private void Grid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+		{
+			if (m_Filling || e.RowIndex < 0 || e.ColumnIndex != 1)
+				return;
+			DataGridViewRow row = m_Grid.Rows[e.RowIndex];
+			((DataRow)row.Tag)["attributeValueText"] = row.Cells[1].Value == null ? "" : row.Cells[1].Value.ToString();
+			SendControlMessage(new AttributeTable(m_DataSource), ControlMessageType.SelectedIndexChanged);
+			ShowErrors();
 		}
 	}
 }

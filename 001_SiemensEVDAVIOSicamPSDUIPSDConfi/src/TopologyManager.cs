@@ -152,7 +152,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 						m_LabelPropGrid.Dock = DockStyle.Top;
 						m_LabelPropGrid.Height = 16;
 						m_LabelPropGrid.Click += new System.EventHandler(this.OnLabelClick);	
-						m_LabelPropGrid.Text = BaseManager.ResourceMgr.GetText("##/Resources/PowerSystemManager/PanelPropertyGrid/Caption");
+						m_LabelPropGrid.Text = BaseManager.ResourceMgr.GetText("##/Resources/TopologyManager/PanelPropertyGrid/Caption");
 						// The label's Tag refers to the grid, the same way the tree caption's Tag
 						// refers to the tree, which ties each caption to its control.
 						m_LabelPropGrid.Tag = m_CategoryGridView;

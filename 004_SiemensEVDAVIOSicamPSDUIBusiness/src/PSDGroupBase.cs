@@ -1073,9 +1073,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		/// </remarks>
 		public override void SaveAttributesToDatabase()
 		{
+			// A new group changes its parent's children (the views' trees listen to that; nothing
+			// takes ModifyTopology).
 			if (m_Id < 0)
 			{
-				Parent.Notify(NotificationType.ModifyTopology);
+				Parent.Notify(NotificationType.ModifyChildren);
             }
 			
 			// A line stores its attributes together with its sections (PSDGroupLine).

@@ -21,7 +21,7 @@ namespace Tests.View
 	/// which runs PSDConfig's Main and, once the main window waits for input, the job on it; the
 	/// job then ends the program, if it has not (closing the window, as File - Exit does).
 	/// </summary>
-	public class ViewTests : IClassFixture<ViewTests.Program>
+	public partial class ViewTests : IClassFixture<ViewTests.Program>
 	{
 		/// <summary>The program folder with the exe, made once for the class.</summary>
 		public class Program
@@ -54,11 +54,11 @@ namespace Tests.View
 				File.Copy(from, to, true);
 			}
 
-			/// <summary>Runs the job on a fresh copy of the data file and waits for its end.</summary>
-			public void Run(string job)
+			/// <summary>Runs the job on a fresh copy of the data file (of the test folder) and waits for its end.</summary>
+			public void Run(string job, string data = "Business/data/project.txt")
 			{
 				string dataFile = Path.Combine(TestEnvironment.Root, "view-" + Guid.NewGuid().ToString("N") + ".txt");
-				File.Copy(Path.Combine(TestEnvironment.BaseDirectory, "Business", "data", "project.txt"), dataFile);
+				File.Copy(Path.Combine(TestEnvironment.BaseDirectory, data), dataFile);
 				ProcessStartInfo start = new ProcessStartInfo("mono", "--debug \"" + Path.Combine(Folder, "ViewJobs.exe") + "\" " + job);
 				start.UseShellExecute = false;
 				start.RedirectStandardError = true;

@@ -26,13 +26,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.HTMLViewControl
 			: base(parent)
 		{
 			Dock = DockStyle.Fill;
-			AutoScroll = true;
+			Padding = new Padding(8);
 			m_Page = new LinkLabel();
-			m_Page.AutoSize = true;
-			m_Page.Padding = new Padding(8);
+			m_Page.Dock = DockStyle.Fill;
 			m_Page.LinkClicked += new LinkLabelLinkClickedEventHandler(Page_LinkClicked);
 			Controls.Add(m_Page);
-			Resize += delegate { m_Page.MaximumSize = new System.Drawing.Size(Math.Max(ClientSize.Width - 20, 100), 0); };
 		}
 
 		/// <summary>

@@ -204,7 +204,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 					if(m_ActiveControl == m_ConfigurationTree)
 					{
                         PasClipboard.ClipboardObject = SelectedObject;
-                        m_ConfigurationTree.SetObject4Cut(null);
+                        m_ConfigurationTree.SetObject4Cut((IObjectBase)pLObject);
 					}
                     break;
 
@@ -217,7 +217,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 					if(m_ActiveControl == m_ConfigurationTree)
 					{
                         PasClipboard.ClipboardObject = SelectedObject;
-                        m_ConfigurationTree.SetObject4Cut((IObjectBase)pLObject);
+                        m_ConfigurationTree.SetObject4Cut(null);
 					}
                     break;
 

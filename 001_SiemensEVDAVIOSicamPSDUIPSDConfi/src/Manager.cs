@@ -14,7 +14,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 	/// asked for and tells the bars and the view shown with its ManagerEvent messages; commands for
 	/// the objects go down to the presentation layer, its questions come up here.
 	/// </summary>
-	public class Manager : ILayerManagerInternal
+	public partial class Manager : ILayerManagerInternal
 	{
 		private static Manager m_Singleton = null;
 		/// <summary>The button sets of a decision (RequestObject.DecisionDialogData.ButtonType), in its order.</summary>
@@ -259,6 +259,51 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 
 				case BaseManager.CommandType.Exit:
 					m_MainForm.Close();
+					break;
+
+				// editing (Manager.Editing.cs)
+				case BaseManager.CommandType.Copy:
+				case BaseManager.CommandType.EditCopy:
+					CopyOrCut(false);
+					break;
+				case BaseManager.CommandType.Cut:
+				case BaseManager.CommandType.EditCut:
+					CopyOrCut(true);
+					break;
+				case BaseManager.CommandType.CopyObject:
+				case BaseManager.CommandType.CutObject:
+					PutOnClipboard((IObjectBase)obj, command == BaseManager.CommandType.CutObject);
+					break;
+				case BaseManager.CommandType.Paste:
+				case BaseManager.CommandType.EditPaste:
+					Paste();
+					break;
+				case BaseManager.CommandType.Delete:
+				case BaseManager.CommandType.EditDelete:
+					Delete();
+					break;
+				case BaseManager.CommandType.Rename:
+					Rename();
+					break;
+				case BaseManager.CommandType.RefreshSelection:
+				case BaseManager.CommandType.MaxCutInformation:
+				case BaseManager.CommandType.MaxDeleteInformation:
+					RefreshEditItems();
+					break;
+				case BaseManager.CommandType.SelectAllRows:
+					Raise(null, ManagerMessageType.SelectAll);
+					break;
+				case BaseManager.CommandType.InsertTypedNode:
+					InsertTypedNode((Type)obj);
+					break;
+				case BaseManager.CommandType.SaveFormData:
+					SaveFormData(obj);
+					break;
+				case BaseManager.CommandType.MoveSelectedRows:
+					MoveSelectedRows(obj);
+					break;
+				case BaseManager.CommandType.DropValues:
+					DropValues(obj);
 					break;
 			}
 		}

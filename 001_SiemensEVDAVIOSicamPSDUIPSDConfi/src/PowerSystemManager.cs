@@ -386,9 +386,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 					m_SaveobjectToProceed = objectToProceed;
 					break;
 
-				// The selected object is swapped to the row's object just for the Paste command
-				// and then put back, so the command acts on that row and the visible selection
-				// stays the same.
+				// The selected object is swapped to the row's object just for the Paste (Delete)
+				// command and then put back, so the command acts on that row and the visible
+				// selection stays the same.
 				case ControlMessageType.InsertRowClick:
 					((Manager)m_Manager).DoCommand(BaseManager.CommandType.MaxCutInformation, objectToProceed);
 					orgObject = SelectedObject;
@@ -401,7 +401,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 					((Manager)m_Manager).DoCommand(BaseManager.CommandType.MaxDeleteInformation, objectToProceed);
 					orgObject = SelectedObject;
 					SelectedObject = (IObjectBase)objectToProceed;
-					((Manager)m_Manager).DoCommand(BaseManager.CommandType.Paste, objectToProceed);
+					((Manager)m_Manager).DoCommand(BaseManager.CommandType.Delete, objectToProceed);
 					SelectedObject = orgObject;
 					break;
 			

@@ -182,7 +182,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 					if(m_ActiveControl == m_TopologyTree)
 						{
 						PasClipboard.ClipboardObject = base.SelectedObject;
-						m_TopologyTree.SetObject4Cut(null);
+						m_TopologyTree.SetObject4Cut((IObjectBase)pLObject);
 						}
 					break;
 
@@ -193,7 +193,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 					if(m_ActiveControl == m_TopologyTree)
 					{
 						PasClipboard.ClipboardObject = base.SelectedObject;
-						m_TopologyTree.SetObject4Cut((IObjectBase)pLObject);
+						m_TopologyTree.SetObject4Cut(null);
 					}
 					break;
 

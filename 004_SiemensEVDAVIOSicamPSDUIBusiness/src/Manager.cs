@@ -1367,8 +1367,13 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             }
         }
 
+        /// <summary>
+        /// Values moved by the view (its copy of the object's value tables, the moved rows given
+        /// their new place) are validated, which puts the other rows in order, and saved.
+        /// </summary>
         private void ExecuteMoveAndSaveValues(CommandObject cmdObject)
         {
+            ExecuteValidateValues(cmdObject, true, false);
         }
 
         private void ExecuteNewDataBase(CommandObject cmdObject)

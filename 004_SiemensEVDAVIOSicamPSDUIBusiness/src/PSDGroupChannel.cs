@@ -22,6 +22,15 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		protected static readonly string ValueAttributeText = "attributeValue";
 		#endregion
 
+		/// <summary>
+		/// A new channel under the parent, with the default attributes of its type.
+		/// </summary>
+		public PSDGroupChannel(IObjectBase parent) : base(parent)
+		{
+			m_Type = ObjectType.PSDGroupChannel;
+			m_Data.Tables.Add(m_DataBase.CreateDefaultItem(m_Type));
+		}
+
 		public PSDGroupChannel(long id, IObjectBase parent) : base(id, parent)
 		{
 			m_Type = ObjectType.PSDGroupChannel;

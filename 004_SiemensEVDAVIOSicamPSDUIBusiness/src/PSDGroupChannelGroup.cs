@@ -16,6 +16,15 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		protected static readonly string ValueAttributeText = "attributeValue";
 		#endregion
 
+		/// <summary>
+		/// A new channel group under the parent, with the default attributes of its type.
+		/// </summary>
+		public PSDGroupChannelGroup(IObjectBase parent) : base(parent)
+		{
+			m_Type = ObjectType.PSDGroupChannelGroup;
+			m_Data.Tables.Add(m_DataBase.CreateDefaultItem(m_Type));
+		}
+
 		public PSDGroupChannelGroup(long id, IObjectBase parent) : base(id, parent)
 		{
 			m_Type = ObjectType.PSDGroupChannelGroup;

@@ -17,6 +17,15 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		protected static readonly string ValueAttributeText = "attributeValue";
 		#endregion
 
+		/// <summary>
+		/// A new DAU under the parent, with the default attributes of its type.
+		/// </summary>
+		public PSDGroupDau(IObjectBase parent) : base(parent)
+		{
+			m_Type = ObjectType.PSDGroupDau;
+			m_Data.Tables.Add(m_DataBase.CreateDefaultItem(m_Type));
+		}
+
 		public PSDGroupDau(long id, IObjectBase parent) : base(id, parent)
 		{
 			m_Type = ObjectType.PSDGroupDau;

@@ -14,6 +14,15 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 		protected static readonly string ValueAttributeText = "attributeValue";
 		#endregion
 
+		/// <summary>
+		/// A new DAU group under the parent, with the default attributes of its type.
+		/// </summary>
+		public PSDGroupDauGroup(IObjectBase parent) : base(parent)
+		{
+			m_Type = ObjectType.PSDGroupDauGroup;
+			m_Data.Tables.Add(m_DataBase.CreateDefaultItem(m_Type));
+		}
+
 		public PSDGroupDauGroup(long id, IObjectBase parent) : base(id, parent)
 		{
 			m_Type = ObjectType.PSDGroupDauGroup;

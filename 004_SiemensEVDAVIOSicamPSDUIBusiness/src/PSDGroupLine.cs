@@ -189,7 +189,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			{
 				int		Result = 0;
 
+				// copied by Copy (below)
 				Result |= (int)ObjectOperations.Create
+					| (int)ObjectOperations.Copy
 					| (int)ObjectOperations.Delete
 					| (int)ObjectOperations.Move
 					| (int)ObjectOperations.Rename

@@ -341,6 +341,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 
 					break;
 
+                // a validation reads the values in the database language as the saving does
+                case CommandObject.CommandType.ValidateAttributes:
                 case(CommandObject.CommandType.ValidateAndSaveAttributes):
 					// The clone step runs before translation. The replace step runs in the finally
 					// block, so cmdObject.Data is restored even if translation or the business
@@ -484,7 +486,6 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 
 				// commands, which only need to change the context between business and presentation
 				case CommandObject.CommandType.IsReleased:
-				case CommandObject.CommandType.ValidateAttributes:
 				case CommandObject.CommandType.ExecuteDataBaseJobs:
                 case CommandObject.CommandType.PrepareRenameObject:
 				case CommandObject.CommandType.CancelCreate:

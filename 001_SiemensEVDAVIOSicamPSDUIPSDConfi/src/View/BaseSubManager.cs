@@ -127,8 +127,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View
 		{
 		}
 
+		/// <summary>
+		/// An attribute table edited in the view (a value of its property grid, a name in its
+		/// tree) is handed on to be saved.
+		/// </summary>
 		protected virtual void OnControlMessage(object objectToProceed, ControlMessageType messageType)
 		{
+			if (messageType == ControlMessageType.SelectedIndexChanged)
+				m_Manager.DoCommand(CommandType.SaveFormData, objectToProceed);
 		}
 
 		/// <summary>

@@ -44,16 +44,29 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.PropertyGrid
 			Controls.Add(m_Grid);
 		}
 
-		/// <summary>The object whose attributes the grid shows.</summary>
+		/// <summary>The object whose attributes the grid shows, shown again when they are saved.</summary>
 		public object MainPresentationObject
 		{
 			get { return m_MainPresentationObject; }
 			set
 			{
+				if (m_MainPresentationObject != null)
+					((IObjectBase)m_MainPresentationObject).NotificationAttributesModified.Remove(new NotificationHandler(OnAttributesModified));
 				m_MainPresentationObject = value;
+				if (value != null)
+					((IObjectBase)value).NotificationAttributesModified.Add(new NotificationHandler(OnAttributesModified));
 				m_DataSource = value == null ? null : ((IObjectProperties)value).Data;
 				FillRows();
 			}
+		}
+
+		/// <summary>
+		/// The object's attributes are shown again once the edit handed on (which saved them) is done.
+		/// </summary>
+		private void OnAttributesModified(object sender, NotificationEventArgs e)
+		{
+			if (IsHandleCreated)
+				BeginInvoke(new MethodInvoker(delegate { MainPresentationObject = m_MainPresentationObject; }));
 		}
 
 		/// <summary>The attribute rows the grid edits; null while it edits none.</summary>

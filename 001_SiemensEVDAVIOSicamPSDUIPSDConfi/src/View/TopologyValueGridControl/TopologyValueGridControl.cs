@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Data;
+using System.Drawing;
 using System.Windows.Forms;
 using Siemens.EVDAVIO.Sicam.PSD.Common;
 using Siemens.EVDAVIO.Sicam.PSD.UI.Presentation;
@@ -17,6 +20,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.TopologyValueGridControl
 
 		protected ILayerManagerInternal m_Manager = null;
 		private IObjectValues m_MainPresentationObject = null;
+		/// <summary>The rows copied or cut, for a paste (into any line's grid); null while none are.</summary>
+		private static DataTable s_CopiedRows = null;
+		/// <summary>The row pressed on, to drag once the mouse leaves the box around the point pressed.</summary>
+		private int m_DragRow = -1;
+		private Rectangle m_DragBox;
 
 		public TopologyValueGridControl(Control parent, ILayerManagerInternal manager)
 			: base(parent)
@@ -68,13 +76,162 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.TopologyValueGridControl
 				HelpManager.ShowHelp(this, m_MainPresentationObject.HelpKey);
 		}
 
-		// The row commands of the menu and the function toolbar; the grid shows the rows, it does
-		// not change them.
-		public void OnDelete_Click() { }
-		public void OnCopy_Click() { }
-		public void OnDuplicate_Click() { }
-		public void OnPaste_Click() { }
-		public void OnCut_Click() { }
+		/// <summary>
+		/// Also paste while rows are copied.
+		/// </summary>
+		public override MenuActions PossibleMenuActions
+		{
+			get { return base.PossibleMenuActions | (s_CopiedRows != null && m_Grid != null ? MenuActions.Paste : MenuActions.None); }
+		}
+
+		// The row commands of the menu, the function toolbar and the grid's own menu: each changes
+		// a copy of the rows, which is handed on to be validated and saved (SaveFormData) and so
+		// shown again.
+
+		/// <summary>Deletes the selected rows.</summary>
+		public void OnDelete_Click()
+		{
+			DataTable values = m_Values.Copy();
+			foreach (DataRow row in SelectedRows(values))
+				row.Delete();
+			Save(values);
+		}
+
+		/// <summary>Copies the selected rows, for a paste.</summary>
+		public void OnCopy_Click()
+		{
+			s_CopiedRows = m_Values.Clone();
+			foreach (DataRow row in SelectedRows(m_Values))
+				s_CopiedRows.ImportRow(row);
+		}
+
+		/// <summary>Inserts copies of the selected rows before them.</summary>
+		public void OnDuplicate_Click()
+		{
+			OnCopy_Click();
+			OnPaste_Click();
+		}
+
+		/// <summary>
+		/// Inserts the rows copied before the first selected row (after the last without one);
+		/// without rows copied, a new section is added.
+		/// </summary>
+		public void OnPaste_Click()
+		{
+			DataTable values = m_Values.Copy();
+			if (s_CopiedRows == null)
+			{
+				values.ExtendedProperties["SegmentAdded"] = true;
+			}
+			else
+			{
+				DataRow[] selected = SelectedRows(values);
+				values.ExtendedProperties["RowIndex4Paste"] = selected.Length > 0 ? selected[0]["SegmentNumber"] : values.Rows.Count + 1;
+				foreach (DataRow row in s_CopiedRows.Rows)
+					values.Rows.Add(row.ItemArray);
+			}
+			Save(values);
+		}
+
+		/// <summary>Copies the selected rows, then deletes them.</summary>
+		public void OnCut_Click()
+		{
+			OnCopy_Click();
+			OnDelete_Click();
+		}
+
+		/// <summary>The rows of the values (or of a copy of them) selected in the grid, in their order.</summary>
+		private DataRow[] SelectedRows(DataTable values)
+		{
+			ArrayList indices = new ArrayList();
+			if (m_Grid != null)
+			{
+				foreach (DataGridViewRow row in m_Grid.SelectedRows)
+					indices.Add(row.Index);
+			}
+			indices.Sort();
+			DataRow[] rows = new DataRow[indices.Count];
+			for (int i = 0; i < rows.Length; i++)
+				rows[i] = values.Rows[(int)indices[i]];
+			return rows;
+		}
+
+		private void Save(DataTable values)
+		{
+			ObjectDataContainer container = new ObjectDataContainer();
+			container.Tables.Add(values);
+			m_Manager.DoCommand(BaseManager.CommandType.SaveFormData, container);
+		}
+
+		/// <summary>
+		/// Each page's grid offers to insert and delete rows (InsertRowClick, DeleteRowClick; a
+		/// right click selects the row first) and lets a row be dragged onto another, before which
+		/// it moves (DragDropValueGridRows).
+		/// </summary>
+		private void AddRowCommands(DataGridView grid)
+		{
+			ContextMenuStrip menu = new ContextMenuStrip();
+			menu.Items.Add(BaseManager.ResourceMgr.GetText("##/Resources/MenuBar/Insert")).Click += delegate { SendRowCommand(grid, ControlMessageType.InsertRowClick); };
+			menu.Items.Add(BaseManager.ResourceMgr.GetText("##/Resources/MenuBar/Delete")).Click += delegate { SendRowCommand(grid, ControlMessageType.DeleteRowClick); };
+			grid.ContextMenuStrip = menu;
+			grid.AllowDrop = true;
+			grid.MouseDown += new MouseEventHandler(Grid_MouseDown);
+			grid.MouseMove += new MouseEventHandler(Grid_MouseMove);
+			grid.DragOver += delegate (object sender, DragEventArgs e) { e.Effect = e.Data.GetDataPresent(typeof(DataGridViewRow)) ? DragDropEffects.Move : DragDropEffects.None; };
+			grid.DragDrop += new DragEventHandler(Grid_DragDrop);
+		}
+
+		/// <summary>The grid takes the focus (it becomes the view's active control) before its row command.</summary>
+		private void SendRowCommand(DataGridView grid, ControlMessageType command)
+		{
+			grid.Focus();
+			SendControlMessage(m_MainPresentationObject, command);
+		}
+
+		private void Grid_MouseDown(object sender, MouseEventArgs e)
+		{
+			DataGridView grid = (DataGridView)sender;
+			m_DragRow = grid.HitTest(e.X, e.Y).RowIndex;
+			Size size = SystemInformation.DragSize;
+			m_DragBox = new Rectangle(e.X - size.Width / 2, e.Y - size.Height / 2, size.Width, size.Height);
+			if (e.Button == MouseButtons.Right && m_DragRow >= 0 && !grid.Rows[m_DragRow].Selected)
+			{
+				grid.ClearSelection();
+				grid.Rows[m_DragRow].Selected = true;
+			}
+		}
+
+		private void Grid_MouseMove(object sender, MouseEventArgs e)
+		{
+			DataGridView grid = (DataGridView)sender;
+			if (e.Button == MouseButtons.Left && m_DragRow >= 0 && !m_DragBox.Contains(e.X, e.Y))
+			{
+				int row = m_DragRow;
+				m_DragRow = -1;
+				grid.DoDragDrop(grid.Rows[row], DragDropEffects.Move);
+			}
+		}
+
+		/// <summary>
+		/// The row dropped takes the number of the row it is dropped on, which with the rows after
+		/// it moves back (the number after the last below the rows); the values with the moved row
+		/// are handed on with the object.
+		/// </summary>
+		private void Grid_DragDrop(object sender, DragEventArgs e)
+		{
+			DataGridView grid = (DataGridView)sender;
+			DataGridViewRow dragged = (DataGridViewRow)e.Data.GetData(typeof(DataGridViewRow));
+			Point point = grid.PointToClient(new Point(e.X, e.Y));
+			int target = grid.HitTest(point.X, point.Y).RowIndex;
+			DataTable values = m_Values.Copy();
+			values.Rows[dragged.Index]["SegmentNumber"] = target < 0 ? values.Rows.Count + 1 : values.Rows[target]["SegmentNumber"];
+			ObjectDataContainer moved = new ObjectDataContainer();
+			moved.Tables.Add(values);
+			DragDropValuesObject dropped = new DragDropValuesObject();
+			dropped.PLOTarget = m_MainPresentationObject;
+			dropped.ArValueID = moved;
+			SendControlMessage(dropped, ControlMessageType.DragDropValueGridRows);
+		}
 
 		/// <summary>
 		/// Shows the object's values by their layout (the layout first: it translates the lists).
@@ -88,6 +245,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.TopologyValueGridControl
 			}
 			ObjectDataContainer layout = m_MainPresentationObject.Layout(ControllingOrMonitoring.Allvalues, ViewControlType);
 			ShowValues(m_MainPresentationObject.Values(ControllingOrMonitoring.Allvalues), layout);
+			foreach (TabPage page in m_TabControl.TabPages)
+				AddRowCommands((DataGridView)page.Tag);
 		}
 	}
 }

@@ -337,13 +337,20 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.Tree
 		}
 
 		/// <summary>
-		/// The node keeps showing its object's name: a rename of the object shows through its
-		/// NameModified notification.
+		/// A new name is handed on to be saved, in a copy of the object's attributes
+		/// (SelectedIndexChanged, as the property grid hands on an edit). The node keeps showing its
+		/// object's name: a saved name shows through its NameModified notification.
 		/// </summary>
 		private void TreeView_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
 		{
 			e.CancelEdit = true;
 			m_TreeView.LabelEdit = false;
+			if (e.Label == null)
+				return;
+			IObjectBase obj = (IObjectBase)e.Node.Tag;
+			AttributeTable attributes = new AttributeTable(((IObjectProperties)obj).Data.Copy());
+			attributes.SetValue(obj.NameAttributeKey, "attributeValueText", e.Label);
+			SendControlMessage(attributes, ControlMessageType.SelectedIndexChanged);
 		}
 	}
 }

@@ -225,16 +225,16 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 		}
 
 		/// <summary>
-		/// Rows dragged in the value grid (their table with the rows' new numbers) are saved in
-		/// their new order for the selected object.
+		/// Rows dragged in the value grid: the selected object's values (their ids in their new
+		/// order) are saved in that order.
 		/// </summary>
-		private void MoveSelectedRows(object values)
+		private void MoveSelectedRows(object valueIds)
 		{
 			CommandObject cmd = new CommandObject(CommandObject.CommandType.MoveAndSaveValues);
 			cmd.Context = m_SubManager.SelectedObject;
-			cmd.Data = values;
+			cmd.Data = valueIds;
 			DoCommand(cmd);
-			Succeeded(cmd, ((ObjectDataContainer)values).Tables[0]);
+			Succeeded(cmd, null);
 		}
 
 		/// <summary>

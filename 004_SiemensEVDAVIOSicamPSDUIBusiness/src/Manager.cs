@@ -1368,12 +1368,38 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         }
 
         /// <summary>
-        /// Values moved by the view (its copy of the object's value tables, the moved rows given
-        /// their new place) are validated, which puts the other rows in order, and saved.
+        /// Puts the object's values in a new order (Data: their ids, the values' key, in that
+        /// order; a line orders its sections by SegmentNumber), then validates and saves them as
+        /// ValidateAndSaveValues does.
         /// </summary>
         private void ExecuteMoveAndSaveValues(CommandObject cmdObject)
         {
-            ExecuteValidateValues(cmdObject, true, false);
+            IPSDValues oBase = cmdObject.Context as IPSDValues;
+            int[] valueIds = cmdObject.Data as int[];
+            cmdObject.Status = CommandObject.CommandStatus.Error;
+            // validate context and data
+            if (oBase == null || valueIds == null || oBase.Values == null)
+            {
+                cmdObject.Exception = new InfoException("Command MoveAndSaveValues without valid contents: " + cmdObject);
+                return;
+            }
+            DataTable values = oBase.Values.Copy();
+            string key = ((string[])values.ExtendedProperties[Common.Definitions.PrimaryKeyProperty])[0];
+            for (int i = 0; i < valueIds.Length; i++)
+            {
+                values.Select(key + " = " + valueIds[i])[0]["SegmentNumber"] = i + 1;
+            }
+            ObjectDataContainer moved = new ObjectDataContainer();
+            moved.Tables.Add(values);
+            cmdObject.Data = moved;
+            try
+            {
+                ExecuteValidateValues(cmdObject, true, false);
+            }
+            finally
+            {
+                cmdObject.Data = valueIds;
+            }
         }
 
         private void ExecuteNewDataBase(CommandObject cmdObject)

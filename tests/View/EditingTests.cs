@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Siemens.EVDAVIO.Sicam.PSD.Common;
@@ -87,6 +88,12 @@ namespace Tests.View
 			timer.Stop();
 		}
 
+		/// <summary>The message box's text (which it draws).</summary>
+		static string Message(MsgBoxForm box)
+		{
+			return (string)typeof(MsgBoxForm).GetField("m_Text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
+		}
+
 		static Button Button(Form dialog, string text)
 		{
 			foreach (Control control in dialog.Controls)
@@ -125,6 +132,129 @@ namespace Tests.View
 			Hashtable line = Record("line", "line_name", "Alpha - Delta");
 			Assert.Equal("1", line["network_id"]);
 			Assert.Equal("Section", Sections("Alpha - Delta"));
+		}
+
+		[Fact]
+		public void AnEditedPropertyIsSavedAndAnInvalidOneRefused() { program.Run(nameof(PropertiesJob), Data); }
+
+		static void PropertiesJob(PSDConfig form)
+		{
+			PowerSystemTreeWith("North");
+			PASCategoryGridView grid = Find<PASCategoryGridView>(Manager.Singleton.SubManager);
+			DataGridView rows = Find<DataGridView>(grid);
+			rows.Focus();
+			Row(rows, "Nominal voltage (kV)").Cells[1].Value = "120";
+			Application.DoEvents();
+			Assert.Equal("120000", Record("network", "network_name", "North")["nominal_voltage"]);
+			Assert.Equal("120.000", Row(Find<DataGridView>(grid), "Nominal voltage (kV)").Cells[1].Value);
+
+			string shown = null;
+			Answer<MsgBoxForm>(box =>
+			{
+				shown = Message(box);
+				box.DialogResult = DialogResult.OK;
+			}, delegate { Row(Find<DataGridView>(grid), "Nominal voltage (kV)").Cells[1].Value = "high"; });
+			Assert.Equal("The value must lie between 0.1 and 1500.", shown);
+			Assert.Equal("The value must lie between 0.1 and 1500.", Row(Find<DataGridView>(grid), "Nominal voltage (kV)").Cells[1].ErrorText);
+			Assert.False(grid.IsValid);
+			Assert.Equal("120000", Record("network", "network_name", "North")["nominal_voltage"]);
+		}
+
+		[Fact]
+		public void RenameSavesTheTreesNewName() { program.Run(nameof(RenameJob), Data); }
+
+		static void RenameJob(PSDConfig form)
+		{
+			TreeView tree = PowerSystemTreeWith("Alpha - Gamma");
+			Manager.Singleton.DoCommand(BaseManager.CommandType.Rename, null);
+			Assert.True(tree.SelectedNode.IsEditing);
+			Find<TextBox>(tree).Text = "Alpha - Omega";
+			tree.SelectedNode.EndEdit(false);
+			Application.DoEvents();
+
+			Assert.Equal("Power system(North(Alpha - Beta, Alpha - Omega), South)", Nodes(tree.Nodes));
+			Assert.Equal("Alpha - Omega", Row(Find<DataGridView>(Find<PASCategoryGridView>(Manager.Singleton.SubManager)), "Name").Cells[1].Value);
+			Assert.NotNull(Record("line", "line_name", "Alpha - Omega"));
+			Assert.Null(Record("line", "line_name", "Alpha - Gamma"));
+		}
+
+		[Fact]
+		public void CopyPasteCreatesACopyCutPasteMovesAndDeleteAsksFirst() { program.Run(nameof(CopyPasteDeleteJob), Data); }
+
+		static void CopyPasteDeleteJob(PSDConfig form)
+		{
+			// a copy of the double line, its name given in the insert dialog, with its sections
+			TreeView tree = PowerSystemTreeWith("Alpha - Beta");
+			Manager.Singleton.DoCommand(BaseManager.CommandType.Copy, null);
+			Assert.NotEqual(SystemColors.GrayText, tree.SelectedNode.ForeColor);
+			tree.SelectedNode = Node(tree.Nodes, "South");
+			Answer<InsertDialog>(dialog =>
+			{
+				Row(Find<DataGridView>(dialog), "Name").Cells[1].Value = "Beta - Delta";
+				Button(dialog, "OK").PerformClick();
+			}, delegate { Manager.Singleton.DoCommand(BaseManager.CommandType.Paste, null); });
+			Assert.Equal("2", Record("line", "line_name", "Beta - Delta")["network_id"]);
+			Assert.Equal("Overhead, Cable", Sections("Beta - Delta"));
+			Assert.Equal("Overhead, Cable", Sections("Alpha - Beta"));
+
+			// the line cut is marked, and moved by the paste
+			tree.Focus();
+			tree.SelectedNode = Node(tree.Nodes, "Alpha - Gamma");
+			Manager.Singleton.DoCommand(BaseManager.CommandType.Cut, null);
+			Assert.Equal(SystemColors.GrayText, tree.SelectedNode.ForeColor);
+			tree.SelectedNode = Node(tree.Nodes, "South");
+			Manager.Singleton.DoCommand(BaseManager.CommandType.Paste, null);
+			Assert.Equal("Power system(North(Alpha - Beta), South(Beta - Delta, Alpha - Gamma))", Nodes(tree.Nodes));
+			Assert.Equal("2", Record("line", "line_name", "Alpha - Gamma")["network_id"]);
+			Assert.Equal("2", Record("line", "line_name", "Alpha - Gamma")["line_id"]);
+
+			// deleted once the question is answered with OK
+			tree.SelectedNode = Node(tree.Nodes, "Beta - Delta");
+			Answer<MsgBoxForm>(box => box.DialogResult = DialogResult.Cancel, delegate { Manager.Singleton.DoCommand(BaseManager.CommandType.Delete, null); });
+			Assert.NotNull(Record("line", "line_name", "Beta - Delta"));
+			Answer<MsgBoxForm>(box => box.DialogResult = DialogResult.OK, delegate { Manager.Singleton.DoCommand(BaseManager.CommandType.Delete, null); });
+			Assert.Null(Record("line", "line_name", "Beta - Delta"));
+			Assert.Equal("Power system(North(Alpha - Beta), South(Alpha - Gamma))", Nodes(tree.Nodes));
+
+			// the topology view's tree marks a cut object too, not a copied one
+			TreeView topology = Tree<TopologyTree>(BaseManager.CommandType.ShowTopologyView);
+			topology.Focus();
+			topology.SelectedNode = Node(topology.Nodes, "Feeder A1");
+			Manager.Singleton.DoCommand(BaseManager.CommandType.Cut, null);
+			Assert.Equal(SystemColors.GrayText, topology.SelectedNode.ForeColor);
+			Manager.Singleton.DoCommand(BaseManager.CommandType.Copy, null);
+			Assert.NotEqual(SystemColors.GrayText, topology.SelectedNode.ForeColor);
+		}
+
+		[Fact]
+		public void LineSectionRowsAreInsertedMovedAndDeleted() { program.Run(nameof(SectionsJob), Data); }
+
+		static void SectionsJob(PSDConfig form)
+		{
+			PowerSystemTreeWith("Alpha - Gamma");
+			TopologyValueGridControl values = Find<TopologyValueGridControl>(Manager.Singleton.SubManager);
+
+			// a new section at the end (the grid's Insert)
+			Find<DataGridView>(values).ContextMenuStrip.Items[0].PerformClick();
+			Application.DoEvents();
+			Assert.Equal("Overhead, Section", Sections("Alpha - Gamma"));
+			Assert.Equal(2, Find<DataGridView>(values).Rows.Count);
+
+			// dragged onto the first row, it moves before it
+			DataGridView sections = Find<DataGridView>(values);
+			Rectangle first = sections.GetRowDisplayRectangle(0, false);
+			Point drop = sections.PointToScreen(new Point(first.X + first.Width / 2, first.Y + first.Height / 2));
+			typeof(Control).GetMethod("OnDragDrop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(sections,
+				new object[] { new DragEventArgs(new DataObject(sections.Rows[1]), 0, drop.X, drop.Y, DragDropEffects.Move, DragDropEffects.Move) });
+			Assert.Equal("Section, Overhead", Sections("Alpha - Gamma"));
+			Assert.Equal("Section", Find<DataGridView>(values).Rows[0].Cells[0].Value);
+
+			// the selected row deleted (the grid's Delete)
+			sections = Find<DataGridView>(values);
+			sections.CurrentCell = sections.Rows[1].Cells[0];
+			sections.ContextMenuStrip.Items[1].PerformClick();
+			Assert.Equal("Section", Sections("Alpha - Gamma"));
+			Assert.NotNull(Record("line", "line_name", "Alpha - Gamma"));
 		}
 	}
 }

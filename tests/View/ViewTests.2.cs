@@ -193,7 +193,7 @@ namespace Tests.View
 			};
 			Assert.True(grid.IsValid);
 
-			Row(Find<DataGridView>(grid), "Name").Cells[1].Value = "";
+			Answer<MsgBoxForm>(box => box.DialogResult = DialogResult.OK, delegate { Row(Find<DataGridView>(grid), "Name").Cells[1].Value = ""; });
 			Assert.Equal(new object[] { ControlMessageType.SelectedIndexChanged }, handedOn.ToArray());
 			Assert.Equal("", grid.DataSource.Select("attributeName = 'folderName'")[0]["attributeValueText"]);
 			Assert.Equal("The text must have 1 to 32 characters.", Row(Find<DataGridView>(grid), "Name").Cells[1].ErrorText);

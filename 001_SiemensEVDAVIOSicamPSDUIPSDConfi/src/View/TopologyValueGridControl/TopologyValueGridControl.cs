@@ -140,20 +140,16 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.TopologyValueGridControl
 			OnDelete_Click();
 		}
 
-		/// <summary>The rows of the values (or of a copy of them) selected in the grid, in their order.</summary>
+		/// <summary>The rows of the values (or of a copy of them) selected in the grid, in the grid's order.</summary>
 		private DataRow[] SelectedRows(DataTable values)
 		{
-			ArrayList indices = new ArrayList();
+			SortedList rows = new SortedList();
 			if (m_Grid != null)
 			{
 				foreach (DataGridViewRow row in m_Grid.SelectedRows)
-					indices.Add(row.Index);
+					rows.Add(row.Index, values.Rows[m_Values.Rows.IndexOf(((DataRowView)row.DataBoundItem).Row)]);
 			}
-			indices.Sort();
-			DataRow[] rows = new DataRow[indices.Count];
-			for (int i = 0; i < rows.Length; i++)
-				rows[i] = values.Rows[(int)indices[i]];
-			return rows;
+			return (DataRow[])new ArrayList(rows.Values).ToArray(typeof(DataRow));
 		}
 
 		private void Save(DataTable values)
@@ -213,9 +209,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.TopologyValueGridControl
 		}
 
 		/// <summary>
-		/// The row dropped takes the number of the row it is dropped on, which with the rows after
-		/// it moves back (the number after the last below the rows); the values with the moved row
-		/// are handed on with the object.
+		/// The row dropped moves before the row it is dropped on (after the last below the rows):
+		/// the ids of the values (ValueId) in their new order are handed on with the object.
 		/// </summary>
 		private void Grid_DragDrop(object sender, DragEventArgs e)
 		{
@@ -223,13 +218,15 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.TopologyValueGridControl
 			DataGridViewRow dragged = (DataGridViewRow)e.Data.GetData(typeof(DataGridViewRow));
 			Point point = grid.PointToClient(new Point(e.X, e.Y));
 			int target = grid.HitTest(point.X, point.Y).RowIndex;
-			DataTable values = m_Values.Copy();
-			values.Rows[dragged.Index]["SegmentNumber"] = target < 0 ? values.Rows.Count + 1 : values.Rows[target]["SegmentNumber"];
-			ObjectDataContainer moved = new ObjectDataContainer();
-			moved.Tables.Add(values);
+			ArrayList order = new ArrayList();
+			foreach (DataGridViewRow row in grid.Rows)
+				order.Add(Convert.ToInt32(((DataRowView)row.DataBoundItem)["ValueId"]));
+			object moved = order[dragged.Index];
+			order.Insert(target < 0 ? order.Count : target, moved);
+			order.RemoveAt(target >= 0 && target < dragged.Index ? dragged.Index + 1 : dragged.Index);
 			DragDropValuesObject dropped = new DragDropValuesObject();
 			dropped.PLOTarget = m_MainPresentationObject;
-			dropped.ArValueID = moved;
+			dropped.ArValueID = order.ToArray(typeof(int));
 			SendControlMessage(dropped, ControlMessageType.DragDropValueGridRows);
 		}
 

@@ -59,11 +59,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.ValueGrid
 		/// </summary>
 		protected void ShowValues(ObjectDataContainer values, ObjectDataContainer layout)
 		{
-			m_TabControl.TabPages.Clear();
+			int shown = 0;
 			m_Grid = null;
 			m_Values = values == null ? null : values.Tables[0];
 			if (m_Values == null || layout == null || layout.Tables["TabPages"] == null)
+			{
+				RemovePagesFrom(0);
 				return;
+			}
 			foreach (DataRow page in layout.Tables["TabPages"].Select("visible = 'True'"))
 			{
 				DataGridView grid = new DataGridView();
@@ -103,15 +106,34 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.ValueGrid
 						gridColumn.DefaultCellStyle.Format = "G6";
 					grid.Columns.Add(gridColumn);
 				}
-				grid.DataSource = m_Values;
+				// the rows in the order of the values' key
+				DataView rows = new DataView(m_Values);
+				if (m_Values.ExtendedProperties[Definitions.PrimaryKeyProperty] is string[])
+					rows.Sort = string.Join(", ", (string[])m_Values.ExtendedProperties[Definitions.PrimaryKeyProperty]);
+				grid.DataSource = rows;
 
-				TabPage tabPage = new TabPage(page["tabPageHeader"].ToString());
+				// the pages shown take the new grids (Mono's tab control fails when it gets the
+				// focus of a grid removed with its page)
+				TabPage tabPage = shown < m_TabControl.TabPages.Count ? m_TabControl.TabPages[shown] : new TabPage();
+				tabPage.Text = page["tabPageHeader"].ToString();
+				tabPage.Controls.Clear();
 				tabPage.Tag = grid;
 				tabPage.Controls.Add(grid);
-				m_TabControl.TabPages.Add(tabPage);
-				if (m_Grid == null)
-					m_Grid = grid;
+				if (shown++ == m_TabControl.TabPages.Count)
+					m_TabControl.TabPages.Add(tabPage);
 			}
+			RemovePagesFrom(shown);
+		}
+
+		/// <summary>
+		/// Removes the pages after those shown (the last first, as Mono's tab control then selects
+		/// the one before); the grid shown is the selected page's.
+		/// </summary>
+		private void RemovePagesFrom(int count)
+		{
+			while (m_TabControl.TabPages.Count > count)
+				m_TabControl.TabPages.RemoveAt(m_TabControl.TabPages.Count - 1);
+			m_Grid = m_TabControl.SelectedTab == null ? null : (DataGridView)m_TabControl.SelectedTab.Tag;
 		}
 
 		/// <summary>

@@ -256,5 +256,19 @@ namespace Tests.View
 			Assert.Equal("Section", Sections("Alpha - Gamma"));
 			Assert.NotNull(Record("line", "line_name", "Alpha - Gamma"));
 		}
+
+		[Fact]
+		public void ValuesDroppedOnATopologyObjectAreAssignedToIt() { program.Run(nameof(DropJob), Data); }
+
+		static void DropJob(PSDConfig form)
+		{
+			object channel = Node(Tree<ConfigurationTree>(BaseManager.CommandType.ShowConfigView).Nodes, "2: UL1 Feeder A1").Tag;
+			TreeView topology = Tree<TopologyTree>(BaseManager.CommandType.ShowTopologyView);
+			topology.Focus();
+			topology.SelectedNode = Node(topology.Nodes, "Busbar B");
+			Manager.Singleton.DoCommand(BaseManager.CommandType.DropValues, channel);
+			Assert.Equal("3", Record("channel", "chn_leg", "UL1 Feeder A1")["element_id"]);
+			Assert.Equal("2", Record("channel", "chn_leg", "IL1 Feeder A1")["element_id"]);
+		}
 	}
 }

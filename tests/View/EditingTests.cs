@@ -216,14 +216,19 @@ namespace Tests.View
 			Assert.Null(Record("line", "line_name", "Beta - Delta"));
 			Assert.Equal("Power system(North(Alpha - Beta), South(Alpha - Gamma))", Nodes(tree.Nodes));
 
-			// the topology view's tree marks a cut object too, not a copied one
-			TreeView topology = Tree<TopologyTree>(BaseManager.CommandType.ShowTopologyView);
-			topology.Focus();
-			topology.SelectedNode = Node(topology.Nodes, "Feeder A1");
-			Manager.Singleton.DoCommand(BaseManager.CommandType.Cut, null);
-			Assert.Equal(SystemColors.GrayText, topology.SelectedNode.ForeColor);
-			Manager.Singleton.DoCommand(BaseManager.CommandType.Copy, null);
-			Assert.NotEqual(SystemColors.GrayText, topology.SelectedNode.ForeColor);
+			// the topology and configuration views' trees mark a cut object too, not a copied one
+			foreach (object[] view in new object[][] { new object[] { BaseManager.CommandType.ShowTopologyView, "Feeder A1" },
+				new object[] { BaseManager.CommandType.ShowConfigView, "Recorder Alpha" } })
+			{
+				Manager.Singleton.DoCommand((BaseManager.CommandType)view[0], null);
+				TreeView other = Find<TreeView>(Find<BaseTree>(Manager.Singleton.SubManager));
+				other.Focus();
+				other.SelectedNode = Node(other.Nodes, (string)view[1]);
+				Manager.Singleton.DoCommand(BaseManager.CommandType.Cut, null);
+				Assert.Equal(SystemColors.GrayText, other.SelectedNode.ForeColor);
+				Manager.Singleton.DoCommand(BaseManager.CommandType.Copy, null);
+				Assert.NotEqual(SystemColors.GrayText, other.SelectedNode.ForeColor);
+			}
 		}
 
 		[Fact]

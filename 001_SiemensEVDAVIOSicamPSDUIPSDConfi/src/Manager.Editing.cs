@@ -70,7 +70,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			}
 			if (original == null || target == null)
 				return;
-			// a temporary object under the target, which the saving of its attributes makes the copy or the moved object
+			// a temporary object under the target, which the saving of its attributes makes the
+			// copy or the moved object
 			CommandObject cmd = new CommandObject(m_ClipboardCut ? CommandObject.CommandType.MoveObject : CommandObject.CommandType.CopyObject);
 			cmd.Context = original;
 			cmd.Data = target;
@@ -82,7 +83,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 				CompleteNewObject(temporary);
 			else if (SaveAttributes(temporary, new AttributeTable(((IObjectProperties)temporary).Data.Copy())))
 				PasClipboard.ClipboardObject = null;
-			else
+			else if (temporary.Id == -1)
 				CancelCreate(temporary);
 			RefreshEditItems();
 		}

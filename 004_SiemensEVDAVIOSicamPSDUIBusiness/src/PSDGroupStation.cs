@@ -160,8 +160,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
             base.Delete(removeFromParentList, removeDataBaseEntry);
 
+            // The configuration station stands for the same substation record, deleted above.
             if (lConfigStation != null)
-                lConfigStation.Delete(removeFromParentList, removeDataBaseEntry);
+                lConfigStation.Delete(removeFromParentList, false);
 
 		}
 

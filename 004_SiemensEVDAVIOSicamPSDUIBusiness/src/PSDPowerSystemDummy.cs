@@ -89,8 +89,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 					}
 				}
 			}
-			// NEW is sent rather than UPDATE_CHILDS.
-			Notify(NotificationType.NewObject);
+			// the children read again (the views' trees follow them; nothing takes NewObject)
+			Notify(NotificationType.ModifyChildren);
 		}
 
 		public override void ValidateAttributes(AttributeTable data)

@@ -89,7 +89,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
           }
         }
       }
-      Notify(NotificationType.ModifyAttributes);
+      // the children read again (the views' trees follow them), as the configuration dummies tell
+      Notify(NotificationType.ModifyChildren);
     }
     
     public override void ValidateAttributes(AttributeTable data)

@@ -1962,9 +1962,16 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
                 string file = "Tree.HTML";
                 printManager.PrintToFile(file);
 
-                System.Diagnostics.Process p = new System.Diagnostics.Process();
-                p.StartInfo.FileName = file;
-                p.Start();
+                // A missing viewer leaves the file written, as the documentation's print does.
+                try
+                {
+                    System.Diagnostics.Process p = new System.Diagnostics.Process();
+                    p.StartInfo.FileName = file;
+                    p.Start();
+                }
+                catch
+                {
+                }
             }
 
             // The shared print manager is reset before and after, so contents from other print
@@ -2019,9 +2026,15 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
                     string file = "Properties.HTML";
                     printManager.PrintToFile(file);
 
-                    System.Diagnostics.Process p = new System.Diagnostics.Process();
-                    p.StartInfo.FileName = file;
-                    p.Start();
+                    try
+                    {
+                        System.Diagnostics.Process p = new System.Diagnostics.Process();
+                        p.StartInfo.FileName = file;
+                        p.Start();
+                    }
+                    catch
+                    {
+                    }
                 }
 
                 printManager.Reset();

@@ -494,9 +494,15 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 				string fileName = "Values.HTML";
 				printMan.PrintToFile(fileName);
 
-				Process explorerProcess = new Process();
-				explorerProcess.StartInfo.FileName = fileName;
-				explorerProcess.Start();
+				try
+				{
+					Process explorerProcess = new Process();
+					explorerProcess.StartInfo.FileName = fileName;
+					explorerProcess.Start();
+				}
+				catch
+				{
+				}
 			}
 			// Reset is called before and after, so header texts from this print do not remain for
 			// the next one.

@@ -166,7 +166,7 @@ namespace Siemens.Energy.Printing
 					case "Table":
 						StringBuilder header = new StringBuilder();
 						foreach (DataColumn column in e.Table.Columns)
-							header.Append(column.ColumnName).Append('\t');
+							header.Append(column.Caption).Append('\t');
 						lines.Add(header.ToString().TrimEnd('\t'));
 						foreach (DataRow row in e.Table.Rows)
 						{
@@ -252,7 +252,7 @@ namespace Siemens.Energy.Printing
 					case "Table":
 						sb.Append("<table><tr>");
 						foreach (DataColumn column in e.Table.Columns)
-							sb.AppendFormat("<th>{0}</th>", Encode(column.ColumnName));
+							sb.AppendFormat("<th>{0}</th>", Encode(column.Caption));
 						sb.Append("</tr>\n");
 						foreach (DataRow row in e.Table.Rows)
 						{
@@ -302,7 +302,7 @@ namespace Siemens.Energy.Printing
 						foreach (DataColumn column in e.Table.Columns)
 						{
 							XmlElement cell = xml.CreateElement("Cell");
-							cell.SetAttribute("Column", column.ColumnName);
+							cell.SetAttribute("Column", column.Caption);
 							cell.InnerText = Convert.ToString(row[column]);
 							rowNode.AppendChild(cell);
 						}

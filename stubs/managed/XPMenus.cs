@@ -138,7 +138,7 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 		/// <summary>Moves count items from index from to index to.</summary>
 		public void Move(int from, int to, int count)
 		{
-			ArrayList moved = GetRange(from, count);
+			ArrayList moved = new ArrayList(GetRange(from, count));
 			RemoveRange(from, count);
 			InsertRange(Math.Min(to, Count), moved);
 			OnChanged();

@@ -175,10 +175,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView {
         }
         
         private void btn_OK_Click(object sender, System.EventArgs e) {
-            // The Closing handler decides by DialogResult, so it must be OK before Close is
-            // called.
+            // The modal dialog closes by its DialogResult, which the Closing handler checks. A
+            // Close() as well made Mono close it as cancelled after a refused password.
             this.DialogResult = DialogResult.OK;
-            this.Close();
         }
         
         private void btn_Help_Click(object sender, System.EventArgs e) {

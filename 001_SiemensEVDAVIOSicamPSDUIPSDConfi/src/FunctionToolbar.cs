@@ -22,8 +22,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 
         #region Bar items
         /// <summary>
-        /// The five items are created in the order print, cut, copy, paste, delete, so their item
-        /// indices are 0 to 4 and the separator indices set at the end of InitializeComponent refer
+        /// The items are created in the order print, cut, copy, paste, delete, help, so their item
+        /// indices are 0 to 5 and the separator indices set at the end of InitializeComponent refer
         /// to that order.
         /// </summary>
         private BarItem m_BarItemPrint = null;
@@ -231,6 +231,19 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
                 this.m_BarItemDelete.ImageIndex = (this.m_ImageList.Images.Count - 1);
             }
             #endregion Delete
+
+            #region Help
+            BarItem barItemHelp = new BarItem();
+            this.m_FunctionToolbar.Items.Add(barItemHelp);
+            this.m_mainFrameBarManager.Items.Add(barItemHelp);
+            barItemHelp.CategoryIndex = 1; // Caption menu (0) of menu (1)
+            barItemHelp.ID = "FunctionToolbar_Help";
+            barItemHelp.Text = ((ResourceManager)BaseManager.ResourceMgr).GetText("##/Resources/FunctionToolbar/Help");
+            barItemHelp.Tooltip = ((ResourceManager)BaseManager.ResourceMgr).GetToolTip("##/Resources/MenuBar/HelpContext");
+            barItemHelp.Click += new EventHandler(this.BarItemHelp_Click);
+            barItemHelp.Selected += new EventHandler(this.BarItem_Selected);
+            barItemHelp.Unselected += new EventHandler(this.BarItem_Unselected);
+            #endregion Help
 
             #endregion Add BarItems
 

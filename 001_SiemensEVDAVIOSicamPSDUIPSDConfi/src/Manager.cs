@@ -14,7 +14,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 	/// asked for and tells the bars and the view shown with its ManagerEvent messages; commands for
 	/// the objects go down to the presentation layer, its questions come up here.
 	/// </summary>
-	public class Manager : ILayerManagerInternal
+	public partial class Manager : ILayerManagerInternal
 	{
 		private static Manager m_Singleton = null;
 		/// <summary>The button sets of a decision (RequestObject.DecisionDialogData.ButtonType), in its order.</summary>
@@ -259,6 +259,63 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 
 				case BaseManager.CommandType.Exit:
 					m_MainForm.Close();
+					break;
+
+				case BaseManager.CommandType.PrintDocumentation:
+					PrintDocumentation(false);
+					break;
+
+				case BaseManager.CommandType.PreviewPrintDocumentation:
+					PrintDocumentation(true);
+					break;
+
+				case BaseManager.CommandType.OpenPrinterDialog:
+					OpenPrinterDialog();
+					break;
+
+				case BaseManager.CommandType.PrintDevice:
+					PrintDevice();
+					break;
+
+				case BaseManager.CommandType.ImportFiles:
+					ImportFiles();
+					break;
+
+				case BaseManager.CommandType.ExportFiles:
+					ExportFiles();
+					break;
+
+				case BaseManager.CommandType.OpenReporter:
+					OpenReporter();
+					break;
+
+				case BaseManager.CommandType.ShowAboutBox:
+					ShowAboutBox();
+					break;
+
+				case BaseManager.CommandType.ShowConfigDialog:
+					ShowConfigDialog();
+					break;
+
+				case BaseManager.CommandType.ShowHelpTopics:
+					ShowHelpTopics();
+					break;
+
+				case BaseManager.CommandType.ShowHelpContext:
+				case BaseManager.CommandType.HelpContent:
+					ShowHelpContext();
+					break;
+
+				case BaseManager.CommandType.ViewDiagnosticHelpSystemInJVPanel:
+					ViewInInformationPanel((string)obj);
+					break;
+
+				case BaseManager.CommandType.Goto:
+					Goto();
+					break;
+
+				case BaseManager.CommandType.Duplicate:
+					Duplicate();
 					break;
 			}
 		}

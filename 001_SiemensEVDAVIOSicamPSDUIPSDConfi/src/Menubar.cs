@@ -136,8 +136,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 
 		#region Menu File
 		/// <summary>
-		/// File menu: Print and Exit. Category "filemenu" is added second, so its index is 1, the
-		/// value both items use.
+		/// File menu: Import, Export, Printer setup, Print preview, Print and Exit. Category
+		/// "filemenu" is added second, so its index is 1, the value the items use.
 		/// </summary>
 		private void InitSubMenuFile()
 		{
@@ -151,6 +151,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			m_ParentBarItemFile.CategoryIndex = 0;
 			m_ParentBarItemFile.ID = "File";
 			m_ParentBarItemFile.Text = BaseManager.ResourceMgr.GetText("##/Resources/MenuBar/File");
+
+			AddBarItem(m_ParentBarItemFile, 1, "Import", new EventHandler(BarItemImport_Click));
+			AddBarItem(m_ParentBarItemFile, 1, "Export", new EventHandler(BarItemExport_Click));
+			AddBarItem(m_ParentBarItemFile, 1, "PrinterSetup", new EventHandler(BarItemPrinterSetup_Click));
+			AddBarItem(m_ParentBarItemFile, 1, "PrintPreview", new EventHandler(BarItemPrintPreview_Click));
 
             m_BarItemPrint = new BarItem();
             m_ParentBarItemFile.Items.Add(m_BarItemPrint);
@@ -191,14 +196,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
             m_BarItemExit.Selected += new EventHandler(BarItem_Selected);
 			m_BarItemExit.Unselected += new EventHandler(BarItem_Unselected);
 
-			// Separator index 1 draws a line before Exit, the second item.
-			m_ParentBarItemFile.SeparatorIndices.AddRange(new int[] {1});
+			// Separators before the printer setup and before Exit.
+			m_ParentBarItemFile.SeparatorIndices.AddRange(new int[] {2, 5});
 		}
 		#endregion ~Submenu File
 		#region Submenu Edit
 		/// <summary>
-		/// Edit menu: Cut, Copy, Paste, Delete, Rename and Select All Rows, in that order. Category
-		/// "editmenu" is the third one added, so its index is 2.
+		/// Edit menu: Cut, Copy, Paste, Delete, Rename, Select All Rows, Duplicate and Goto, in that
+		/// order. Category "editmenu" is the third one added, so its index is 2.
 		/// </summary>
 		private void InitSubMenuEdit()
 		{
@@ -325,14 +330,17 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			m_BarItemSelectAllRows.Selected += new EventHandler(BarItem_Selected);
 			m_BarItemSelectAllRows.Unselected += new EventHandler(BarItem_Unselected);
 
-			// Indices 3, 4 and 5 put separators before Delete, Rename and Select All Rows.
-			m_ParentBarItemEdit.SeparatorIndices.AddRange(new int[] { 3, 4, 5 });
+			AddBarItem(m_ParentBarItemEdit, 2, "Duplicate", new EventHandler(BarItemDuplicate_Click));
+			AddBarItem(m_ParentBarItemEdit, 2, "Goto", new EventHandler(m_BarItemGoto_Click));
+
+			// Indices 3, 4, 5 and 7 put separators before Delete, Rename, Select All Rows and Goto.
+			m_ParentBarItemEdit.SeparatorIndices.AddRange(new int[] { 3, 4, 5, 7 });
 		}
 		#endregion ~Menu Edit
         #region Submenu View
         /// <summary>
         /// View menu: four view switches (Ctrl+1 to Ctrl+4), then four check items that show or
-        /// hide the function, view, insert and status bars.
+        /// hide the function, view, insert and status bars, and the reporter.
         /// </summary>
         private void InitSubMenuView()
 		{
@@ -479,6 +487,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			m_BarItemStatusBar.Unselected += new EventHandler(BarItem_Unselected);
 			m_BarItemStatusBar.Checked = true;
 
+			// the last item of the menu, after a separator (see OnManagerEvent)
+			AddBarItem(m_ParentBarItemView, 3, "OpenReporter", new EventHandler(BarItemOpenReporter_Click));
+
 			// The initial separators at 2 and 5 are replaced on every view-selection event in
 			// OnManagerEvent.
 			this.m_ParentBarItemView.SeparatorIndices.AddRange(new int[]{2, 5});
@@ -531,8 +542,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 		#endregion ~Submenu Insert
         #region Submenu Help
         /// <summary>
-        /// Help menu. It also holds the information-view item that the View menu already holds, so
-        /// that one BarItem appears in both menus.
+        /// Help menu: help topics, context help, then the information-view item that the View menu
+        /// already holds, so that one BarItem appears in both menus, and About.
         /// </summary>
         private void InitSubMenuHelp()
         {
@@ -544,6 +555,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			m_ParentBarItemHelp.CategoryIndex = 0;
 			m_ParentBarItemHelp.ID = "Hilfe";
 			m_ParentBarItemHelp.Text = BaseManager.ResourceMgr.GetText("##/Resources/MenuBar/Help");
+
+			AddBarItem(m_ParentBarItemHelp, 2, "HelpTopics", new EventHandler(BarItemHelpTopics_Click));
+			AddBarItem(m_ParentBarItemHelp, 2, "HelpContext", new EventHandler(BarItemHelpContext_Click));
 
 			// Only false if this runs before InitSubMenuView; the order in InitializeComponent
 			// prevents that.
@@ -567,6 +581,26 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			m_ParentBarItemHelp.SeparatorIndices.AddRange(new int[]{2,4});
         }
 		#endregion ~Submenu Help
+
+		/// <summary>
+		/// A menu item of the menu, in the bar manager too, its text, tooltip and help key those of
+		/// the menu bar's resource key named by its ID.
+		/// </summary>
+		private BarItem AddBarItem(ParentBarItem parent, int categoryIndex, string id, EventHandler click)
+		{
+			BarItem item = new BarItem();
+			parent.Items.Add(item);
+			m_mainFrameBarManager.Items.Add(item);
+			item.CategoryIndex = categoryIndex;
+			item.ID = id;
+			item.Text = BaseManager.ResourceMgr.GetText("##/Resources/MenuBar/" + id);
+			item.Tooltip = BaseManager.ResourceMgr.GetToolTip("##/Resources/MenuBar/" + id);
+			item.Tag = new BarItemMasterTag(null, BaseManager.ResourceMgr.GetHelpKey("##/Resources/MenuBar/" + id));
+			item.Click += click;
+			item.Selected += new EventHandler(BarItem_Selected);
+			item.Unselected += new EventHandler(BarItem_Unselected);
+			return item;
+		}
 
 		#endregion ~Menubar
 		/// <summary>

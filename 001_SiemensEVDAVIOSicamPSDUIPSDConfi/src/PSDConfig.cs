@@ -75,6 +75,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			m_ViewToolbar = new ViewToolbar(this, components, manager);
 			m_FunctionToolbar = new FunctionToolbar(this, components, manager);
 			m_InsertToolbar = new InsertToolbar(this, components, manager);
+			manager.JoinErrorPanel();
 		}
 
 		private void InitializeComponent()

@@ -227,6 +227,15 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 						m_LabelValueGrid.Text = BaseManager.ResourceMgr.GetText("##/Resources/PowerSystemManager/PanelValueGrid/Caption");
 						m_LabelValueGrid.Tag = m_PowerSystemValueGrid;
 						m_PanelValueGrid.Controls.Add(m_LabelValueGrid);
+
+						// the "..." button of the sections' input format (SelectSegmentInputFormat)
+						Button inputFormat = new Button();
+						inputFormat.Text = "...";
+						inputFormat.Dock = DockStyle.Right;
+						inputFormat.Width = 24;
+						inputFormat.TabStop = false;
+						inputFormat.Click += delegate { ((Manager)m_Manager).ShowSegmentInputFormat(); };
+						m_LabelValueGrid.Controls.Add(inputFormat);
 						// This return skips the final break. It is reached only on the first
 						// CreateForm, when the last label is created. Later CreateForm messages
 						// fall to the break, which also exits.

@@ -258,16 +258,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 		private void SelectSegmentInputFormat_Load(object sender, System.EventArgs e)
 		{
 			DataBaseDummy oDataBase = (DataBaseDummy)m_LayerManager.LoadedDatabase;
-			// Only the first LINE child supplies the tab page table. If there is no LINE child,
+			// Only the first line found supplies the tab page table. If there is no line,
 			// m_dtTabPages stays null and OK changes nothing.
-			for(int iCntr=0;iCntr<oDataBase.Children.Count;iCntr++)
+			m_presentationObject = FindLine(oDataBase);
+			if (m_presentationObject != null)
 			{
-				m_presentationObject = oDataBase.Children[iCntr];
-				if (m_presentationObject.Type == Common.ObjectType.PSDGroupLine)
-				{
-					m_dtTabPages = m_presentationObject.ClassSessionTableData(GetXPathOfLineTabPages());
-					break;
-				}
+				m_dtTabPages = m_presentationObject.ClassSessionTableData(GetXPathOfLineTabPages());
 			}
 
 			// The tags must be set before the switches below set Checked. Setting Checked raises
@@ -351,6 +347,21 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			m_radio_X1Phi.Text = BaseManager.ResourceMgr.GetText("##/Resources/SelectSegmentInputFormat/PositiveSequenceX1Phi");
 		}
 				
+		/// <summary>
+		/// The first line below the object (the lines lie below their networks in the power
+		/// system), null without one.
+		/// </summary>
+		private static IObjectBase FindLine(IObjectBase obj)
+		{
+			for (int iCntr = 0; iCntr < obj.Children.Count; iCntr++)
+			{
+				IObjectBase line = obj.Children[iCntr].Type == Common.ObjectType.PSDGroupLine ? obj.Children[iCntr] : FindLine(obj.Children[iCntr]);
+				if (line != null)
+					return line;
+			}
+			return null;
+		}
+
 		/// -----------------------------------------------------------------------
 		/// <summary>
 		/// This method will return the xpath of PSDGroupLine

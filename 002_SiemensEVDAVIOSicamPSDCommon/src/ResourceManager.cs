@@ -590,7 +590,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 			ArrayList langAndFolderArrayList = new ArrayList(2);
 			foreach (string langPath in languageDirs)
 			{
-				int backSlashPos = langPath.LastIndexOf("\\");
+				int backSlashPos = langPath.LastIndexOfAny(new char[] { '\\', '/' });
 				// The folder is the last path segment plus a trailing backslash, for example
 				// "...\English" becomes "English\", which matches the form of LanguageFolderPath.
 				string folderPath = langPath.Remove(0, backSlashPos + 1) + "\\";

@@ -1,0 +1,229 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using Siemens.EVDAVIO.Sicam.PSD;
+using Siemens.EVDAVIO.Sicam.PSD.Common;
+using Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView;
+using Manager = Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView.Manager;
+using Siemens.EVDAVIO.Sicam.PSD.UI.View;
+using Siemens.EVDAVIO.Sicam.PSD.UI.View.PropertyGrid;
+using Siemens.EVDAVIO.Sicam.PSD.UI.View.Tree;
+using Xunit;
+using Timer = System.Windows.Forms.Timer;
+
+namespace Tests.View
+{
+	/// <summary>
+	/// The file, print and dialog jobs through the program (data/exchange.txt: a network with a
+	/// double line of two sections and a single line, a substation with two busbars and a feeder, a
+	/// recorder with a DAU and a channel, the password "secret"). The dialogs are answered in turn
+	/// by a timer, as a user would.
+	/// </summary>
+	public partial class ViewTests
+	{
+		const string Exchange = "View/data/exchange.txt";
+
+		/// <summary>The texts of the message boxes answered.</summary>
+		static readonly ArrayList Messages = new ArrayList();
+
+		/// <summary>
+		/// Answers the program's dialogs in the order they come: a file dialog with the file name,
+		/// the print dialog with "file" (print to a file), the password dialog with the password,
+		/// a message box with its button (DialogResult name), its text kept in Messages; when the
+		/// answers are used up, Cancel.
+		/// </summary>
+		static Timer Answer(params string[] answers)
+		{
+			Queue queue = new Queue(answers);
+			Form answered = null;
+			Timer timer = new Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				ArrayList open = new ArrayList(Application.OpenForms);
+				Form dialog = (Form)open[open.Count - 1];
+				if (dialog == answered)
+					return;
+				// a dialog not expected is closed, a message box with its text kept
+				string answer = queue.Count > 0 ? (string)queue.Peek() : "Cancel";
+				if (dialog is MsgBoxForm)
+				{
+					Messages.Add(typeof(MsgBoxForm).GetField("m_Text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog));
+					dialog.DialogResult = (DialogResult)Enum.Parse(typeof(DialogResult), answer);
+				}
+				else if (queue.Count == 0 && (dialog is CheckPasswordDialog || dialog.GetType().Name == "DialogForm"))
+					dialog.DialogResult = DialogResult.Cancel;
+				else if (dialog is CheckPasswordDialog)
+				{
+					Find<TextBox>(dialog).Text = answer;
+					dialog.BeginInvoke((MethodInvoker)((Button)dialog.AcceptButton).PerformClick);
+				}
+				else if (dialog.GetType().Name == "DialogForm")
+				{
+					foreach (Control control in Controls(dialog))
+					{
+						if (control is CheckBox && control.Text == "Print to fil&e")
+							((CheckBox)control).Checked = answer == "file";
+						if (control is ComboBox && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown)
+							control.Text = answer;
+					}
+					dialog.BeginInvoke((MethodInvoker)((Button)dialog.AcceptButton).PerformClick);
+				}
+				else
+					return;
+				if (queue.Count > 0)
+					queue.Dequeue();
+				answered = dialog;
+			};
+			timer.Start();
+			return timer;
+		}
+
+		static ArrayList Controls(Control parent)
+		{
+			ArrayList all = new ArrayList();
+			foreach (Control control in parent.Controls)
+			{
+				all.Add(control);
+				all.AddRange(Controls(control));
+			}
+			return all;
+		}
+
+		/// <summary>Clicks the menu item with the dialogs it opens answered.</summary>
+		static void Click(Form form, string menu, string item, params string[] answers)
+		{
+			Timer timer = Answer(answers);
+			MenuItem(form, menu, item).PerformClick();
+			timer.Stop();
+		}
+
+		static string TempFile(string extension)
+		{
+			return Path.Combine(Path.GetTempPath(), "psdfiles-" + Guid.NewGuid().ToString("N") + extension);
+		}
+
+		/// <summary>The trees of the power system and the topology.</summary>
+		static string PowerSystemAndTopology()
+		{
+			return Nodes(Tree<PowerSystemTree>(BaseManager.CommandType.ShowPowerSystemView).Nodes) + " | "
+				+ Nodes(Tree<TopologyTree>(BaseManager.CommandType.ShowTopologyView).Nodes);
+		}
+
+		[Fact]
+		public void ExportThenImportGivesBackTheSameObjects() { program.Run(nameof(RoundTripJob), Exchange); }
+
+		static void RoundTripJob(PSDConfig form)
+		{
+			string first = TempFile(".xml"), second = TempFile(".xml");
+			string before = PowerSystemAndTopology();
+			Click(form, "&File", "&Export...", first);
+			Assert.Contains("<OSCOP_P ExportTime=", File.ReadAllText(first));
+
+			// the import asks before it replaces the power system and the topology
+			Click(form, "&File", "&Import...", first, "Yes");
+			Assert.Equal(new object[] { "The import replaces the whole configuration. Do you want to go on?" }, Messages.ToArray());
+			Assert.Equal(before, PowerSystemAndTopology());
+
+			// the same file (but the time and the section folders' names, which the layers below
+			// the view give them when they first show them)
+			Click(form, "&File", "&Export...", second);
+			Regex label = new Regex("ExportTime=\"[^\"]*\"|Dummy Id=\"-4\" Name=\"[^\"]*\">\\s*<Attribute Name=\"folderName\" Value=\"[^\"]*\"");
+			Assert.Equal(label.Replace(File.ReadAllText(first), ""), label.Replace(File.ReadAllText(second), ""));
+			File.Delete(first);
+			File.Delete(second);
+		}
+
+		[Fact]
+		public void ImportRefusesAFileThatIsNoExchangeFile() { program.Run(nameof(ImportRefusalJob), Exchange); }
+
+		static void ImportRefusalJob(PSDConfig form)
+		{
+			string before = PowerSystemAndTopology();
+			// not XML, and XML of another root
+			string text = TempFile(".xml"), other = TempFile(".xml");
+			File.WriteAllText(text, "North, Alpha - Beta");
+			File.WriteAllText(other, "<Resources><PSDPowerSystemDummy /></Resources>");
+			Click(form, "&File", "&Import...", text, "OK");
+			Click(form, "&File", "&Import...", other, "OK");
+
+			Assert.Equal(new object[] { text + " is not an exchange file of the power system description; it was not imported.",
+				other + " is not an exchange file of the power system description; it was not imported." }, Messages.ToArray());
+			Assert.Equal(before, PowerSystemAndTopology());
+			File.Delete(text);
+			File.Delete(other);
+		}
+
+		[Fact]
+		public void PrintingToATextFileWritesTheViewsTreePropertiesAndValues() { program.Run(nameof(PrintJob), Exchange); }
+
+		static void PrintJob(PSDConfig form)
+		{
+			string file = TempFile(".txt");
+			Manager.Singleton.DoCommand(BaseManager.CommandType.ShowPowerSystemView, null);
+			Click(form, "&File", "Printer set&up...", "file");
+			Click(form, "&File", "&Print", file);
+			Assert.Empty(Messages);
+
+			string printed = File.ReadAllText(file);
+			// the tree
+			Assert.Contains("Power system\n  North\n    Alpha - Beta\n    Alpha - Gamma\n", printed);
+			// the properties of each object, the sections of a line
+			Assert.Contains("North/Alpha - Beta\n", printed);
+			Assert.Contains("Name: Alpha - Beta\n", printed);
+			Assert.Contains("\nName\tType\tModal transformation\tLength (km)\tResistance R1\t", printed);
+			Assert.Contains("\nOverhead\tOverhead line\tFortescue\t12.500\t0.0500\t0.1885\t", printed);
+			// nothing of the other views
+			Assert.DoesNotContain("Busbar B", printed);
+			File.Delete(file);
+		}
+
+		[Fact]
+		public void PasswordDialogRefusesAWrongPasswordAndTakesTheRightOne() { program.Run(nameof(PasswordJob), Exchange); }
+
+		static void PasswordJob(PSDConfig form)
+		{
+			Timer timer = Answer("guess", "OK", "secret");
+			DialogResult result = new CheckPasswordDialog().ShowDialog();
+			timer.Stop();
+			Assert.Equal(new object[] { "The password is wrong." }, Messages.ToArray());
+			Assert.Equal(DialogResult.OK, result);
+		}
+
+		[Fact]
+		public void ErrorPanelsNextGoesToTheObjectWithTheError() { program.Run(nameof(ErrorPanelJob), Exchange); }
+
+		static void ErrorPanelJob(PSDConfig form)
+		{
+			TreeView tree = Tree<PowerSystemTree>(BaseManager.CommandType.ShowPowerSystemView);
+			tree.Focus();
+			tree.SelectedNode = Node(tree.Nodes, "Alpha - Beta");
+			PASCategoryGridView grid = Find<PASCategoryGridView>(Manager.Singleton.SubManager);
+			// the validation refuses the empty name
+			grid.ControlMessage += delegate (object table, ControlMessageType type)
+			{
+				if (type == ControlMessageType.SelectedIndexChanged)
+					((AttributeTable)table).GetRow("folderName").SetColumnError("attributeValue", "The text must have 1 to 32 characters.");
+			};
+			Row(Find<DataGridView>(grid), "Name").Cells[1].Value = "";
+			Manager.Singleton.DoCommand(BaseManager.CommandType.ShowTopologyView, null);
+			Application.RaiseIdle(EventArgs.Empty);
+
+			ErrorPanel panel = Find<ErrorPanel>(form);
+			Assert.Equal(1, panel.ErrorCount);
+			LinkLabel next = null;
+			foreach (Control control in panel.Controls)
+				if (control.Text == "Next")
+					next = (LinkLabel)control;
+			typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(next, new object[] { EventArgs.Empty });
+
+			Assert.IsType<PowerSystemManager>(Manager.Singleton.SubManager);
+			Assert.Equal("Alpha - Beta", tree.SelectedNode.Text);
+			DataGridView rows = Find<DataGridView>(grid);
+			Assert.Same(Row(rows, "Name"), rows.CurrentCell.OwningRow);
+		}
+	}
+}

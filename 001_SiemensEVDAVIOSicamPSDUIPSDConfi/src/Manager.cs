@@ -305,6 +305,62 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 				case BaseManager.CommandType.DropValues:
 					DropValues(obj);
 					break;
+				case BaseManager.CommandType.PrintDocumentation:
+					PrintDocumentation(false);
+					break;
+
+				case BaseManager.CommandType.PreviewPrintDocumentation:
+					PrintDocumentation(true);
+					break;
+
+				case BaseManager.CommandType.OpenPrinterDialog:
+					OpenPrinterDialog();
+					break;
+
+				case BaseManager.CommandType.PrintDevice:
+					PrintDevice();
+					break;
+
+				case BaseManager.CommandType.ImportFiles:
+					ImportFiles();
+					break;
+
+				case BaseManager.CommandType.ExportFiles:
+					ExportFiles();
+					break;
+
+				case BaseManager.CommandType.OpenReporter:
+					OpenReporter();
+					break;
+
+				case BaseManager.CommandType.ShowAboutBox:
+					ShowAboutBox();
+					break;
+
+				case BaseManager.CommandType.ShowConfigDialog:
+					ShowConfigDialog();
+					break;
+
+				case BaseManager.CommandType.ShowHelpTopics:
+					ShowHelpTopics();
+					break;
+
+				case BaseManager.CommandType.ShowHelpContext:
+				case BaseManager.CommandType.HelpContent:
+					ShowHelpContext();
+					break;
+
+				case BaseManager.CommandType.ViewDiagnosticHelpSystemInJVPanel:
+					ViewInInformationPanel((string)obj);
+					break;
+
+				case BaseManager.CommandType.Goto:
+					Goto();
+					break;
+
+				case BaseManager.CommandType.Duplicate:
+					Duplicate();
+					break;
 			}
 		}
 

@@ -202,13 +202,9 @@ namespace Tests.View
 			tree.Focus();
 			tree.SelectedNode = Node(tree.Nodes, "Alpha - Beta");
 			PASCategoryGridView grid = Find<PASCategoryGridView>(Manager.Singleton.SubManager);
-			// the validation refuses the empty name
-			grid.ControlMessage += delegate (object table, ControlMessageType type)
-			{
-				if (type == ControlMessageType.SelectedIndexChanged)
-					((AttributeTable)table).GetRow("folderName").SetColumnError("attributeValue", "The text must have 1 to 32 characters.");
-			};
-			Row(Find<DataGridView>(grid), "Name").Cells[1].Value = "";
+			// the validation refuses the empty name; its message box is closed
+			Answer<MsgBoxForm>(box => box.DialogResult = DialogResult.OK,
+				delegate { Row(Find<DataGridView>(grid), "Name").Cells[1].Value = ""; });
 			Manager.Singleton.DoCommand(BaseManager.CommandType.ShowTopologyView, null);
 			Application.RaiseIdle(EventArgs.Empty);
 

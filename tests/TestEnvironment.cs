@@ -1,6 +1,11 @@
 using System;
+using System.CodeDom.Compiler;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
+using Microsoft.CSharp;
+using Xunit;
 
 namespace Tests
 {
@@ -45,6 +50,79 @@ namespace Tests
 		{
 			Uri from = new Uri(Application.StartupPath.TrimEnd('/') + "/");
 			return Uri.UnescapeDataString(from.MakeRelativeUri(new Uri(path)).ToString());
+		}
+
+		/// <summary>
+		/// Copies the programs' files of the test folder to the folder: the files matching the
+		/// patterns, and the folders resources/ and SessionManagement/. With a job name it adds the
+		/// job program job.exe, made with the C# compiler, whose Main returns the call (of a static
+		/// method of this assembly, with Main's args).
+		/// </summary>
+		public static void CopyProgram(string folder, string[] patterns, string job = null, string call = null)
+		{
+			foreach (string pattern in patterns)
+				foreach (string file in Directory.GetFiles(BaseDirectory, pattern))
+					CopyFile(file, Path.Combine(folder, Path.GetFileName(file)));
+			foreach (string part in new string[] { "resources", "SessionManagement", job == null ? null : "Tests.*", job == null ? null : "xunit.*.dll" })
+			{
+				if (part == null)
+					continue;
+				if (Directory.Exists(Path.Combine(BaseDirectory, part)))
+					foreach (string file in Directory.GetFiles(Path.Combine(BaseDirectory, part), "*", SearchOption.AllDirectories))
+						CopyFile(file, folder + file.Substring(BaseDirectory.Length));
+				else
+					foreach (string file in Directory.GetFiles(BaseDirectory, part))
+						CopyFile(file, Path.Combine(folder, Path.GetFileName(file)));
+			}
+			if (job == null)
+				return;
+			CompilerParameters exe = new CompilerParameters(new string[] { Path.Combine(folder, "Tests.dll"), Path.Combine(folder, "xunit.core.dll") }, Path.Combine(folder, job + ".exe"));
+			exe.GenerateExecutable = true;
+			CompilerResults made = new CSharpCodeProvider().CompileAssemblyFromSource(exe,
+				"static class " + job + " { static int Main(string[] args) { return " + call + "; } }");
+			Assert.Empty(made.Errors);
+		}
+
+		public static void CopyFile(string from, string to)
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(from, to, true);
+		}
+
+		/// <summary>
+		/// Runs mono with the arguments, with MONO_IOMAP=all and the environment given as name,
+		/// value, ...; fails when the program ends with an error or has not ended in a minute (with
+		/// its threads' stacks, which mono prints on SIGQUIT).
+		/// </summary>
+		public static void RunProgram(string arguments, params string[] environment)
+		{
+			ProcessStartInfo start = new ProcessStartInfo("mono", arguments);
+			start.UseShellExecute = false;
+			start.RedirectStandardError = true;
+			start.RedirectStandardOutput = true;
+			start.EnvironmentVariables["MONO_IOMAP"] = "all";
+			for (int i = 0; i + 1 < environment.Length; i += 2)
+				start.EnvironmentVariables[environment[i]] = environment[i + 1];
+			using (Process program = Process.Start(start))
+			{
+				// read on threads of their own, so that a full pipe never stops the program
+				string errors = null, output = null;
+				Thread errorReader = new Thread(delegate () { errors = program.StandardError.ReadToEnd(); });
+				Thread outputReader = new Thread(delegate () { output = program.StandardOutput.ReadToEnd(); });
+				errorReader.Start();
+				outputReader.Start();
+				bool ended = program.WaitForExit(60000);
+				if (!ended)
+				{
+					Process.Start("kill", "-QUIT " + program.Id).WaitForExit();
+					Thread.Sleep(3000);
+					program.Kill();
+				}
+				program.WaitForExit(10000);
+				errorReader.Join(10000);
+				outputReader.Join(10000);
+				Assert.True(ended && program.ExitCode == 0, arguments + (ended ? " failed: " : " did not end: ") + errors + output);
+			}
 		}
 	}
 }

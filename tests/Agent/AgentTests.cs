@@ -29,21 +29,9 @@ namespace Tests.Agent
 			program = Path.Combine(run, "prog");
 			dataFile = Path.Combine(run, "db.txt");
 			progressFile = Path.Combine(run, "progress.ini");
-			Directory.CreateDirectory(Path.Combine(program, "resources"));
-			foreach (string pattern in new string[] { "TeflAgent.exe*", "Siemens.*", "Stubs.dll", "lib*.so",
-				"DiaFilt.bin", "DIAGNOSE_*.INI", "DiaPrMsg.txt", "DiaSign.txt", "XpEva.dll", "SicaroTextPool.txt" })
-				foreach (string file in Directory.GetFiles(TestEnvironment.BaseDirectory, pattern))
-					File.Copy(file, Path.Combine(program, Path.GetFileName(file)));
-			CopyFolder(Path.Combine(TestEnvironment.BaseDirectory, "resources"), Path.Combine(program, "resources"));
+			TestEnvironment.CopyProgram(program, new string[] { "TeflAgent.exe*", "Siemens.*", "Stubs.dll", "lib*.so",
+				"DiaFilt.bin", "DIAGNOSE_*.INI", "DiaPrMsg.txt", "DiaSign.txt", "XpEva.dll", "SicaroTextPool.txt" });
 			File.Copy(Path.Combine(TestEnvironment.BaseDirectory, "Agent", "data", "line.txt"), dataFile);
-		}
-
-		static void CopyFolder(string from, string to)
-		{
-			foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
-				Directory.CreateDirectory(to + dir.Substring(from.Length));
-			foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-				File.Copy(file, to + file.Substring(from.Length));
 		}
 
 		/// <summary>Starts the agent with the progress file and waits for its end.</summary>
@@ -55,19 +43,8 @@ namespace Tests.Agent
 			Directory.CreateDirectory(key);
 			File.WriteAllText(Path.Combine(key, "values.xml"), "<values>" + settings + "</values>");
 
-			ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(program, "TeflAgent.exe") + "\" \"" + progressFile + "\"");
-			start.UseShellExecute = false;
-			start.RedirectStandardError = true;
-			start.EnvironmentVariables["MONO_IOMAP"] = "all";
-			start.EnvironmentVariables["LANG"] = "de_DE.UTF-8";
-			start.EnvironmentVariables["OSDAT_DATA_FILE"] = dataFile;
-			start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(run, "registry");
-			using (Process agent = Process.Start(start))
-			{
-				string errors = agent.StandardError.ReadToEnd();
-				Assert.True(agent.WaitForExit(60000), "the agent did not end");
-				Assert.True(agent.ExitCode == 0, errors);
-			}
+			TestEnvironment.RunProgram("\"" + Path.Combine(program, "TeflAgent.exe") + "\" \"" + progressFile + "\"",
+				"LANG", "de_DE.UTF-8", "OSDAT_DATA_FILE", dataFile, "MONO_REGISTRY_PATH", Path.Combine(run, "registry"));
 		}
 
 		string Progress(string key)

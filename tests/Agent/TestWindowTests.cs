@@ -1,11 +1,8 @@
 using System;
-using System.CodeDom.Compiler;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using Microsoft.CSharp;
 using Siemens.Energy.Oscop.Tefl.Agent;
 using Xunit;
 
@@ -29,23 +26,9 @@ namespace Tests.Agent
 			public Program()
 			{
 				TestEnvironment.Use();
-				foreach (string pattern in new string[] { "TeflAgent.exe*", "Siemens.*", "Stubs.dll", "lib*.so", "Tests.*", "xunit.*.dll",
-					"DiaFilt.bin", "DIAGNOSE_*.INI", "DiaPrMsg.txt", "DiaSign.txt", "XpEva.dll", "SicaroTextPool.txt" })
-					foreach (string file in Directory.GetFiles(TestEnvironment.BaseDirectory, pattern))
-						Copy(file, Path.Combine(Folder, Path.GetFileName(file)));
-				foreach (string file in Directory.GetFiles(Path.Combine(TestEnvironment.BaseDirectory, "resources"), "*", SearchOption.AllDirectories))
-					Copy(file, Folder + file.Substring(TestEnvironment.BaseDirectory.Length));
-				CompilerParameters exe = new CompilerParameters(new string[] { Path.Combine(Folder, "Tests.dll"), Path.Combine(Folder, "xunit.core.dll") }, Path.Combine(Folder, "TestWindowJobs.exe"));
-				exe.GenerateExecutable = true;
-				CompilerResults made = new CSharpCodeProvider().CompileAssemblyFromSource(exe,
-					"static class TestWindowJobs { static int Main(string[] args) { return Tests.Agent.TestWindowTests.RunJob(args[0], args[1]); } }");
-				Assert.Empty(made.Errors);
-			}
-
-			static void Copy(string from, string to)
-			{
-				Directory.CreateDirectory(Path.GetDirectoryName(to));
-				File.Copy(from, to);
+				TestEnvironment.CopyProgram(Folder, new string[] { "TeflAgent.exe*", "Siemens.*", "Stubs.dll", "lib*.so",
+					"DiaFilt.bin", "DIAGNOSE_*.INI", "DiaPrMsg.txt", "DiaSign.txt", "XpEva.dll", "SicaroTextPool.txt" },
+					"TestWindowJobs", "Tests.Agent.TestWindowTests.RunJob(args[0], args[1])");
 			}
 		}
 
@@ -72,20 +55,8 @@ namespace Tests.Agent
 		/// <summary>Runs the job as a program and waits for its end.</summary>
 		void Run(string job)
 		{
-			ProcessStartInfo start = new ProcessStartInfo("mono", "--debug \"" + Path.Combine(program, "TestWindowJobs.exe") + "\" " + job + " \"" + progressFile + "\"");
-			start.UseShellExecute = false;
-			start.RedirectStandardError = true;
-			start.EnvironmentVariables["MONO_IOMAP"] = "all";
-			start.EnvironmentVariables["LANG"] = "de_DE.UTF-8";
-			start.EnvironmentVariables["OSDAT_DATA_FILE"] = dataFile;
-			start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(run, "registry");
-			using (Process jobs = Process.Start(start))
-			{
-				System.Threading.Tasks.Task<string> errors = jobs.StandardError.ReadToEndAsync();
-				if (!jobs.WaitForExit(120000))
-					jobs.Kill();
-				Assert.True(jobs.WaitForExit(10000) && jobs.ExitCode == 0, job + " failed or did not end: " + errors.Result);
-			}
+			TestEnvironment.RunProgram("--debug \"" + Path.Combine(program, "TestWindowJobs.exe") + "\" " + job + " \"" + progressFile + "\"",
+				"LANG", "de_DE.UTF-8", "OSDAT_DATA_FILE", dataFile, "MONO_REGISTRY_PATH", Path.Combine(run, "registry"));
 		}
 
 		string Progress(string key)

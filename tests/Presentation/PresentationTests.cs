@@ -1,11 +1,9 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using Microsoft.CSharp;
 using Siemens.EVDAVIO.Sicam.PSD.Common;
 using Siemens.EVDAVIO.Sicam.PSD.UI.Presentation;
 using Xunit;
@@ -34,25 +32,10 @@ namespace Tests.Presentation
 			{
 				TestEnvironment.Use();
 				string data = Path.Combine(TestEnvironment.BaseDirectory, "Presentation", "data");
-				foreach (string pattern in new string[] { "Siemens.*", "Stubs.dll", "lib*.so", "Tests.*", "xunit.*.dll" })
-					foreach (string file in Directory.GetFiles(TestEnvironment.BaseDirectory, pattern))
-						Copy(file, Path.Combine(Folder, Path.GetFileName(file)));
-				foreach (string folder in new string[] { "resources", "SessionManagement" })
-					foreach (string file in Directory.GetFiles(Path.Combine(TestEnvironment.BaseDirectory, folder), "*", SearchOption.AllDirectories))
-						Copy(file, Folder + file.Substring(TestEnvironment.BaseDirectory.Length));
-				Copy(Path.Combine(data, "PresentationJobs.exe.config"), Path.Combine(Folder, "PresentationJobs.exe.config"));
-				Copy(Path.Combine(data, "PresentationJobs.xml"), Path.Combine(Folder, "SessionManagement", "PresentationJobs.xml"));
-				CompilerParameters exe = new CompilerParameters(new string[] { Path.Combine(Folder, "Tests.dll"), Path.Combine(Folder, "xunit.core.dll") }, Path.Combine(Folder, "PresentationJobs.exe"));
-				exe.GenerateExecutable = true;
-				CompilerResults made = new CSharpCodeProvider().CompileAssemblyFromSource(exe,
-					"static class PresentationJobs { static int Main(string[] args) { return Tests.Presentation.PresentationTests.RunJob(args[0]); } }");
-				Assert.Empty(made.Errors);
-			}
-
-			static void Copy(string from, string to)
-			{
-				Directory.CreateDirectory(Path.GetDirectoryName(to));
-				File.Copy(from, to);
+				TestEnvironment.CopyProgram(Folder, new string[] { "Siemens.*", "Stubs.dll", "lib*.so" },
+					"PresentationJobs", "Tests.Presentation.PresentationTests.RunJob(args[0])");
+				TestEnvironment.CopyFile(Path.Combine(data, "PresentationJobs.exe.config"), Path.Combine(Folder, "PresentationJobs.exe.config"));
+				TestEnvironment.CopyFile(Path.Combine(data, "PresentationJobs.xml"), Path.Combine(Folder, "SessionManagement", "PresentationJobs.xml"));
 			}
 
 			/// <summary>Runs the job on a fresh copy of the data file and waits for its end.</summary>
@@ -60,17 +43,7 @@ namespace Tests.Presentation
 			{
 				string dataFile = Path.Combine(TestEnvironment.Root, "presentation-" + Guid.NewGuid().ToString("N") + ".txt");
 				File.Copy(Path.Combine(TestEnvironment.BaseDirectory, "Presentation", "data", "project.txt"), dataFile);
-				ProcessStartInfo start = new ProcessStartInfo("mono", "--debug \"" + Path.Combine(Folder, "PresentationJobs.exe") + "\" " + job);
-				start.UseShellExecute = false;
-				start.RedirectStandardError = true;
-				start.EnvironmentVariables["MONO_IOMAP"] = "all";
-				start.EnvironmentVariables["OSDAT_DATA_FILE"] = dataFile;
-				using (Process program = Process.Start(start))
-				{
-					string errors = program.StandardError.ReadToEnd();
-					Assert.True(program.WaitForExit(120000), job + " did not end");
-					Assert.True(program.ExitCode == 0, errors);
-				}
+				TestEnvironment.RunProgram("--debug \"" + Path.Combine(Folder, "PresentationJobs.exe") + "\" " + job, "OSDAT_DATA_FILE", dataFile);
 			}
 		}
 

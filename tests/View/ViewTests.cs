@@ -1,11 +1,9 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
-using Microsoft.CSharp;
 using Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View;
 using Syncfusion.Windows.Forms.Tools;
@@ -31,27 +29,11 @@ namespace Tests.View
 			public Program()
 			{
 				TestEnvironment.Use();
-				string baseDirectory = TestEnvironment.BaseDirectory;
-				foreach (string pattern in new string[] { "Siemens.*", "PSDConfig.*", "Stubs.dll", "lib*.so", "Tests.*", "xunit.*.dll" })
-					foreach (string file in Directory.GetFiles(baseDirectory, pattern))
-						Copy(file, Path.Combine(Folder, Path.GetFileName(file)));
-				foreach (string folder in new string[] { "resources", "SessionManagement" })
-					foreach (string file in Directory.GetFiles(Path.Combine(baseDirectory, folder), "*", SearchOption.AllDirectories))
-						Copy(file, Folder + file.Substring(baseDirectory.Length));
+				TestEnvironment.CopyProgram(Folder, new string[] { "Siemens.*", "PSDConfig.*", "Stubs.dll", "lib*.so" },
+					"ViewJobs", "Tests.View.ViewTests.RunJob(args[0])");
 				// the program's config and session file under the job program's name
-				Copy(Path.Combine(Folder, "PSDConfig.exe.config"), Path.Combine(Folder, "ViewJobs.exe.config"));
-				Copy(Path.Combine(Folder, "SessionManagement", "PSDConfig.xml"), Path.Combine(Folder, "SessionManagement", "ViewJobs.xml"));
-				CompilerParameters exe = new CompilerParameters(new string[] { Path.Combine(Folder, "Tests.dll"), Path.Combine(Folder, "xunit.core.dll") }, Path.Combine(Folder, "ViewJobs.exe"));
-				exe.GenerateExecutable = true;
-				CompilerResults made = new CSharpCodeProvider().CompileAssemblyFromSource(exe,
-					"static class ViewJobs { [System.STAThread] static int Main(string[] args) { return Tests.View.ViewTests.RunJob(args[0]); } }");
-				Assert.Empty(made.Errors);
-			}
-
-			static void Copy(string from, string to)
-			{
-				Directory.CreateDirectory(Path.GetDirectoryName(to));
-				File.Copy(from, to, true);
+				TestEnvironment.CopyFile(Path.Combine(Folder, "PSDConfig.exe.config"), Path.Combine(Folder, "ViewJobs.exe.config"));
+				TestEnvironment.CopyFile(Path.Combine(Folder, "SessionManagement", "PSDConfig.xml"), Path.Combine(Folder, "SessionManagement", "ViewJobs.xml"));
 			}
 
 			/// <summary>Runs the job on a fresh copy of the data file (of the test folder) and waits for its end.</summary>
@@ -59,17 +41,7 @@ namespace Tests.View
 			{
 				string dataFile = Path.Combine(TestEnvironment.Root, "view-" + Guid.NewGuid().ToString("N") + ".txt");
 				File.Copy(Path.Combine(TestEnvironment.BaseDirectory, data), dataFile);
-				ProcessStartInfo start = new ProcessStartInfo("mono", "--debug \"" + Path.Combine(Folder, "ViewJobs.exe") + "\" " + job);
-				start.UseShellExecute = false;
-				start.RedirectStandardError = true;
-				start.EnvironmentVariables["MONO_IOMAP"] = "all";
-				start.EnvironmentVariables["OSDAT_DATA_FILE"] = dataFile;
-				using (System.Diagnostics.Process program = System.Diagnostics.Process.Start(start))
-				{
-					string errors = program.StandardError.ReadToEnd();
-					Assert.True(program.WaitForExit(120000), job + " did not end");
-					Assert.True(program.ExitCode == 0, errors);
-				}
+				TestEnvironment.RunProgram("--debug \"" + Path.Combine(Folder, "ViewJobs.exe") + "\" " + job, "OSDAT_DATA_FILE", dataFile);
 			}
 		}
 

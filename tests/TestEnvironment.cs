@@ -10,17 +10,18 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The machine setup the programs read, made once per test run in a temporary folder:
+	/// The machine setup the programs read, made once per test run in its own folder:
 	/// the Windows directory ($WINDIR, read by the kernel32 stand-in) with win.ini pointing at an
 	/// oscop.ini that selects English, the user's data folder ($XDG_DATA_HOME) for session copies,
 	/// and the registry ($MONO_REGISTRY_PATH).
 	/// </summary>
 	public static class TestEnvironment
 	{
-		public static readonly string Root = Path.Combine(Path.GetTempPath(), "psdtests-" + Guid.NewGuid().ToString("N"));
-
 		/// <summary>The folder of the test assemblies, where the programs' files are copied.</summary>
 		public static readonly string BaseDirectory = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+
+		/// <summary>This run's folder, beside the tests (not in $TMPDIR, which may forbid running programs).</summary>
+		public static readonly string Root = Path.Combine(BaseDirectory, "runs", Guid.NewGuid().ToString("N"));
 
 		static TestEnvironment()
 		{

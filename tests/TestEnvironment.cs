@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.IO;
@@ -61,20 +62,16 @@ namespace Tests
 		/// </summary>
 		public static void CopyProgram(string folder, string[] patterns, string job = null, string call = null)
 		{
-			foreach (string pattern in patterns)
+			ArrayList files = new ArrayList(patterns);
+			if (job != null)
+				files.AddRange(new string[] { "Tests.*", "xunit.*.dll" });
+			foreach (string pattern in files)
 				foreach (string file in Directory.GetFiles(BaseDirectory, pattern))
 					CopyFile(file, Path.Combine(folder, Path.GetFileName(file)));
-			foreach (string part in new string[] { "resources", "SessionManagement", job == null ? null : "Tests.*", job == null ? null : "xunit.*.dll" })
-			{
-				if (part == null)
-					continue;
+			foreach (string part in new string[] { "resources", "SessionManagement" })
 				if (Directory.Exists(Path.Combine(BaseDirectory, part)))
 					foreach (string file in Directory.GetFiles(Path.Combine(BaseDirectory, part), "*", SearchOption.AllDirectories))
 						CopyFile(file, folder + file.Substring(BaseDirectory.Length));
-				else
-					foreach (string file in Directory.GetFiles(BaseDirectory, part))
-						CopyFile(file, Path.Combine(folder, Path.GetFileName(file)));
-			}
 			if (job == null)
 				return;
 			CompilerParameters exe = new CompilerParameters(new string[] { Path.Combine(folder, "Tests.dll"), Path.Combine(folder, "xunit.core.dll") }, Path.Combine(folder, job + ".exe"));

@@ -272,8 +272,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			}
 			if (message.Length == 0)
 				return true;
-			using (MsgBoxForm box = new MsgBoxForm(m_MainForm.Text, message, MessageBoxType.OK, MessageBoxIcon.Warning, DefaultButton.OK))
-				box.ShowDialog(m_MainForm);
+			ShowMessage(m_MainForm.Text, message, MessageBoxIcon.Warning);
 			return false;
 		}
 	}

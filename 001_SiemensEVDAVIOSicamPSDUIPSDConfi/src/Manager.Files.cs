@@ -67,9 +67,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			// the document comes with the information only when the file is an exchange file
 			if (!info.IsWellBalanced || !(info.DataExchangeBaseObject is XmlDocument))
 			{
-				new MsgBoxForm(BaseManager.ResourceMgr.GetText(FilesResourcePath + "Import"),
-					string.Format(BaseManager.ResourceMgr.GetText(FilesResourcePath + "NoExchangeFile"), dialog.FileName),
-					MessageBoxType.OK, MessageBoxIcon.Error, DefaultButton.OK).ShowDialog(m_MainForm);
+				ShowMessage(BaseManager.ResourceMgr.GetText(FilesResourcePath + "Import"),
+					string.Format(BaseManager.ResourceMgr.GetText(FilesResourcePath + "NoExchangeFile"), dialog.FileName), MessageBoxIcon.Error);
 				return;
 			}
 			identifier.Elements = info.Elements;
@@ -101,6 +100,13 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 				return null;
 			}
 			return cmd.Result ?? cmd;
+		}
+
+		/// <summary>A message box with OK.</summary>
+		private void ShowMessage(string caption, string text, MessageBoxIcon icon)
+		{
+			using (MsgBoxForm box = new MsgBoxForm(caption, text, MessageBoxType.OK, icon, DefaultButton.OK))
+				box.ShowDialog(m_MainForm);
 		}
 
 		private void ShowError(Exception e)
@@ -203,8 +209,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 		private bool IsPrintable()
 		{
 			if (!m_PrintSettings.IsValid)
-				new MsgBoxForm(BaseManager.ResourceMgr.GetText("##/Resources/PSDConfig/Caption"), BaseManager.ResourceMgr.GetText(FilesResourcePath + "NoPrinter"),
-					MessageBoxType.OK, MessageBoxIcon.Error, DefaultButton.OK).ShowDialog(m_MainForm);
+				ShowMessage(BaseManager.ResourceMgr.GetText("##/Resources/PSDConfig/Caption"), BaseManager.ResourceMgr.GetText(FilesResourcePath + "NoPrinter"), MessageBoxIcon.Error);
 			return m_PrintSettings.IsValid;
 		}
 		#endregion
@@ -220,9 +225,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 
 		private void ShowAboutBox()
 		{
-			new MsgBoxForm(BaseManager.ResourceMgr.GetText("##/Resources/AboutBox/Caption"),
+			ShowMessage(BaseManager.ResourceMgr.GetText("##/Resources/AboutBox/Caption"),
 				BaseManager.ResourceMgr.GetText("##/Resources/PSDConfig/Caption") + "\n" + string.Format(BaseManager.ResourceMgr.GetText("##/Resources/AboutBox/Version"), Application.ProductVersion),
-				MessageBoxType.OK, MessageBoxIcon.Information, DefaultButton.OK).ShowDialog(m_MainForm);
+				MessageBoxIcon.Information);
 		}
 
 		private void ShowConfigDialog()

@@ -51,7 +51,7 @@ namespace Tests.View
 				string answer = queue.Count > 0 ? (string)queue.Peek() : "Cancel";
 				if (dialog is MsgBoxForm)
 				{
-					Messages.Add(typeof(MsgBoxForm).GetField("m_Text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog));
+					Messages.Add(Message((MsgBoxForm)dialog));
 					dialog.DialogResult = (DialogResult)Enum.Parse(typeof(DialogResult), answer);
 				}
 				else if (queue.Count == 0 && (dialog is CheckPasswordDialog || dialog.GetType().Name == "DialogForm"))

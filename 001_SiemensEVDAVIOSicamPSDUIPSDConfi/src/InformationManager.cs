@@ -79,14 +79,10 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
                         // The path is application path, relative language path and the language
                         // folder, so the page is taken from the folder of the current language.
                         string strFileNamePath = Definitions.ApplicationPath + Definitions.RelLanguagePath + ResourceManager.LanguageFolderPath;
-                        // The session file name is upper-cased before it is appended to the path;
-                        // without a name in the session data the view stays empty.
-                        string strFileName = SessionManager.Singleton.GetSessionDataTypeOfString("//SessionManagement/InformationView/ShortInstructionFilename/@FileName");
-                        if (strFileName != null)
-                        {
-                            strFileNamePath += strFileName.ToUpper();
-                            this.m_HTMLViewControl.DisplayHTMLFile(strFileNamePath);
-                        }
+                        // The session file name is upper-cased before it is appended to the path.
+                        string strFileName = SessionManager.Singleton.GetSessionDataTypeOfString("//SessionManagement/InformationView/ShortInstructionFilename/@FileName").ToUpper();
+                        strFileNamePath += strFileName;
+                        this.m_HTMLViewControl.DisplayHTMLFile(strFileNamePath);
                     }
 
                     // The information view has no tree, so the tree panel and its splitter are

@@ -25,6 +25,17 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 		CP56,
 		IPPort
 	}
+	// length unit of the session (ResourceManager.LengthUnit): 1 when oscop.ini sets miles
+	public enum LengthUnits
+	{
+		MILES = 1
+	}
+
+	// the operations of an object that offers none of ObjectOperations
+	public enum Operation
+	{
+		None = 0
+	}
 	// define dongle status codes
 	public enum DongleResultCode
 	{

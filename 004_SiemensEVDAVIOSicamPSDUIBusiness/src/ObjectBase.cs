@@ -318,7 +318,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         /// <summary>Possible operations for given type.</summary>
         public virtual int PossibleOperations
         {
-            get { return 0; }
+            get { return (int)Operation.None; }
         }
 
         /// <summary>

@@ -99,7 +99,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 			m_Type = ObjectType.PSDGroupLine;
 
-			if(((ResourceManager) ResourceManagerCommon.Singleton).LengthUnit == 1)
+			if(((ResourceManager) ResourceManagerCommon.Singleton).LengthUnit == (int) LengthUnits.MILES)
 			{
 				// Display values are scaled by this factor. It is 1.0 unless the resource
 				// manager's length unit is miles.
@@ -150,7 +150,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 			m_Type = ObjectType.PSDGroupLine;
 
-			if(((ResourceManager) ResourceManagerCommon.Singleton).LengthUnit == 1)
+			if(((ResourceManager) ResourceManagerCommon.Singleton).LengthUnit == (int) LengthUnits.MILES)
 			{
 				m_dLengthUnitFactor = 0.62137119;
 			}

@@ -405,7 +405,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation {
 					if (treeType == "ConfigurationTree" || treeType == "TopologyTree" || treeType == "PowerSystemTree") {
 						((ObjectBase)obj).PrintProperties(printManager, headingLevel + 1);
 					}
-					// Only stations in the power-system tree print their values. The last argument
+					// Only lines in the power-system tree print their values. The last argument
 					// is true, whereas RekurseTree passes false.
 					if (treeType == "PowerSystemTree" && obj.Type == ObjectType.PSDGroupLine) {
 						((ObjectBase)obj).PrintValues(printManager, Siemens.EVDAVIO.Sicam.PSD.UI.Presentation.ControllingOrMonitoring.Allvalues, headingLevel + 1, columns, true);

@@ -161,8 +161,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.TopologyValueGridControl
 
 		/// <summary>
 		/// Each page's grid offers to insert and delete rows (InsertRowClick, DeleteRowClick; a
-		/// right click selects the row first) and lets a row be dragged onto another, before which
-		/// it moves (DragDropValueGridRows).
+		/// right click selects the row first), lets a row be dragged onto another, before which
+		/// it moves (DragDropValueGridRows), hands on a value edited in a cell (one chosen from a
+		/// list at once) and has the bars follow its rows selected.
 		/// </summary>
 		private void AddRowCommands(DataGridView grid)
 		{
@@ -175,6 +176,40 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.TopologyValueGridControl
 			grid.MouseMove += new MouseEventHandler(Grid_MouseMove);
 			grid.DragOver += delegate (object sender, DragEventArgs e) { e.Effect = e.Data.GetDataPresent(typeof(DataGridViewRow)) ? DragDropEffects.Move : DragDropEffects.None; };
 			grid.DragDrop += new DragEventHandler(Grid_DragDrop);
+			grid.CurrentCellDirtyStateChanged += delegate { if (grid.CurrentCell is DataGridViewComboBoxCell) grid.CommitEdit(DataGridViewDataErrorContexts.Commit); };
+			grid.CellValueChanged += new DataGridViewCellEventHandler(Grid_CellValueChanged);
+			grid.DataError += new DataGridViewDataErrorEventHandler(Grid_DataError);
+			grid.SelectionChanged += delegate { RefreshBars(); };
+		}
+
+		/// <summary>
+		/// The values with the one edited in a cell are handed on to be validated and saved, its
+		/// column named as the one edited last (the values that follow from it are calculated
+		/// again), once the grid's edit is done; refused, the values are shown as they were.
+		/// </summary>
+		private void Grid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+		{
+			DataGridView grid = (DataGridView)sender;
+			((DataRowView)grid.Rows[e.RowIndex].DataBoundItem).EndEdit();
+			DataTable values = m_Values.Copy();
+			values.ExtendedProperties["LastModifiedColumnName"] = grid.Columns[e.ColumnIndex].Name;
+			BeginInvoke(new MethodInvoker(delegate
+			{
+				Save(values);
+				if (values.HasErrors)
+					OnValuesModified(this, null);
+			}));
+		}
+
+		/// <summary>
+		/// A text that is no value of its column is refused: the cell keeps its value.
+		/// </summary>
+		private void Grid_DataError(object sender, DataGridViewDataErrorEventArgs e)
+		{
+			((DataGridView)sender).CancelEdit();
+			using (MsgBoxForm box = new MsgBoxForm(TopLevelControl.Text, Presentation.ResourceManager.Singleton.GetText("##/Resources/ValidateHelper/Plausibility/ValueNotADouble"),
+				MessageBoxType.OK, MessageBoxIcon.Warning, DefaultButton.OK))
+				box.ShowDialog(this);
 		}
 
 		/// <summary>The grid takes the focus (it becomes the view's active control) before its row command.</summary>
@@ -244,6 +279,16 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.TopologyValueGridControl
 			ShowValues(m_MainPresentationObject.Values(ControllingOrMonitoring.Allvalues), layout);
 			foreach (TabPage page in m_TabControl.TabPages)
 				AddRowCommands((DataGridView)page.Tag);
+			RefreshBars();
+		}
+
+		/// <summary>
+		/// The bars follow the rows shown and selected while the grid is its view's active control.
+		/// </summary>
+		private void RefreshBars()
+		{
+			if (m_Manager.SubManager.ActiveControl == this)
+				m_Manager.DoCommand(BaseManager.CommandType.RefreshSelection, null);
 		}
 	}
 }

@@ -10,14 +10,15 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.ValueGrid
 	/// table shown by its layout, a tab page per visible page of the layout (its header the page's
 	/// text) with a grid of the columns the page's table lists, in its order, headed by their texts
 	/// and without the hidden ones; a column with a data source shows the display texts of that
-	/// enumeration table.
+	/// enumeration table. The columns the layout marks changeable can be edited, in a copy of the
+	/// values.
 	/// </summary>
 	public class ValueGridBase : BaseControl
 	{
 		/// <summary>The grid of the page shown; null without one.</summary>
 		protected DataGridView m_Grid = null;
 		protected TabControl m_TabControl = null;
-		/// <summary>The values shown; null without any.</summary>
+		/// <summary>A copy of the values shown; null without any.</summary>
 		protected DataTable m_Values = null;
 
 		public ValueGridBase(Control parent)
@@ -55,13 +56,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.ValueGrid
 		/// <summary>
 		/// Shows the first table of the values (the others are its enumeration tables) by the
 		/// layout (the tab pages' table "TabPages", then a table per page named by its typeName);
-		/// null shows nothing.
+		/// null shows nothing. The grid shown keeps the focus the grid it replaces had.
 		/// </summary>
 		protected void ShowValues(ObjectDataContainer values, ObjectDataContainer layout)
 		{
+			bool focused = ContainsFocus;
 			int shown = 0;
 			m_Grid = null;
-			m_Values = values == null ? null : values.Tables[0];
+			m_Values = values == null ? null : values.Tables[0].Copy();
 			if (m_Values == null || layout == null || layout.Tables["TabPages"] == null)
 			{
 				RemovePagesFrom(0);
@@ -74,7 +76,6 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.ValueGrid
 				grid.AutoGenerateColumns = false;
 				grid.AllowUserToAddRows = false;
 				grid.AllowUserToDeleteRows = false;
-				grid.ReadOnly = true;
 				grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
 				grid.CellFormatting += new DataGridViewCellFormattingEventHandler(Grid_CellFormatting);
 				DataTable columns = layout.Tables[page["typeName"].ToString()];
@@ -102,6 +103,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.ValueGrid
 					gridColumn.Name = name;
 					gridColumn.DataPropertyName = name;
 					gridColumn.HeaderText = column["columnHeaderName"].ToString();
+					gridColumn.ReadOnly = !true.Equals(column["changeable"]);
 					if (m_Values.Columns[name].DataType == typeof(double))
 						gridColumn.DefaultCellStyle.Format = "G6";
 					grid.Columns.Add(gridColumn);
@@ -123,6 +125,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.ValueGrid
 					m_TabControl.TabPages.Add(tabPage);
 			}
 			RemovePagesFrom(shown);
+			if (focused && m_Grid != null)
+				m_Grid.Focus();
 		}
 
 		/// <summary>

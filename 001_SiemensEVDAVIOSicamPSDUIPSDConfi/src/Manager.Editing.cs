@@ -45,13 +45,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 		}
 
 		/// <summary>
-		/// The bars follow what the selection and the clipboard allow now.
+		/// The bars follow what the selection, the clipboard and the active control allow now.
 		/// </summary>
 		private void RefreshEditItems()
 		{
 			Raise(m_SubManager.SelectedObject != null, ManagerMessageType.SelectionChanged);
 			Raise(null, ManagerMessageType.ClipboardItemsChanged);
 			Raise(null, ManagerMessageType.SelectionForPasteChanged);
+			Raise(m_SubManager.SelectedObject, ManagerMessageType.StatusChanged);
 		}
 
 		/// <summary>
@@ -117,11 +118,13 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 		}
 
 		/// <summary>
-		/// The view's tree edits the selected object's name (each view by its own message); the
-		/// tree hands the new name on to be saved (SaveFormData).
+		/// The view's tree, when active, edits the selected object's name (each view by its own
+		/// message); the tree hands the new name on to be saved (SaveFormData).
 		/// </summary>
 		private void Rename()
 		{
+			if (!(m_SubManager.ActiveControl is BaseTree))
+				return;
 			Raise(null, ManagerMessageType.RenameObject);
 			Raise(null, ManagerMessageType.EditLabel);
 		}
@@ -176,8 +179,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 		/// Edited values of the value grid (the selected object's value tables) are validated and
 		/// saved. An edited attribute table (of the property grid, a tree's new name, the insert
 		/// dialog): the insert dialog's new object is only validated, the errors left in the
-		/// table; else the selected object is saved with the edit, and an edit refused is shown and
-		/// marked in the table while the object keeps its attributes.
+		/// table, and so is a table handed on unchanged (for what the validation fills in, the
+		/// selections of its assignments); else the selected object is saved with the edit, and an
+		/// edit refused is shown and marked in the table while the object keeps its attributes.
 		/// </summary>
 		private void SaveFormData(object data)
 		{
@@ -192,10 +196,10 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 				return;
 			}
 			AttributeTable attributes = (AttributeTable)data;
-			if (m_NewObject != null)
+			if (m_NewObject != null || attributes.DataTable.GetChanges() == null)
 			{
 				CommandObject cmd = new CommandObject(CommandObject.CommandType.ValidateAttributes);
-				cmd.Context = m_NewObject;
+				cmd.Context = m_NewObject ?? m_SubManager.SelectedObject;
 				cmd.Data = attributes;
 				DoCommand(cmd);
 				return;

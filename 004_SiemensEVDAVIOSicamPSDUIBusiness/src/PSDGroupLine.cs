@@ -854,8 +854,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			// assigned.
 			InsertAssignmentItemIntoTable(resultTable, "delete assignment", 0, 1, false, true, (p_lFeederId <= 0), SelectionMenuItemType.Delete, "##/Resources/EditCommands/Assignment/Delete");
 
-			// -4 is the fixed id that Manager uses to find the networks root.
-			IObjectBase networks = Manager.FindObject(-4, ObjectType.PSDPowerSystemDummy);
+			// -4 is the fixed id of the topology root: its substations hold the busbars and their feeders.
+			IObjectBase networks = Manager.FindObject(-4, ObjectType.PSDTopologyDummy);
 
 			foreach (ObjectBase network in networks.Children)
 			{

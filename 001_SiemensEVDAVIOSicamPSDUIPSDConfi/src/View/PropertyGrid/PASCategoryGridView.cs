@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
@@ -11,10 +12,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.PropertyGrid
 	/// The grid of an object's attributes by category, filling the panel it is put into: the
 	/// visible rows of the object's attribute table (Data) in the order of their category and
 	/// position, a heading row per category, the name and the value of each attribute; a read-only
-	/// attribute cannot be edited, one with available values is chosen from them. An edited value
-	/// goes into attributeValueText and the table is handed on (SelectedIndexChanged with the
-	/// attribute table) to be validated; the errors the validation leaves in the table are shown
-	/// at their rows, and the grid is not valid while there are any.
+	/// attribute cannot be edited, one with available values is chosen from them, an assignment
+	/// from the items of its selection. An edited value (the id of an assignment's item) goes into
+	/// attributeValueText and the table is handed on (SelectedIndexChanged with the attribute
+	/// table) to be validated; the errors the validation leaves in the table are shown at their
+	/// rows, and the grid is not valid while there are any.
 	/// </summary>
 	public class PASCategoryGridView : BaseControl
 	{
@@ -41,6 +43,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.PropertyGrid
 			m_Grid.Columns[0].ReadOnly = true;
 			m_Grid.CurrentCellDirtyStateChanged += new EventHandler(Grid_CurrentCellDirtyStateChanged);
 			m_Grid.CellValueChanged += new DataGridViewCellEventHandler(Grid_CellValueChanged);
+			m_Grid.CellBeginEdit += new DataGridViewCellCancelEventHandler(Grid_CellBeginEdit);
 			Controls.Add(m_Grid);
 		}
 
@@ -135,17 +138,15 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.PropertyGrid
 					}
 					DataGridViewRow row = m_Grid.Rows[m_Grid.Rows.Add(attribute["visibleNameText"], attribute["attributeValueText"])];
 					row.Tag = attribute.Row;
-					// a value of a list is chosen from it; an assignment (a drop-down of its own) is not typed
-					if (attribute["controlTypeName"].ToString() == "PGComboBox")
+					// a value of a list is chosen from it, an assignment from its selection
+					if (attribute["controlTypeName"].ToString() == "PGComboBox" || attribute["controlTypeName"].ToString() == "PGDropDownCtrl")
 					{
 						DataGridViewComboBoxCell values = new DataGridViewComboBoxCell();
-						values.Items.AddRange(attribute["availableValuesText"].ToString().Split(';'));
-						if (!values.Items.Contains(attribute["attributeValueText"].ToString()))
-							values.Items.Add(attribute["attributeValueText"].ToString());
+						AddChoices(values, attribute.Row);
 						row.Cells[1] = values;
 						values.Value = attribute["attributeValueText"].ToString();
 					}
-					row.ReadOnly = attribute["readOnly"].ToString() == "Y" || attribute["controlTypeName"].ToString() == "PGDropDownCtrl";
+					row.ReadOnly = attribute["readOnly"].ToString() == "Y";
 				}
 			}
 			ShowErrors();
@@ -170,6 +171,56 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.PropertyGrid
 		}
 
 		/// <summary>
+		/// The values a list offers, or the items of an assignment's selection that may be chosen
+		/// (AssignmentSelection of its additionalData), each shown with the names of the items it
+		/// stands under, their ids in the cell's Tag; the attribute's value among them.
+		/// </summary>
+		private static void AddChoices(DataGridViewComboBoxCell cell, DataRow attribute)
+		{
+			if (attribute["controlTypeName"].ToString() == "PGComboBox")
+			{
+				cell.Items.AddRange(attribute["availableValuesText"].ToString().Split(';'));
+			}
+			else if (attribute["additionalData"] is DataSet && ((DataSet)attribute["additionalData"]).Tables.Contains("AssignmentSelection"))
+			{
+				Hashtable ids = new Hashtable();
+				ArrayList path = new ArrayList();
+				foreach (DataRow item in ((DataSet)attribute["additionalData"]).Tables["AssignmentSelection"].Rows)
+				{
+					path.RemoveRange((int)item["treeLevel"] - 1, path.Count - (int)item["treeLevel"] + 1);
+					path.Add(item["itemName"].ToString());
+					string text = string.Join(" \\ ", (string[])path.ToArray(typeof(string)));
+					if ((bool)item["enabled"] && !ids.Contains(text))
+					{
+						cell.Items.Add(text);
+						ids[text] = item["itemID"];
+					}
+				}
+				cell.Tag = ids;
+			}
+			if (!cell.Items.Contains(attribute["attributeValueText"].ToString()))
+				cell.Items.Add(attribute["attributeValueText"].ToString());
+		}
+
+		/// <summary>
+		/// An assignment, when it is edited, offers the selection that the validation of the
+		/// attributes gives: a copy of them without changes is handed on (SelectedIndexChanged),
+		/// which is only validated; it shares the selections with the attributes.
+		/// </summary>
+		private void Grid_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
+		{
+			DataRow attribute = (DataRow)m_Grid.Rows[e.RowIndex].Tag;
+			if (attribute["controlTypeName"].ToString() != "PGDropDownCtrl")
+				return;
+			DataTable unchanged = m_DataSource.Copy();
+			unchanged.AcceptChanges();
+			SendControlMessage(new AttributeTable(unchanged), ControlMessageType.SelectedIndexChanged);
+			DataGridViewComboBoxCell cell = (DataGridViewComboBoxCell)m_Grid.Rows[e.RowIndex].Cells[1];
+			cell.Items.Clear();
+			AddChoices(cell, attribute);
+		}
+
+		/// <summary>
 		/// A value chosen from a list is taken at once.
 		/// </summary>
 		private void Grid_CurrentCellDirtyStateChanged(object sender, EventArgs e)
@@ -186,7 +237,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.PropertyGrid
 			if (m_Filling || e.RowIndex < 0 || e.ColumnIndex != 1)
 				return;
 			DataGridViewRow row = m_Grid.Rows[e.RowIndex];
-			((DataRow)row.Tag)["attributeValueText"] = row.Cells[1].Value == null ? "" : row.Cells[1].Value.ToString();
+			string value = row.Cells[1].Value == null ? "" : row.Cells[1].Value.ToString();
+			Hashtable ids = row.Cells[1].Tag as Hashtable;
+			((DataRow)row.Tag)["attributeValueText"] = ids != null && ids.Contains(value) ? ids[value].ToString() : value;
 			SendControlMessage(new AttributeTable(m_DataSource), ControlMessageType.SelectedIndexChanged);
 			ShowErrors();
 		}

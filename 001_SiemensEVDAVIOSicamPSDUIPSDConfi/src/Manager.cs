@@ -138,6 +138,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 						reqObject.Type == RequestObject.RequestType.RequestDecision ? MessageBoxIcon.Question : MessageBoxIcon.Warning,
 						s_DefaultButtons[(int)data.Buttons]);
 					data.Result = DecisionResult(box.ShowDialog(m_MainForm), data.Buttons);
+					// the view's control gets the focus back at once (Mono gives it back later)
+					m_SubManager.ActiveControl.Focus();
 					break;
 			}
 			reqObject.Status = RequestObject.RequestStatus.Ok;
@@ -227,6 +229,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 					else
 						Raise(obj, ManagerMessageType.SelectObject);
 					Raise(obj != null, ManagerMessageType.SelectionChanged);
+					Raise(obj, ManagerMessageType.StatusChanged);
 					break;
 
 				// toggled from the View menu, or closed by the user with the bar's close button
@@ -315,6 +318,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 
 				case BaseManager.CommandType.OpenPrinterDialog:
 					OpenPrinterDialog();
+					// Print follows the printer set up
+					RefreshEditItems();
 					break;
 
 				case BaseManager.CommandType.PrintDevice:

@@ -51,13 +51,21 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View
 
 		/// <summary>
 		/// The view takes the control that gets the focus as its active control (not one only made
-		/// the active control of a view without the focus).
+		/// the active control of a view without the focus); asked again once the focus has moved
+		/// when Mono enters a control before it gives it the focus.
 		/// </summary>
 		protected override void OnEnter(EventArgs e)
 		{
 			base.OnEnter(e);
-			if (ContainsFocus)
-				SendControlMessage(FocusObject, FocusMessage);
+			MethodInvoker focused = delegate
+			{
+				if (ContainsFocus)
+					SendControlMessage(FocusObject, FocusMessage);
+			};
+			if (ContainsFocus || !IsHandleCreated)
+				focused();
+			else
+				BeginInvoke(focused);
 		}
 
 		/// <summary>

@@ -72,6 +72,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 			{
 				this.Height = (int) sessionDataOfWindow [ "Height" ];
 			}
+			// The form's auto-scaling, when it loads, widens the size restored: it is set again then.
+			Size restoredSize = this.Size;
+			if ( sessionDataOfWindow.Count > 0 )
+			{
+				this.Load += delegate { this.Size = restoredSize; };
+			}
 			
 			// Who call this dialog?
 			this.Text = BaseManager.ResourceMgr.GetText( "##" + ("/Resources/InsertDialog/Caption"))

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Siemens.EVDAVIO.Sicam.PSD.Common;
 using Siemens.EVDAVIO.Sicam.PSD.UI.Presentation;
@@ -215,6 +216,8 @@ namespace Tests.View
 			Answer<MsgBoxForm>(box => box.DialogResult = DialogResult.OK, delegate { Manager.Singleton.DoCommand(BaseManager.CommandType.Delete, null); });
 			Assert.Null(Record("line", "line_name", "Beta - Delta"));
 			Assert.Equal("Power system(North(Alpha - Beta), South(Alpha - Gamma))", Nodes(tree.Nodes));
+			// the property grid shows what the tree selects then
+			Assert.Equal(tree.SelectedNode.Text, Row(Find<DataGridView>(Find<PASCategoryGridView>(Manager.Singleton.SubManager)), "Name").Cells[1].Value);
 
 			// the topology and configuration views' trees mark a cut object too, not a copied one
 			foreach (object[] view in new object[][] { new object[] { BaseManager.CommandType.ShowTopologyView, "Feeder A1" },
@@ -260,6 +263,104 @@ namespace Tests.View
 			sections.ContextMenuStrip.Items[1].PerformClick();
 			Assert.Equal("Section", Sections("Alpha - Gamma"));
 			Assert.NotNull(Record("line", "line_name", "Alpha - Gamma"));
+		}
+
+		/// <summary>Types the text into the cell of the grid's first row and leaves it, as a user does.</summary>
+		static void Edit(DataGridView grid, string column, string text)
+		{
+			grid.Focus();
+			grid.CurrentCell = grid.Rows[0].Cells[column];
+			grid.BeginEdit(true);
+			grid.EditingControl.Text = text;
+			grid.EndEdit();
+		}
+
+		/// <summary>The message of the box the command opens, which is answered with OK.</summary>
+		static string MessageOf(MethodInvoker command)
+		{
+			string shown = null;
+			Answer<MsgBoxForm>(box =>
+			{
+				shown = Message(box);
+				box.DialogResult = DialogResult.OK;
+			}, command);
+			return shown;
+		}
+
+		[Fact]
+		public void ASectionsValueEditedInTheGridIsSavedAndARefusedOneKept() { program.Run(nameof(SectionValueJob), Data); }
+
+		static void SectionValueJob(PSDConfig form)
+		{
+			PowerSystemTreeWith("Alpha - Gamma");
+			TopologyValueGridControl values = Find<TopologyValueGridControl>(Manager.Singleton.SubManager);
+			Edit(Find<DataGridView>(values), "SegmentLength4View", "3.5");
+			Application.DoEvents();
+			Assert.Equal("3.5", Record("section", "line_id", "2")["length"]);
+			Assert.Equal("3.500", Row(Find<DataGridView>(Find<PASCategoryGridView>(Manager.Singleton.SubManager)), "Line length (km)").Cells[1].Value);
+			// the grid shown again keeps the edit items of its rows; rename is the tree's
+			Assert.True(MenuItem(form, "&Edit", "&Copy").Enabled);
+			Assert.False(MenuItem(form, "&Edit", "&Rename").Enabled);
+
+			// a text that is no number (refused by the grid) and a length out of range (by the validation)
+			Assert.Equal("The value is not a number.", MessageOf(delegate { Edit(Find<DataGridView>(values), "resistanceR1", "abc"); }));
+			Assert.Equal("The value must lie between 0.001 and 100000.", MessageOf(delegate
+			{
+				Edit(Find<DataGridView>(values), "SegmentLength4View", "0");
+				Application.DoEvents();
+			}));
+			Assert.Equal("3.5", Record("section", "line_id", "2")["length"]);
+			Assert.Equal("3.5", Find<DataGridView>(values).Rows[0].Cells["SegmentLength4View"].FormattedValue);
+			Assert.Equal("0.05", Find<DataGridView>(values).Rows[0].Cells["resistanceR1"].FormattedValue);
+			// the tree given the focus again offers its rename
+			Find<TreeView>(Manager.Singleton.SubManager).Focus();
+			Application.DoEvents();
+			Assert.True(MenuItem(form, "&Edit", "&Rename").Enabled);
+		}
+
+		/// <summary>Chooses the item of the property grid's list of the attribute, as a user does.</summary>
+		static void Choose(string attribute, string item)
+		{
+			DataGridView rows = Find<DataGridView>(Find<PASCategoryGridView>(Manager.Singleton.SubManager));
+			rows.Focus();
+			rows.CurrentCell = Row(rows, attribute).Cells[1];
+			rows.BeginEdit(false);
+			ComboBox list = (ComboBox)rows.EditingControl;
+			Assert.Contains(item, list.Items.Cast<object>());
+			list.SelectedItem = item;
+			rows.EndEdit();
+			Application.DoEvents();
+		}
+
+		[Fact]
+		public void ALinesFeederIsChosenFromItsSelectionAndSaved() { program.Run(nameof(FeederJob), Data); }
+
+		static void FeederJob(PSDConfig form)
+		{
+			// the feeder taken from the double line is offered to the other line
+			PowerSystemTreeWith("Alpha - Beta");
+			Choose("Feeder 1", "Remove assignment");
+			Assert.Equal("0", Record("line", "line_name", "Alpha - Beta")["left_feeder_id"] ?? "0");
+			PowerSystemTreeWith("Alpha - Gamma");
+			Choose("Left feeder", "Alpha \\ Busbar A \\ Feeder A1");
+			Assert.Equal("2", Record("line", "line_name", "Alpha - Gamma")["left_feeder_id"]);
+			Assert.Equal("Alpha \\ Busbar A \\ Feeder A1", Row(Find<DataGridView>(Find<PASCategoryGridView>(Manager.Singleton.SubManager)), "Left feeder").Cells[1].Value);
+		}
+
+		[Fact]
+		public void TheInsertDialogOpensAtTheSizeItWasClosedWith() { program.Run(nameof(InsertDialogSizeJob), Data); }
+
+		static void InsertDialogSizeJob(PSDConfig form)
+		{
+			PowerSystemTreeWith("North");
+			ArrayList sizes = new ArrayList();
+			for (int i = 0; i < 3; i++)
+				Answer<InsertDialog>(dialog =>
+				{
+					sizes.Add(dialog.Size);
+					Button(dialog, "Cancel").PerformClick();
+				}, Item(Toolbar(form, "Insert toolbar").Items, "Line").PerformClick);
+			Assert.Equal(new object[] { sizes[0], sizes[0], sizes[0] }, sizes.ToArray());
 		}
 
 		[Fact]

@@ -328,7 +328,7 @@ namespace Tests.View
 			ComboBox list = (ComboBox)rows.EditingControl;
 			Assert.Contains(item, list.Items.Cast<object>());
 			list.SelectedItem = item;
-			rows.EndEdit();
+			typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
 			Application.DoEvents();
 		}
 
@@ -345,6 +345,13 @@ namespace Tests.View
 			Choose("Left feeder", "Alpha \\ Busbar A \\ Feeder A1");
 			Assert.Equal("2", Record("line", "line_name", "Alpha - Gamma")["left_feeder_id"]);
 			Assert.Equal("Alpha \\ Busbar A \\ Feeder A1", Row(Find<DataGridView>(Find<PASCategoryGridView>(Manager.Singleton.SubManager)), "Left feeder").Cells[1].Value);
+
+			// a voltage channel measures a busbar of its device's substation
+			TreeView configuration = Tree<ConfigurationTree>(BaseManager.CommandType.ShowConfigView);
+			configuration.Focus();
+			configuration.SelectedNode = Node(configuration.Nodes, "2: UL1 Feeder A1");
+			Choose("Feeder", "Alpha \\ Busbar B");
+			Assert.Equal("3", Record("channel", "chn_leg", "UL1 Feeder A1")["element_id"]);
 		}
 
 		[Fact]

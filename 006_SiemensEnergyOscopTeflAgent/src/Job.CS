@@ -1029,10 +1029,14 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 					file.WriteLine(String.Format("Label={0}", file.Convert(structOSSection.section_name)));
 					file.WriteLine(String.Format("Network={0}", file.Convert(networkName)));
 					file.WriteLine(String.Format("Line={0}", file.Convert(structOSLine.line_name)));
+					// the sections run from the line's left feeder to its right feeder, whichever end the job's feeder is
+					String jobNode = String.Format("ID:{0},{1}", m_JobRec.ElementId, file.Convert(m_JobRec.ElementName));
+					String remoteNode = m_RemoteRec.IsComplete() ? String.Format("ID:{0},{1}", m_RemoteRec.ElementId, file.Convert(m_RemoteRec.ElementName)) : "Dummy";
+					bool rightEnd = (FeederId == structOSLine.right_feeder_id);
 					// Node1:
 					if (structOSSection.ordinal == 0)
 					{
-						file.WriteLine(String.Format("Node1=ID:{0},{1}", m_JobRec.ElementId, file.Convert(m_JobRec.ElementName)));
+						file.WriteLine("Node1=" + (rightEnd ? remoteNode : jobNode));
 						numberOfNodes++;
 					}
 					else
@@ -1048,14 +1052,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 					// Node2:
 					if (structOSSection.ordinal == structOSSectionDir.nCountElements - 1)
 					{
-						if (m_RemoteRec.IsComplete())
-						{
-							file.WriteLine(String.Format("Node2=ID:{0},{1}", m_RemoteRec.ElementId, file.Convert(m_RemoteRec.ElementName)));
-						}
-						else
-						{
-							file.WriteLine(string.Format("Node2=Dummy"));
-						}
+						file.WriteLine("Node2=" + (rightEnd ? jobNode : remoteNode));
 						numberOfNodes++;
 					}
 					else

@@ -12,11 +12,11 @@ namespace Tests.Agent
 	/// The agent (006). Its batch run is started as the program is: mono TeflAgent.exe
 	/// progress.ini, on a copy of the program (the LOG folder and the session folders lie beside
 	/// and in it), in a culture with a decimal comma, with the data file data/line.txt: one line
-	/// from Alpha (feeder 2, recorder 1) to Beta (feeder 12, recorder 2), both ends' recordings of
-	/// an L1-E fault at 9 km (10, 20) and of an L2-L3 fault at 17 km (40, 50), written by
-	/// data/faults.py, both ends' recordings too short to be evaluated (60, 70), and a recording
-	/// without channels (30) with its event. The diagnosis engine is the stand-in
-	/// libxpevainterface.so.
+	/// of two unlike sections (S1, S2) from Alpha (feeder 2, recorder 1) to Beta (feeder 12,
+	/// recorder 2), both ends' recordings of an L1-E fault at 9 km (10, 20) and of an L2-L3 fault
+	/// at 17 km (40, 50, each with an event), written by data/faults.py, both ends' recordings too
+	/// short to be evaluated (60, 70), and a recording without channels (30) with its event. The
+	/// diagnosis engine is the stand-in libxpevainterface.so.
 	/// </summary>
 	public class AgentTests
 	{
@@ -77,10 +77,12 @@ namespace Tests.Agent
 		}
 
 		[Theory]
-		[InlineData(10, 8, "L1-E", 9.0, 5.0, 6.306, "03/12/2021, 08:15:30.251", "03/12/2021, 08:15:30.310", 0.06)]
-		[InlineData(40, 9, "L2-L3", 17.0, 1.0, 6.880, "03/13/2021, 11:02:07.501", "03/13/2021, 11:02:07.550", 0.05)]
+		[InlineData(10, 8, "L1-E", 9.0, "S1", 5.0, 6.285, "03/12/2021, 08:15:30.251", "03/12/2021, 08:15:30.310", 0.06, "Beta / Busbar B")]
+		[InlineData(40, 9, "L2-L3", 17.0, "S2", 1.0, 6.825, "03/13/2021, 11:02:07.501", "03/13/2021, 11:02:07.550", 0.05, "Beta / Busbar B")]
+		// the line's right-hand end: the same fault, located from the left-hand end (end 1 of the sections)
+		[InlineData(50, 11, "L2-L3", 17.0, "S2", 1.0, 6.825, "03/13/2021, 11:02:07.501", "03/13/2021, 11:02:07.550", 0.05, "Alpha / Busbar A")]
 		public void BatchRunLocatesTheFaultFromBothEndsAndStoresTheReport(int recordId, int eventId, string type,
-			double distance, double resistance, double peak, string begin, string end, double duration)
+			double distance, string section, double resistance, double peak, string begin, string end, double duration, string remote)
 		{
 			RunAgent("[Calculation]\nRecordId=" + recordId + "\n", "");
 
@@ -89,6 +91,7 @@ namespace Tests.Agent
 			string evt = "[event]\nevent_id = " + eventId;
 			Assert.Equal(type, Stored(evt, "tefl_type_short"));
 			Assert.Equal(distance, Number(Stored(evt, "fault_distance")), 2);
+			Assert.Equal(section, Stored(evt, "faulted_element_name"));
 			Assert.Equal(resistance, Number(Stored(evt, "fault_resistance")), 1);
 			Assert.Equal(peak * 1000, Number(Stored(evt, "fault_current")), 0);
 			// from the first to the last sample of the fault
@@ -100,9 +103,9 @@ namespace Tests.Agent
 			Assert.Equal("1", Progress("ResultTextId"));
 			Assert.Equal("1", Stored(evt, "full_text_id"));
 			string report = Stored("[text]\ntext_id = 1", "text");
-			Assert.Contains(@"Fault distance:         " + distance.ToString("0.000", CultureInfo.InvariantCulture) + @"km", report);
+			Assert.Contains(@"Fault distance:         " + Number(Stored(evt, "fault_distance")).ToString("0.000", CultureInfo.InvariantCulture) + @"km", report);
 			Assert.Contains(@"Fault begin:            " + begin + @"\n  Fault end:              " + end + @"\n", report);
-			Assert.Contains(@"Remote station / busbar: Beta / Busbar B\n", report);
+			Assert.Contains(@"Remote station / busbar: " + remote + @"\n", report);
 			// the runtime folders are deleted (DeleteRuntimeFolder defaults to 1)
 			Assert.False(Directory.Exists(Path.Combine(program, "1")));
 			Assert.False(Directory.Exists(Path.Combine(program, "Output")));

@@ -7,9 +7,10 @@ import cmath, math
 
 F, RATE = 50.0, 1000.0                          # Hz; samples per second
 W = 2 * math.pi * F
-LENGTH = 25.5                                   # km, section S1
-Z1 = 0.0625 + 1j * W * 0.00125                  # ohm/km (r1, l1)
-Z0 = 0.25 + 1j * W * 0.004                      # ohm/km (r0, l0)
+# the line's sections from Alpha (S1, S2): km, z1 and z0 in ohm/km (from r1, l1 and r0, l0)
+SECTIONS = [(12.0, 0.0625 + 1j * W * 0.00125, 0.25 + 1j * W * 0.004),
+            (13.5, 0.1 + 1j * W * 0.0013, 0.3 + 1j * W * 0.0042)]
+LENGTH = sum(s[0] for s in SECTIONS)
 E_A = 110 / math.sqrt(3)                        # kV, source behind Alpha
 E_B = E_A * cmath.exp(-1j * math.radians(10))   # Beta lags: load flows from Alpha to Beta
 ZS_A1, ZS_A0, ZS_B1, ZS_B0 = 5j, 8j, 8j, 12j    # ohm, source impedances
@@ -22,12 +23,21 @@ def parallel(x, y):
     return x * y / (x + y)
 
 
+def along(x, zero=False):
+    """The line's positive-sequence (or zero-sequence) impedance from Alpha to x km."""
+    z, start = 0, 0
+    for length, z1, z0 in SECTIONS:
+        z += min(max(x - start, 0), length) * (z0 if zero else z1)
+        start += length
+    return z
+
+
 def fault(kind, x, rf):
     """Sequence currents into the line and bus voltages at both ends (kA, kV): prefault, fault."""
-    i_load = (E_A - E_B) / (ZS_A1 + LENGTH * Z1 + ZS_B1)
-    v_pre = E_A - (ZS_A1 + x * Z1) * i_load
-    left1, right1 = ZS_A1 + x * Z1, ZS_B1 + (LENGTH - x) * Z1
-    left0, right0 = ZS_A0 + x * Z0, ZS_B0 + (LENGTH - x) * Z0
+    i_load = (E_A - E_B) / (ZS_A1 + along(LENGTH) + ZS_B1)
+    v_pre = E_A - (ZS_A1 + along(x)) * i_load
+    left1, right1 = ZS_A1 + along(x), ZS_B1 + along(LENGTH) - along(x)
+    left0, right0 = ZS_A0 + along(x, True), ZS_B0 + along(LENGTH, True) - along(x, True)
     z1, z0 = parallel(left1, right1), parallel(left0, right0)
     if kind == "L1-E":
         f1 = f2 = f0 = v_pre / (2 * z1 + z0 + 3 * rf)
@@ -90,17 +100,20 @@ def recording(record, device, station, feeder, date, trigger, history, signals, 
     return text + "\n"
 
 
-def pair(records, event, date, trigger_a, trigger_b, kind, x, rf, begin, duration, count=100, history=30):
-    """Both ends of one fault; times in s after the minute's start of trigger_a's hour:minute."""
+def pair(records, events, date, trigger_a, trigger_b, kind, x, rf, begin, duration, count=100, history=30):
+    """Both ends of one fault (events: each recording's, 0 for none); times in s after the
+    minute's start of trigger_a's hour:minute."""
     ends = fault(kind, x, rf)
     first_a, first_b = trigger_a[2] - history / RATE, trigger_b[2] - history / RATE
     text = "# %s at %g km from Alpha, fault resistance %g ohm, from %.4f s for %g s\n" % (
         kind, x, rf, begin, duration)
-    text += "[event]\nevent_id = %d\ntime = %s %02d:%02d:%06.3f\n\n" % ((event, date) + trigger_a)
+    for event, trigger in zip(events, (trigger_a, trigger_b)):
+        if event:
+            text += "[event]\nevent_id = %d\ntime = %s %02d:%02d:%06.3f\n\n" % ((event, date) + trigger)
     text += recording(records[0], 1, "Alpha", "Feeder A1", date, trigger_a, history,
-                      waves(ends[0], first_a, begin, begin + duration, count), event)
+                      waves(ends[0], first_a, begin, begin + duration, count), events[0])
     text += recording(records[1], 2, "Beta", "Feeder B1", date, trigger_b, history,
-                      waves(ends[1], first_b, begin, begin + duration, count))
+                      waves(ends[1], first_b, begin, begin + duration, count), events[1])
     return text
 
 
@@ -119,6 +132,6 @@ with open("line.txt") as f:
     head = f.read().split(MARKER)[0]
 with open("line.txt", "w") as f:
     f.write(head + MARKER)
-    f.write(pair((10, 20), 8, "12.03.2021", (8, 15, 30.250), (8, 15, 30.255), "L1-E", 9.0, 5.0, 30.2503, 0.06))
-    f.write(pair((40, 50), 9, "13.03.2021", (11, 2, 7.500), (11, 2, 7.502), "L2-L3", 17.0, 1.0, 7.5006, 0.05))
+    f.write(pair((10, 20), (8, 0), "12.03.2021", (8, 15, 30.250), (8, 15, 30.255), "L1-E", 9.0, 5.0, 30.2503, 0.06))
+    f.write(pair((40, 50), (9, 11), "13.03.2021", (11, 2, 7.500), (11, 2, 7.502), "L2-L3", 17.0, 1.0, 7.5006, 0.05))
     f.write(short_pair())

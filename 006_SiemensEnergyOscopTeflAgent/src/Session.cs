@@ -535,8 +535,9 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             {
                 startInfo = new System.Diagnostics.ProcessStartInfo(appName);
                 startInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Normal;
-                // Set the process argument:
-                startInfo.Arguments = fileName;
+                // Set the process argument (with the system's separator: on Linux a backslash in the
+                // arguments is taken as an escape and lost):
+                startInfo.Arguments = fileName.Replace('\\', System.IO.Path.DirectorySeparatorChar);
                 startInfo.CreateNoWindow = true;
                 System.Diagnostics.Process.Start(startInfo);
             }

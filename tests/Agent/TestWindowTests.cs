@@ -52,11 +52,12 @@ namespace Tests.Agent
 				"\n[recording]\nrecord_id = 90\ntime = 13.03.2021 09:00:00.000\ndevice_id = 2\nmv_writer = 3\n");
 		}
 
-		/// <summary>Runs the job as a program and waits for its end.</summary>
+		/// <summary>Runs the job as a program (with the run's folder on PATH) and waits for its end.</summary>
 		void Run(string job)
 		{
 			TestEnvironment.RunProgram("--debug \"" + Path.Combine(program, "TestWindowJobs.exe") + "\" " + job + " \"" + progressFile + "\"",
-				"LANG", "de_DE.UTF-8", "OSDAT_DATA_FILE", dataFile, "MONO_REGISTRY_PATH", Path.Combine(run, "registry"));
+				"LANG", "de_DE.UTF-8", "OSDAT_DATA_FILE", dataFile, "MONO_REGISTRY_PATH", Path.Combine(run, "registry"),
+				"PATH", run + ":" + Environment.GetEnvironmentVariable("PATH"));
 		}
 
 		string Progress(string key)
@@ -221,6 +222,11 @@ namespace Tests.Agent
 		[Fact]
 		public void OneJobsSessionStepsRunByHandLocateTheFaultAndStoreIt()
 		{
+			// the Notepad.exe that "Produce results" starts: writes its argument
+			string notepad = Path.Combine(run, "Notepad.exe");
+			File.WriteAllText(notepad, "#!/bin/sh\necho \"$1\" > \"" + notepad + ".txt\"\n");
+			System.Diagnostics.Process.Start("chmod", "+x \"" + notepad + "\"").WaitForExit();
+
 			Run(nameof(SessionStepsJob));
 
 			Assert.Equal("End", Progress("Status"));
@@ -232,6 +238,7 @@ namespace Tests.Agent
 			Assert.True(File.Exists(Path.Combine(program, "1", "ComtradeRemote.dat")));
 			Assert.False(Directory.Exists(Path.Combine(program, "2")));
 			Assert.False(Directory.Exists(Path.Combine(program, "Output")));
+			Assert.Equal(Path.Combine(program, "Output", "Xp000002.ini") + "\n", File.ReadAllText(notepad + ".txt"));
 		}
 
 		static void SessionStepsJob(TeflAgentFrame frame)

@@ -318,9 +318,15 @@ namespace Siemens.Energy.Printing
 				}
 				parent.AppendChild(node);
 			}
-			StringWriter writer = new StringWriter();
+			StringWriter writer = new Utf8StringWriter();
 			xml.Save(writer);
 			return writer.ToString();
+		}
+
+		/// <summary>Says UTF-8, which the file is written in, so the XML declaration names it.</summary>
+		class Utf8StringWriter : StringWriter
+		{
+			public override Encoding Encoding { get { return Encoding.UTF8; } }
 		}
 	}
 

@@ -1000,9 +1000,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 			// init log file path
 			string folder = Definitions.TempFolderPath;
 			// This makes sure a separator sits between the folder and the file name whether or not
-			// the path ends in a backslash.
-			if(!folder.EndsWith("\\"))
-				folder += '\\';
+			// the path ends in one (either kind); the one added is the system's (a slash on Linux).
+			if(!folder.EndsWith("\\") && !folder.EndsWith("/"))
+				folder += System.IO.Path.DirectorySeparatorChar;
 			m_LogFilePath = folder + Definitions.ExceptionLogFileName;
 
 			#region init language specific texts

@@ -73,7 +73,7 @@ namespace Tests.Common
 			Assert.Contains("Exception:         System.IO.IOException", log);
 			string mail = File.ReadAllText(Path.Combine(opener, "opened"));
 			Assert.StartsWith("mailto:helpdesk@service.example?Subject=Error-Report", mail);
-			Assert.Contains("&attachment='" + temp, mail);
+			Assert.Contains("&attachment='" + Path.Combine(temp, "PasUIException.log") + "'", mail);
 
 			using (Box box = new Box(new InfoException("Name exists")))
 				Assert.Empty(box.Shown.Controls.Find("tab_Categories", true));

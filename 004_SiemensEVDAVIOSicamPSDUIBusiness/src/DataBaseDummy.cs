@@ -483,8 +483,18 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			// discard queued notifications
 			Manager.NotifyQueue.Clear();
 
-			// update base attributes to get hierarchy
+			// update base attributes to get hierarchy; the sections keep the names the layer above
+			// gave them (their attributes are made anew, without a name)
+			System.Collections.Hashtable	htNames = new System.Collections.Hashtable();
+			foreach( IObjectBase childObject in Children )
+			{
+				htNames[childObject] = childObject.Name;
+			}
 			UpdateAttributes();
+			foreach( IObjectBase childObject in Children )
+			{
+				childObject.Name = htNames[childObject] as string;
+			}
 			// Queued notifications raised during the import are cleared above so observers are not
 			// flooded with stale events.
 			UpdateAssignments();

@@ -128,10 +128,9 @@ namespace Tests.View
 			Assert.Equal(new object[] { "The import replaces the whole configuration. Do you want to go on?" }, Messages.ToArray());
 			Assert.Equal(before, PowerSystemAndTopology());
 
-			// the same file (but the time and the section folders' names, which the layers below
-			// the view give them when they first show them)
+			// the same file but the time
 			Click(form, "&File", "&Export...", second);
-			Regex label = new Regex("ExportTime=\"[^\"]*\"|Dummy Id=\"-4\" Name=\"[^\"]*\">\\s*<Attribute Name=\"folderName\" Value=\"[^\"]*\"");
+			Regex label = new Regex("ExportTime=\"[^\"]*\"");
 			Assert.Equal(label.Replace(File.ReadAllText(first), ""), label.Replace(File.ReadAllText(second), ""));
 			File.Delete(first);
 			File.Delete(second);

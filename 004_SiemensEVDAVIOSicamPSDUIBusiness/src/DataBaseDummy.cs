@@ -433,6 +433,13 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // the order of the object types to import (e.g. for network plausibility attributes must already be read)
 				string[] sObjects = {"PSDConfigurationDummy", "PSDPowerSystemDummy", "PSDTopologyDummy" };
 				System.Xml.XmlElement	pXMLNode = pXMLDoc.DocumentElement;
+				// The devices of the file's substations are re-assigned with the others: their
+				// configuration stations went with the topology, which put them under the
+				// configuration dummy.
+				foreach( System.Xml.XmlNode pXMLDevice in pXMLNode.SelectNodes( "PSDConfigStationDummy/PSDConfigStation/PSDGroupDevice" ) )
+				{
+					pXMLNode.SelectSingleNode( "PSDConfigurationDummy" ).AppendChild( pXMLDevice );
+				}
 
 				PSDGroupBase	pGroupBase = null;
 				for( int i=0; i < sObjects.Length; i++ )

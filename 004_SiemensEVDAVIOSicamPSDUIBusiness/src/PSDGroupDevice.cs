@@ -508,7 +508,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         /// <summary>
         /// For element, the selectable values come from the feeder's parent and elementId takes the
         /// partner id. For substation, an elementId of 0 becomes -1 so the device is not left
-        /// marked as assignable to a feeder.
+        /// marked as assignable to a feeder, and the device goes under the substation's
+        /// configuration station, whose id its save stores (an import's devices lost theirs with
+        /// the topology).
         /// </summary>
         protected override void FillAssignment( AttributeTable p_attrTable, string p_strAssignmentName, PSDGroupBase p_objPartner )
         {
@@ -522,6 +524,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 if (p_strAssignmentName == "substation" && p_attrTable.GetValue( "elementId", "attributeValue" ).ToString() == "0")
                     p_attrTable.SetValue( "elementId", "attributeValue", "-1" );
                 base.FillAssignment( p_attrTable, p_strAssignmentName, p_objPartner );
+                Parent.Children.Remove( Id );
+                Parent = Manager.FindObject( p_objPartner.Id, ObjectType.PSDConfigStation );
             }
         }
 

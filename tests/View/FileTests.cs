@@ -19,8 +19,9 @@ namespace Tests.View
 	/// <summary>
 	/// The file, print and dialog jobs through the program (data/exchange.txt: a network with a
 	/// double line of two sections and a single line, a substation with two busbars and a feeder, a
-	/// recorder with a DAU and a channel, the password "secret"). The dialogs are answered in turn
-	/// by a timer, as a user would.
+	/// recorder with a DAU and a channel, the password "secret"; ids other than those an import
+	/// gives the objects it stores anew). The dialogs are answered in turn by a timer, as a user
+	/// would.
 	/// </summary>
 	public partial class ViewTests
 	{
@@ -128,9 +129,10 @@ namespace Tests.View
 			Assert.Equal(new object[] { "The import replaces the whole configuration. Do you want to go on?" }, Messages.ToArray());
 			Assert.Equal(before, PowerSystemAndTopology());
 
-			// the same file but the time
+			// the same file but the time and the ids (the import stores the power system and the
+			// topology anew, so a reference left to an old id shows as an empty name or an object moved)
 			Click(form, "&File", "&Export...", second);
-			Regex label = new Regex("ExportTime=\"[^\"]*\"");
+			Regex label = new Regex("ExportTime=\"[^\"]*\"|Id=\"[^\"]*\"|Id\" Value=\"[^\"]*\"");
 			Assert.Equal(label.Replace(File.ReadAllText(first), ""), label.Replace(File.ReadAllText(second), ""));
 			File.Delete(first);
 			File.Delete(second);

@@ -18,6 +18,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD
 			// ErrorPanel
 			//
 			DockPadding.Top = 1;
+			// Going to an error is not held up by the validation that keeps the focus in the
+			// property grid holding it (the panel and its links cause none).
+			CausesValidation = false;
 
 			// All three labels dock right in creation order, so from left to right they read:
 			// error text, previous, next.
@@ -60,6 +63,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD
 			label.Text = text;
 			label.Dock = dockstyle;
 			label.TextAlign = align;
+			label.CausesValidation = false;
 			// A new bold Font is created from the label's current font.
 			label.Font = new Font(label.Font, FontStyle.Bold);
 			Controls.Add(label);

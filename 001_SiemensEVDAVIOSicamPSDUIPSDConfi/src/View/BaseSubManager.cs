@@ -36,6 +36,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View
 		public BaseSubManager(IContainer components, ILayerManagerInternal manager)
 		{
 			m_Manager = manager;
+			// No scaling by the views' designer font size (5x13, Windows' font): under Mono it made
+			// the tree 320 wide when a view was first shown, which could come after its session width.
+			AutoScale = false;
 
 			m_PanelWorking = new Panel();
 			m_PanelWorking.Dock = DockStyle.Fill;

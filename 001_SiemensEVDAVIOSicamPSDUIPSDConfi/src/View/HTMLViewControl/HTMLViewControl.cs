@@ -29,6 +29,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.HTMLViewControl
 			Padding = new Padding(8);
 			m_Page = new LinkLabel();
 			m_Page.Dock = DockStyle.Fill;
+			// the page's "&" is text, not a mnemonic (which would hide it and shift the links after it)
+			m_Page.UseMnemonic = false;
 			m_Page.LinkClicked += new LinkLabelLinkClickedEventHandler(Page_LinkClicked);
 			Controls.Add(m_Page);
 		}

@@ -4,11 +4,12 @@
 // main-menu style becomes the form's MenuStrip, any other Bar a CommandBar (ToolStrip) docked at
 // the top. A BarItem is a model that may stand in several containers; each container makes its
 // own view item (ToolStripMenuItem or ToolStripButton), and clicking any view raises the BarItem's
-// Click with the BarItem as sender.
+// Click with the BarItem as sender. F1 in a menu raises the form's HelpRequested, as on Windows.
 using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace Syncfusion.Collections
@@ -192,7 +193,7 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 		protected void Attach(ToolStripItem view)
 		{
 			view.Click += delegate(object sender, EventArgs e) { if (Click != null) Click(this, e); };
-			view.MouseEnter += delegate(object sender, EventArgs e) { if (Selected != null) Selected(this, e); };
+			view.MouseEnter += delegate(object sender, EventArgs e) { OnSelected(e); };
 			view.MouseLeave += delegate(object sender, EventArgs e) { if (Unselected != null) Unselected(this, e); };
 			view.Tag = this;
 			m_Views.Add(view);
@@ -200,6 +201,12 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 		}
 
 		internal void Detach(ToolStripItem view) { m_Views.Remove(view); }
+
+		internal void OnSelected(EventArgs e)
+		{
+			if (Selected != null)
+				Selected(this, e);
+		}
 
 		private void Update()
 		{
@@ -276,7 +283,7 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 		{
 			ToolStripDropDownItem view;
 			if (inMenu)
-				view = new ToolStripMenuItem();
+				view = new BarMenuItem();
 			else
 				view = new ToolStripDropDownButton();
 			Attach(view);
@@ -288,6 +295,41 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 		{
 			foreach (ToolStripDropDownItem view in m_Views)
 				Fill(view.DropDownItems, m_Items, m_SeparatorIndices, true, 0);
+		}
+	}
+
+	/// <summary>The menu item of a ParentBarItem: its drop-down is a BarDropDown.</summary>
+	internal class BarMenuItem : ToolStripMenuItem
+	{
+		protected override ToolStripDropDown CreateDefaultDropDown()
+		{
+			BarDropDown dropDown = new BarDropDown();
+			dropDown.OwnerItem = this;
+			return dropDown;
+		}
+	}
+
+	/// <summary>
+	/// The drop-down of a menu. F1 asks the form for help on the highlighted item (its
+	/// Selected raised, as when the mouse enters it), as Windows hands a menu's F1 to the form:
+	/// Mono raises HelpRequested only on the focused control, and the drop-down would take F1 for
+	/// the mnemonic "p" (its key code) and click an item.
+	/// </summary>
+	internal class BarDropDown : ToolStripDropDownMenu
+	{
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			if (keyData != Keys.F1)
+				return base.ProcessCmdKey(ref msg, keyData);
+			foreach (ToolStripItem item in Items)
+				if (item.Selected && item.Tag is BarItem)
+					((BarItem)item.Tag).OnSelected(EventArgs.Empty);
+			ToolStrip owner = this;
+			while (owner is ToolStripDropDown)
+				owner = ((ToolStripDropDown)owner).OwnerItem.Owner;
+			typeof(Control).GetMethod("OnHelpRequested", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(owner.FindForm(), new object[] { new HelpEventArgs(MousePosition) });
+			return true;
 		}
 	}
 

@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using Siemens.EVDAVIO.Sicam.PSD;
 using Siemens.EVDAVIO.Sicam.PSD.Common;
@@ -10,6 +12,7 @@ using Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView;
 using Manager = Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView.Manager;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View.PropertyGrid;
+using Siemens.EVDAVIO.Sicam.PSD.UI.View.TopologyValueGridControl;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View.Tree;
 using Xunit;
 using Timer = System.Windows.Forms.Timer;
@@ -17,7 +20,7 @@ using Timer = System.Windows.Forms.Timer;
 namespace Tests.View
 {
 	/// <summary>
-	/// The file, print and dialog jobs through the program (data/exchange.txt: a network with a
+	/// The file, print, help and dialog jobs through the program (data/exchange.txt: a network with a
 	/// double line of two sections and a single line, a substation with two busbars and a feeder, a
 	/// recorder with a DAU and a channel, the password "secret"; ids other than those an import
 	/// gives the objects it stores anew). The dialogs are answered in turn by a timer, as a user
@@ -221,6 +224,40 @@ namespace Tests.View
 			Assert.Equal("Alpha - Beta", tree.SelectedNode.Text);
 			DataGridView rows = Find<DataGridView>(grid);
 			Assert.Same(Row(rows, "Name"), rows.CurrentCell.OwningRow);
+		}
+
+		[Fact]
+		public void HelpGivesTheViewerTheHelpFileAndTopicAlsoForF1OnAMenuItem() { program.Run(nameof(HelpJob), Exchange); }
+
+		static void HelpJob(PSDConfig form)
+		{
+			// the help viewer writes down what it is given
+			string viewer = TempFile(".sh"), given = viewer + ".given";
+			File.WriteAllText(viewer, "#!/bin/sh\nprintf '%s\\n' \"$1\" >> \"$0.given\"\n");
+			Process.Start("chmod", "+x " + viewer).WaitForExit();
+			Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", viewer);
+			string help = Path.Combine(Application.StartupPath, "resources", "languages", "ENGLISH", "PSDConfig.htm");
+
+			Click(form, "&Help", "&Help topics");
+			Assert.Equal(new string[] { help + "::/Contents" }, Lines(given, 1));
+			// F1 on the highlighted item of an open menu
+			ToolStripMenuItem file = (ToolStripMenuItem)Item(form.MainMenuStrip.Items, "&File");
+			file.ShowDropDown();
+			MenuItem(form, "&File", "&Export...").Select();
+			System.Windows.Forms.Message f1 = System.Windows.Forms.Message.Create(file.DropDown.Handle, 0x100 /* WM_KEYDOWN */, (IntPtr)Keys.F1, IntPtr.Zero);
+			file.DropDown.PreProcessMessage(ref f1);
+			file.HideDropDown();
+			Assert.Equal(new string[] { help + "::/Contents", help + "::/ImportExport" }, Lines(given, 2));
+			File.Delete(viewer);
+			File.Delete(given);
+		}
+
+		/// <summary>The file's lines once it has the number asked for (a program writes it), at most after 10 s.</summary>
+		static string[] Lines(string file, int count)
+		{
+			for (int i = 0; i < 200 && (!File.Exists(file) || File.ReadAllLines(file).Length < count); i++)
+				Thread.Sleep(50);
+			return File.ReadAllLines(file);
 		}
 	}
 }

@@ -10,6 +10,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace Syncfusion.Collections
@@ -227,7 +228,12 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 			{
 				menuItem.Checked = m_Checked;
 				if (!(this is ParentBarItem))
+				{
 					menuItem.ShortcutKeys = (Keys)m_Shortcut;
+					// a digit key shown as Windows shows it ("Ctrl+1"; Mono names the key "Ctrl+D1")
+					menuItem.ShortcutKeyDisplayString = m_Shortcut == Shortcut.None ? null
+						: Regex.Replace(new KeysConverter().ConvertToString((Keys)m_Shortcut), @"\bD(\d)$", "$1");
+				}
 			}
 			ToolStripButton button = view as ToolStripButton;
 			if (button != null)

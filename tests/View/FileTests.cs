@@ -259,5 +259,93 @@ namespace Tests.View
 				Thread.Sleep(50);
 			return File.ReadAllLines(file);
 		}
+
+		[Fact]
+		public void GoToShowsTheObjectOfThePropertyGridInItsTree() { program.Run(nameof(GoToJob), Exchange); }
+
+		static void GoToJob(PSDConfig form)
+		{
+			TreeView tree = Tree<TopologyTree>(BaseManager.CommandType.ShowTopologyView);
+			tree.Focus();
+			tree.SelectedNode = Node(tree.Nodes, "Feeder A1");
+			// the property grid active (as a click on its caption makes it)
+			Find<PASCategoryGridView>(Manager.Singleton.SubManager).Focus();
+			Assert.False(tree.ContainsFocus);
+
+			Click(form, "&Edit", "&Go to");
+			Assert.True(tree.ContainsFocus);
+			Assert.Equal("Feeder A1", tree.SelectedNode.Text);
+		}
+
+		[Fact]
+		public void InputFormatButtonShowsTheSectionsOfAllLinesInTheFormatChosen() { program.Run(nameof(InputFormatJob), Exchange); }
+
+		static void InputFormatJob(PSDConfig form)
+		{
+			TreeView tree = Tree<PowerSystemTree>(BaseManager.CommandType.ShowPowerSystemView);
+			tree.Focus();
+			tree.SelectedNode = Node(tree.Nodes, "Alpha - Beta");
+			TopologyValueGridControl values = Find<TopologyValueGridControl>(Manager.Singleton.SubManager);
+			Button button = Find<Button>(values.Parent);
+			Assert.Equal("...", button.Text);
+			// the format of the residual compensation chosen in the dialog
+			Answer<SelectSegmentInputFormat>(dialog =>
+			{
+				foreach (Control control in Controls(dialog))
+				{
+					if (control is RadioButton && control.Text == "RE/RL and XE/XL")
+						((RadioButton)control).Checked = true;
+					if (control is Button && ((Button)control).DialogResult == DialogResult.OK)
+						((Button)control).PerformClick();
+				}
+			}, button.PerformClick);
+
+			Assert.Equal("R1, X1 and RE/RL, XE/XL", Find<TabControl>(values).SelectedTab.Text);
+			tree.SelectedNode = Node(tree.Nodes, "Alpha - Gamma");
+			Assert.Equal("R1, X1 and RE/RL, XE/XL", Find<TabControl>(values).SelectedTab.Text);
+		}
+
+		[Fact]
+		public void OptionsSavesTheLanguageTheNextStartUses()
+		{
+			string session = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SessionManagement", "ViewJobs.xml");
+			if (File.Exists(session))
+				File.Delete(session);
+			// a second language folder: the English texts with a French File menu
+			string languages = Path.Combine(program.Folder, "resources", "languages"), french = Path.Combine(languages, "FRENCH");
+			foreach (string file in Directory.GetFiles(Path.Combine(languages, "ENGLISH")))
+				TestEnvironment.CopyFile(file, Path.Combine(french, Path.GetFileName(file)));
+			string texts = Path.Combine(french, "psdconfig.xml");
+			File.WriteAllText(texts, File.ReadAllText(texts).Replace("Language=\"English\"", "Language=\"Français\"").Replace("\"&amp;File\"", "\"&amp;Fichier\""));
+			program.Run(nameof(OptionsJob));
+
+			// the next start, where no oscop.ini names the language
+			string windir = Environment.GetEnvironmentVariable("WINDIR");
+			Environment.SetEnvironmentVariable("WINDIR", Directory.CreateDirectory(Path.Combine(TestEnvironment.Root, "windows-without-oscop")).FullName);
+			try
+			{
+				program.Run(nameof(FrenchJob));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("WINDIR", windir);
+				Directory.Delete(french, true);
+				File.Delete(session);
+			}
+		}
+
+		static void OptionsJob(PSDConfig form)
+		{
+			Answer<OptionsDialog>(dialog =>
+			{
+				Find<ComboBox>(dialog).SelectedItem = "Français";
+				((Button)dialog.AcceptButton).PerformClick();
+			}, MenuItem(form, "&Tools", "&Options...").PerformClick);
+		}
+
+		static void FrenchJob(PSDConfig form)
+		{
+			Assert.Equal("&Fichier &Edit &Insert &View &Tools &Help", Texts(form.MainMenuStrip.Items));
+		}
 	}
 }

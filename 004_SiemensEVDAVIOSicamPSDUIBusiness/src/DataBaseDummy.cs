@@ -714,6 +714,15 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 					key.CreateAssignment( PSDTopologyFeeder.g_htAllFeeders[lFeederId.ToString()] as PSDGroupBase, strIds[2],"element" );
 					key.SaveAttributesToDatabase();
 				}
+				// A DAU takes its element and substation from its channels (as their save above
+				// told it); it is stored with them.
+				foreach( PSDGroupChannel key in PSDGroupChannel.g_htReferencedChannels.Keys )
+				{
+					if( key.Parent.Type == ObjectType.PSDGroupDau )
+					{
+						key.Parent.SaveAttributesToDatabase();
+					}
+				}
 				
 				PSDGroupChannel.g_htReferencedChannels.Clear();
 			}

@@ -131,6 +131,8 @@ namespace Tests.View
 			Click(form, "&File", "&Import...", first, "Yes");
 			Assert.Equal(new object[] { "The import replaces the whole configuration. Do you want to go on?" }, Messages.ToArray());
 			Assert.Equal(before, PowerSystemAndTopology());
+			// the DAU stored with the substation and the feeder its channel has now (their new ids)
+			Assert.Contains("dau_name = DAU 1\nsubstation_id = 1\nelement_id = 2\n", File.ReadAllText(Environment.GetEnvironmentVariable("OSDAT_DATA_FILE")));
 
 			// the same file but the time and the ids (the import stores the power system and the
 			// topology anew, so a reference left to an old id shows as an empty name or an object moved)

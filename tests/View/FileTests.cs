@@ -270,7 +270,7 @@ namespace Tests.View
 			TreeView tree = Tree<TopologyTree>(BaseManager.CommandType.ShowTopologyView);
 			tree.Focus();
 			tree.SelectedNode = Node(tree.Nodes, "Feeder A1");
-			// the property grid active (as a click on its caption makes it)
+			// the focus in the property grid
 			Find<PASCategoryGridView>(Manager.Singleton.SubManager).Focus();
 			Assert.False(tree.ContainsFocus);
 

@@ -433,6 +433,13 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // the order of the object types to import (e.g. for network plausibility attributes must already be read)
 				string[] sObjects = {"PSDConfigurationDummy", "PSDPowerSystemDummy", "PSDTopologyDummy" };
 				System.Xml.XmlElement	pXMLNode = pXMLDoc.DocumentElement;
+				// The devices of the file's substations are re-assigned with the others: their
+				// configuration stations went with the topology, which put them under the
+				// configuration dummy.
+				foreach( System.Xml.XmlNode pXMLDevice in pXMLNode.SelectNodes( "PSDConfigStationDummy/PSDConfigStation/PSDGroupDevice" ) )
+				{
+					pXMLNode.SelectSingleNode( "PSDConfigurationDummy" ).AppendChild( pXMLDevice );
+				}
 
 				PSDGroupBase	pGroupBase = null;
 				for( int i=0; i < sObjects.Length; i++ )
@@ -483,8 +490,18 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			// discard queued notifications
 			Manager.NotifyQueue.Clear();
 
-			// update base attributes to get hierarchy
+			// update base attributes to get hierarchy; the sections keep the names the layer above
+			// gave them (their attributes are made anew, without a name)
+			System.Collections.Hashtable	htNames = new System.Collections.Hashtable();
+			foreach( IObjectBase childObject in Children )
+			{
+				htNames[childObject] = childObject.Name;
+			}
 			UpdateAttributes();
+			foreach( IObjectBase childObject in Children )
+			{
+				childObject.Name = htNames[childObject] as string;
+			}
 			// Queued notifications raised during the import are cleared above so observers are not
 			// flooded with stale events.
 			UpdateAssignments();
@@ -696,6 +713,15 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 					Int64	lFeederId = System.Convert.ToInt64( strIds[2] );
 					key.CreateAssignment( PSDTopologyFeeder.g_htAllFeeders[lFeederId.ToString()] as PSDGroupBase, strIds[2],"element" );
 					key.SaveAttributesToDatabase();
+				}
+				// A DAU takes its element and substation from its channels (as their save above
+				// told it); it is stored with them.
+				foreach( PSDGroupChannel key in PSDGroupChannel.g_htReferencedChannels.Keys )
+				{
+					if( key.Parent.Type == ObjectType.PSDGroupDau )
+					{
+						key.Parent.SaveAttributesToDatabase();
+					}
 				}
 				
 				PSDGroupChannel.g_htReferencedChannels.Clear();

@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using Siemens.EVDAVIO.Sicam.PSD;
 using Siemens.EVDAVIO.Sicam.PSD.Common;
@@ -10,6 +12,7 @@ using Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView;
 using Manager = Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView.Manager;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View.PropertyGrid;
+using Siemens.EVDAVIO.Sicam.PSD.UI.View.TopologyValueGridControl;
 using Siemens.EVDAVIO.Sicam.PSD.UI.View.Tree;
 using Xunit;
 using Timer = System.Windows.Forms.Timer;
@@ -17,10 +20,11 @@ using Timer = System.Windows.Forms.Timer;
 namespace Tests.View
 {
 	/// <summary>
-	/// The file, print and dialog jobs through the program (data/exchange.txt: a network with a
+	/// The file, print, help and dialog jobs through the program (data/exchange.txt: a network with a
 	/// double line of two sections and a single line, a substation with two busbars and a feeder, a
-	/// recorder with a DAU and a channel, the password "secret"). The dialogs are answered in turn
-	/// by a timer, as a user would.
+	/// recorder with a DAU and a channel, the password "secret"; ids other than those an import
+	/// gives the objects it stores anew). The dialogs are answered in turn by a timer, as a user
+	/// would.
 	/// </summary>
 	public partial class ViewTests
 	{
@@ -127,11 +131,13 @@ namespace Tests.View
 			Click(form, "&File", "&Import...", first, "Yes");
 			Assert.Equal(new object[] { "The import replaces the whole configuration. Do you want to go on?" }, Messages.ToArray());
 			Assert.Equal(before, PowerSystemAndTopology());
+			// the DAU stored with the substation and the feeder its channel has now (their new ids)
+			Assert.Contains("dau_name = DAU 1\nsubstation_id = 1\nelement_id = 2\n", File.ReadAllText(Environment.GetEnvironmentVariable("OSDAT_DATA_FILE")));
 
-			// the same file (but the time and the section folders' names, which the layers below
-			// the view give them when they first show them)
+			// the same file but the time and the ids (the import stores the power system and the
+			// topology anew, so a reference left to an old id shows as an empty name or an object moved)
 			Click(form, "&File", "&Export...", second);
-			Regex label = new Regex("ExportTime=\"[^\"]*\"|Dummy Id=\"-4\" Name=\"[^\"]*\">\\s*<Attribute Name=\"folderName\" Value=\"[^\"]*\"");
+			Regex label = new Regex("ExportTime=\"[^\"]*\"|Id=\"[^\"]*\"|Id\" Value=\"[^\"]*\"");
 			Assert.Equal(label.Replace(File.ReadAllText(first), ""), label.Replace(File.ReadAllText(second), ""));
 			File.Delete(first);
 			File.Delete(second);
@@ -220,6 +226,128 @@ namespace Tests.View
 			Assert.Equal("Alpha - Beta", tree.SelectedNode.Text);
 			DataGridView rows = Find<DataGridView>(grid);
 			Assert.Same(Row(rows, "Name"), rows.CurrentCell.OwningRow);
+		}
+
+		[Fact]
+		public void HelpGivesTheViewerTheHelpFileAndTopicAlsoForF1OnAMenuItem() { program.Run(nameof(HelpJob), Exchange); }
+
+		static void HelpJob(PSDConfig form)
+		{
+			// the help viewer writes down what it is given
+			string viewer = TempFile(".sh"), given = viewer + ".given";
+			File.WriteAllText(viewer, "#!/bin/sh\nprintf '%s\\n' \"$1\" >> \"$0.given\"\n");
+			Process.Start("chmod", "+x " + viewer).WaitForExit();
+			Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", viewer);
+			string help = Path.Combine(Application.StartupPath, "resources", "languages", "ENGLISH", "PSDConfig.htm");
+
+			Click(form, "&Help", "&Help topics");
+			Assert.Equal(new string[] { help + "::/Contents" }, Lines(given, 1));
+			// F1 on the highlighted item of an open menu
+			ToolStripMenuItem file = (ToolStripMenuItem)Item(form.MainMenuStrip.Items, "&File");
+			file.ShowDropDown();
+			MenuItem(form, "&File", "&Export...").Select();
+			System.Windows.Forms.Message f1 = System.Windows.Forms.Message.Create(file.DropDown.Handle, 0x100 /* WM_KEYDOWN */, (IntPtr)Keys.F1, IntPtr.Zero);
+			file.DropDown.PreProcessMessage(ref f1);
+			file.HideDropDown();
+			Assert.Equal(new string[] { help + "::/Contents", help + "::/ImportExport" }, Lines(given, 2));
+			File.Delete(viewer);
+			File.Delete(given);
+		}
+
+		/// <summary>The file's lines once it has the number asked for (a program writes it), at most after 10 s.</summary>
+		static string[] Lines(string file, int count)
+		{
+			for (int i = 0; i < 200 && (!File.Exists(file) || File.ReadAllLines(file).Length < count); i++)
+				Thread.Sleep(50);
+			return File.ReadAllLines(file);
+		}
+
+		[Fact]
+		public void GoToShowsTheObjectOfThePropertyGridInItsTree() { program.Run(nameof(GoToJob), Exchange); }
+
+		static void GoToJob(PSDConfig form)
+		{
+			TreeView tree = Tree<TopologyTree>(BaseManager.CommandType.ShowTopologyView);
+			tree.Focus();
+			tree.SelectedNode = Node(tree.Nodes, "Feeder A1");
+			// the focus in the property grid
+			Find<PASCategoryGridView>(Manager.Singleton.SubManager).Focus();
+			Assert.False(tree.ContainsFocus);
+
+			Click(form, "&Edit", "&Go to");
+			Assert.True(tree.ContainsFocus);
+			Assert.Equal("Feeder A1", tree.SelectedNode.Text);
+		}
+
+		[Fact]
+		public void InputFormatButtonShowsTheSectionsOfAllLinesInTheFormatChosen() { program.Run(nameof(InputFormatJob), Exchange); }
+
+		static void InputFormatJob(PSDConfig form)
+		{
+			TreeView tree = Tree<PowerSystemTree>(BaseManager.CommandType.ShowPowerSystemView);
+			tree.Focus();
+			tree.SelectedNode = Node(tree.Nodes, "Alpha - Beta");
+			TopologyValueGridControl values = Find<TopologyValueGridControl>(Manager.Singleton.SubManager);
+			Button button = Find<Button>(values.Parent);
+			Assert.Equal("...", button.Text);
+			// the format of the residual compensation chosen in the dialog
+			Answer<SelectSegmentInputFormat>(dialog =>
+			{
+				foreach (Control control in Controls(dialog))
+				{
+					if (control is RadioButton && control.Text == "RE/RL and XE/XL")
+						((RadioButton)control).Checked = true;
+					if (control is Button && ((Button)control).DialogResult == DialogResult.OK)
+						((Button)control).PerformClick();
+				}
+			}, button.PerformClick);
+
+			Assert.Equal("R1, X1 and RE/RL, XE/XL", Find<TabControl>(values).SelectedTab.Text);
+			tree.SelectedNode = Node(tree.Nodes, "Alpha - Gamma");
+			Assert.Equal("R1, X1 and RE/RL, XE/XL", Find<TabControl>(values).SelectedTab.Text);
+		}
+
+		[Fact]
+		public void OptionsSavesTheLanguageTheNextStartUses()
+		{
+			string session = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SessionManagement", "ViewJobs.xml");
+			if (File.Exists(session))
+				File.Delete(session);
+			// a second language folder: the English texts with a French File menu
+			string languages = Path.Combine(program.Folder, "resources", "languages"), french = Path.Combine(languages, "FRENCH");
+			foreach (string file in Directory.GetFiles(Path.Combine(languages, "ENGLISH")))
+				TestEnvironment.CopyFile(file, Path.Combine(french, Path.GetFileName(file)));
+			string texts = Path.Combine(french, "psdconfig.xml");
+			File.WriteAllText(texts, File.ReadAllText(texts).Replace("Language=\"English\"", "Language=\"Français\"").Replace("\"&amp;File\"", "\"&amp;Fichier\""));
+			program.Run(nameof(OptionsJob));
+
+			// the next start, where no oscop.ini names the language
+			string windir = Environment.GetEnvironmentVariable("WINDIR");
+			Environment.SetEnvironmentVariable("WINDIR", Directory.CreateDirectory(Path.Combine(TestEnvironment.Root, "windows-without-oscop")).FullName);
+			try
+			{
+				program.Run(nameof(FrenchJob));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("WINDIR", windir);
+				Directory.Delete(french, true);
+				File.Delete(session);
+			}
+		}
+
+		static void OptionsJob(PSDConfig form)
+		{
+			Answer<OptionsDialog>(dialog =>
+			{
+				Find<ComboBox>(dialog).SelectedItem = "Français";
+				((Button)dialog.AcceptButton).PerformClick();
+			}, MenuItem(form, "&Tools", "&Options...").PerformClick);
+		}
+
+		static void FrenchJob(PSDConfig form)
+		{
+			Assert.Equal("&Fichier &Edit &Insert &View &Tools &Help", Texts(form.MainMenuStrip.Items));
 		}
 	}
 }

@@ -36,6 +36,30 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View
 		}
 
 		/// <summary>
+		/// A value chosen from a list of the grid is its cell's at once (the list's value, else its
+		/// item), as Mono's list does not tell its grid; the edit then ends.
+		/// </summary>
+		protected static void TakeListChoices(DataGridView grid)
+		{
+			EventHandler committed = delegate (object sender, EventArgs e)
+			{
+				ComboBox list = (ComboBox)sender;
+				grid.CurrentCell.Value = list.SelectedValue ?? list.SelectedItem;
+				// the list's text is not parsed again
+				grid.CancelEdit();
+			};
+			grid.EditingControlShowing += delegate (object sender, DataGridViewEditingControlShowingEventArgs e)
+			{
+				ComboBox list = e.Control as ComboBox;
+				if (list != null)
+				{
+					list.SelectionChangeCommitted -= committed;
+					list.SelectionChangeCommitted += committed;
+				}
+			};
+		}
+
+		/// <summary>
 		/// The message the control sends when it gets the focus: the one its view listens for, which
 		/// the view's tree names (GotFocus outside a view with a tree).
 		/// </summary>

@@ -44,7 +44,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.PropertyGrid
 			m_Grid.CurrentCellDirtyStateChanged += new EventHandler(Grid_CurrentCellDirtyStateChanged);
 			m_Grid.CellValueChanged += new DataGridViewCellEventHandler(Grid_CellValueChanged);
 			m_Grid.CellBeginEdit += new DataGridViewCellCancelEventHandler(Grid_CellBeginEdit);
-			m_Grid.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(Grid_EditingControlShowing);
+			TakeListChoices(m_Grid);
 			Controls.Add(m_Grid);
 			// made at once: Mono makes it when a list cell first reads it, which rebinds the grid
 			// and moves its current cell away from the cell being edited
@@ -231,24 +231,6 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.PropertyGrid
 		{
 			if (m_Grid.CurrentCell is DataGridViewComboBoxCell)
 				m_Grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
-		}
-
-		/// <summary>
-		/// The value chosen from a list is the cell's at once (Mono's list does not tell its grid).
-		/// </summary>
-		private void Grid_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
-		{
-			ComboBox list = e.Control as ComboBox;
-			if (list != null)
-			{
-				list.SelectionChangeCommitted -= new EventHandler(List_SelectionChangeCommitted);
-				list.SelectionChangeCommitted += new EventHandler(List_SelectionChangeCommitted);
-			}
-		}
-
-		private void List_SelectionChangeCommitted(object sender, EventArgs e)
-		{
-			m_Grid.CurrentCell.Value = ((ComboBox)sender).SelectedItem;
 		}
 
 		/// <summary>

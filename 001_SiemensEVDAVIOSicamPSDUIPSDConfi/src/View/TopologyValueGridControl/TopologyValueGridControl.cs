@@ -176,7 +176,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.TopologyValueGridControl
 			grid.MouseMove += new MouseEventHandler(Grid_MouseMove);
 			grid.DragOver += delegate (object sender, DragEventArgs e) { e.Effect = e.Data.GetDataPresent(typeof(DataGridViewRow)) ? DragDropEffects.Move : DragDropEffects.None; };
 			grid.DragDrop += new DragEventHandler(Grid_DragDrop);
-			grid.CurrentCellDirtyStateChanged += delegate { if (grid.CurrentCell is DataGridViewComboBoxCell) grid.CommitEdit(DataGridViewDataErrorContexts.Commit); };
+			TakeListChoices(grid);
 			grid.CellValueChanged += new DataGridViewCellEventHandler(Grid_CellValueChanged);
 			grid.DataError += new DataGridViewDataErrorEventHandler(Grid_DataError);
 			grid.SelectionChanged += delegate { RefreshBars(); };

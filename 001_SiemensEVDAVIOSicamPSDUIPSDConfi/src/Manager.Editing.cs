@@ -45,14 +45,15 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 		}
 
 		/// <summary>
-		/// The bars follow what the selection, the clipboard and the active control allow now.
+		/// The bars follow what the active control, the selection and the clipboard allow now (the
+		/// selection's insert items after the full recompute, which keeps them for a grid only).
 		/// </summary>
 		private void RefreshEditItems()
 		{
+			Raise(m_SubManager.SelectedObject, ManagerMessageType.StatusChanged);
 			Raise(m_SubManager.SelectedObject != null, ManagerMessageType.SelectionChanged);
 			Raise(null, ManagerMessageType.ClipboardItemsChanged);
 			Raise(null, ManagerMessageType.SelectionForPasteChanged);
-			Raise(m_SubManager.SelectedObject, ManagerMessageType.StatusChanged);
 		}
 
 		/// <summary>

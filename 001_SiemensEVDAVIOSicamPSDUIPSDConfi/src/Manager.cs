@@ -228,8 +228,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 						Raise(obj, ManagerMessageType.Activate);
 					else
 						Raise(obj, ManagerMessageType.SelectObject);
-					Raise(obj != null, ManagerMessageType.SelectionChanged);
+					// the full recompute first (it keeps the insert items for a grid only), then the selection's
 					Raise(obj, ManagerMessageType.StatusChanged);
+					Raise(obj != null, ManagerMessageType.SelectionChanged);
 					break;
 
 				// toggled from the View menu, or closed by the user with the bar's close button

@@ -830,6 +830,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 {
                     m_AssignedObject = Manager.FindObject( goId, ObjectType.PSDGroupLine);
                 }
+                // a voltage channel may measure a busbar (its selection offers them)
+                if ( m_AssignedObject == null)
+                {
+                    m_AssignedObject = Manager.FindObject( goId, ObjectType.PSDTopologyBusBar);
+                }
 
                 attrTable.SetValue( "element", "attributeValue", GetHierarchicalName( m_AssignedObject));
 

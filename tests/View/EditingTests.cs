@@ -162,6 +162,37 @@ namespace Tests.View
 		}
 
 		[Fact]
+		public void ARefusedPropertyEditLeftForTheTreeKeepsTheViewsAndTheErrorPanelWorking() { program.Run(nameof(RefusedEditJob), Data); }
+
+		static void RefusedEditJob(PSDConfig form)
+		{
+			// typed into the grid, then the tree clicked: refused, the grid keeps the focus
+			TreeView tree = PowerSystemTreeWith("North");
+			DataGridView rows = Find<DataGridView>(Find<PASCategoryGridView>(Manager.Singleton.SubManager));
+			rows.Focus();
+			rows.CurrentCell = Row(rows, "Nominal voltage (kV)").Cells[1];
+			rows.BeginEdit(true);
+			rows.EditingControl.Text = "-7";
+			Assert.Equal("The value must lie between 0.1 and 1500.", MessageOf(delegate { tree.Focus(); }));
+			Assert.Equal("North", tree.SelectedNode.Text);
+
+			// the views shown in turn, then the error panel's Next from another view
+			Manager.Singleton.DoCommand(BaseManager.CommandType.ShowTopologyView, null);
+			Manager.Singleton.DoCommand(BaseManager.CommandType.ShowPowerSystemView, null);
+			Manager.Singleton.DoCommand(BaseManager.CommandType.ShowTopologyView, null);
+			Application.DoEvents();
+			Application.RaiseIdle(EventArgs.Empty);
+			foreach (Control control in Find<Siemens.EVDAVIO.Sicam.PSD.ErrorPanel>(form).Controls)
+				if (control.Text == "Next")
+					typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
+			Application.DoEvents();
+			Assert.False(form.IsDisposed);
+			Assert.IsType<PowerSystemManager>(Manager.Singleton.SubManager);
+			Assert.Same(Row(rows, "Nominal voltage (kV)"), rows.CurrentCell.OwningRow);
+			Assert.Equal("110000", Record("network", "network_name", "North")["nominal_voltage"]);
+		}
+
+		[Fact]
 		public void RenameSavesTheTreesNewName() { program.Run(nameof(RenameJob), Data); }
 
 		static void RenameJob(PSDConfig form)
@@ -332,6 +363,43 @@ namespace Tests.View
 			Application.DoEvents();
 		}
 
+		/// <summary>Presses the key on the list of the grid's cell being edited, as the grid hands it on.</summary>
+		static void Press(DataGridView grid, Keys key)
+		{
+			typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid.EditingControl, new object[] { new KeyEventArgs(key) });
+			Application.DoEvents();
+		}
+
+		[Fact]
+		public void AListsValueChosenWithTheKeysIsSaved() { program.Run(nameof(ListKeysJob), Data); }
+
+		static void ListKeysJob(PSDConfig form)
+		{
+			// the value grid's list opens on the cell's value; Up chooses the one before it
+			PowerSystemTreeWith("Alpha - Beta");
+			DataGridView sections = Find<DataGridView>(Find<TopologyValueGridControl>(Manager.Singleton.SubManager));
+			sections.Focus();
+			sections.CurrentCell = sections.Rows[1].Cells["SegmentTypeId"];
+			sections.BeginEdit(true);
+			Assert.Equal("Three-phase cable", sections.EditingControl.Text);
+			Press(sections, Keys.Up);
+			Assert.Equal("1", Record("section", "section_name", "Cable")["section_type"]);
+			// opened and left unchanged: no message
+			sections = Find<DataGridView>(Find<TopologyValueGridControl>(Manager.Singleton.SubManager));
+			sections.CurrentCell = sections.Rows[1].Cells["SegmentTypeId"];
+			sections.BeginEdit(true);
+			Assert.Null(MessageOf(delegate { sections.EndEdit(); }));
+
+			// the property grid's list
+			PowerSystemTreeWith("North");
+			DataGridView rows = Find<DataGridView>(Find<PASCategoryGridView>(Manager.Singleton.SubManager));
+			rows.Focus();
+			rows.CurrentCell = Row(rows, "Nominal frequency").Cells[1];
+			rows.BeginEdit(true);
+			Press(rows, Keys.Down);
+			Assert.Equal("60", Record("network", "network_name", "North")["nominal_frequency"]);
+		}
+
 		[Fact]
 		public void ALinesFeederIsChosenFromItsSelectionAndSaved() { program.Run(nameof(FeederJob), Data); }
 
@@ -352,6 +420,27 @@ namespace Tests.View
 			configuration.SelectedNode = Node(configuration.Nodes, "2: UL1 Feeder A1");
 			Choose("Feeder", "Alpha \\ Busbar B");
 			Assert.Equal("3", Record("channel", "chn_leg", "UL1 Feeder A1")["element_id"]);
+			Assert.Equal("Alpha \\ Busbar B", Row(Find<DataGridView>(Find<PASCategoryGridView>(Manager.Singleton.SubManager)), "Feeder").Cells[1].Value);
+		}
+
+		[Fact]
+		public void TheInsertMenuOffersTheTreesSelectionsObjects() { program.Run(nameof(InsertMenuJob), Data); }
+
+		static void InsertMenuJob(PSDConfig form)
+		{
+			TreeView topology = Tree<TopologyTree>(BaseManager.CommandType.ShowTopologyView);
+			topology.Focus();
+			topology.SelectedNode = Node(topology.Nodes, "Alpha");
+			Application.DoEvents();
+			Assert.True(MenuItem(form, "&Insert", "Busbar").Enabled);
+			Assert.False(MenuItem(form, "&Insert", "Feeder").Enabled);
+			bool opened = false;
+			Answer<InsertDialog>(dialog =>
+			{
+				opened = true;
+				Button(dialog, "Cancel").PerformClick();
+			}, MenuItem(form, "&Insert", "Busbar").PerformClick);
+			Assert.True(opened);
 		}
 
 		[Fact]

@@ -37,7 +37,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View
 
 		/// <summary>
 		/// A value chosen from a list of the grid is its cell's at once (the list's value, else its
-		/// item), as Mono's list does not tell its grid; the edit then ends.
+		/// item), with the mouse or the keys, as Mono's list does not tell its grid; the edit then
+		/// ends. The list opens on the cell's value (Mono's list of a bound column shows its first).
 		/// </summary>
 		protected static void TakeListChoices(DataGridView grid)
 		{
@@ -48,13 +49,23 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View
 				// the list's text is not parsed again
 				grid.CancelEdit();
 			};
+			KeyEventHandler keyed = delegate (object sender, KeyEventArgs e)
+			{
+				ComboBox list = (ComboBox)sender;
+				if (!Equals(list.SelectedValue ?? list.SelectedItem, grid.CurrentCell.Value))
+					committed(sender, e);
+			};
 			grid.EditingControlShowing += delegate (object sender, DataGridViewEditingControlShowingEventArgs e)
 			{
 				ComboBox list = e.Control as ComboBox;
 				if (list != null)
 				{
+					if (list.DataSource != null)
+						list.SelectedValue = grid.CurrentCell.Value;
 					list.SelectionChangeCommitted -= committed;
 					list.SelectionChangeCommitted += committed;
+					list.KeyDown -= keyed;
+					list.KeyDown += keyed;
 				}
 			};
 		}
@@ -90,6 +101,19 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View
 				focused();
 			else
 				BeginInvoke(focused);
+		}
+
+		/// <summary>
+		/// Mono makes the panel whose validation was refused (a view's property grid with an error)
+		/// the active control of the control the focus was going to; given the focus later, the
+		/// control would activate that panel outside it, so it selects its first control instead.
+		/// </summary>
+		protected override void WndProc(ref Message m)
+		{
+			if (m.Msg == 0x0007 /* WM_SETFOCUS */ && ActiveControl != null && !Contains(ActiveControl))
+				SelectNextControl(null, true, true, true, true);
+			else
+				base.WndProc(ref m);
 		}
 
 		/// <summary>

@@ -202,11 +202,15 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.View.TopologyValueGridControl
 		}
 
 		/// <summary>
-		/// A text that is no value of its column is refused: the cell keeps its value.
+		/// A text that is no value of its column is refused: the cell keeps its value. A list's text
+		/// is its value unchanged (a choice is taken at once): the edit just ends.
 		/// </summary>
 		private void Grid_DataError(object sender, DataGridViewDataErrorEventArgs e)
 		{
+			bool list = ((DataGridView)sender).EditingControl is ComboBox;
 			((DataGridView)sender).CancelEdit();
+			if (list)
+				return;
 			using (MsgBoxForm box = new MsgBoxForm(TopLevelControl.Text, Presentation.ResourceManager.Singleton.GetText("##/Resources/ValidateHelper/Plausibility/ValueNotADouble"),
 				MessageBoxType.OK, MessageBoxIcon.Warning, DefaultButton.OK))
 				box.ShowDialog(this);

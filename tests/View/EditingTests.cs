@@ -182,9 +182,7 @@ namespace Tests.View
 			Manager.Singleton.DoCommand(BaseManager.CommandType.ShowTopologyView, null);
 			Application.DoEvents();
 			Application.RaiseIdle(EventArgs.Empty);
-			foreach (Control control in Find<Siemens.EVDAVIO.Sicam.PSD.ErrorPanel>(form).Controls)
-				if (control.Text == "Next")
-					typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
+			ClickNextError(form);
 			Application.DoEvents();
 			Assert.False(form.IsDisposed);
 			Assert.IsType<PowerSystemManager>(Manager.Singleton.SubManager);

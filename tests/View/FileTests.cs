@@ -199,6 +199,14 @@ namespace Tests.View
 			Assert.Equal(DialogResult.OK, result);
 		}
 
+		/// <summary>Clicks the error panel's Next link.</summary>
+		static void ClickNextError(PSDConfig form)
+		{
+			foreach (Control control in Find<ErrorPanel>(form).Controls)
+				if (control.Text == "Next")
+					typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
+		}
+
 		[Fact]
 		public void ErrorPanelsNextGoesToTheObjectWithTheError() { program.Run(nameof(ErrorPanelJob), Exchange); }
 
@@ -216,11 +224,7 @@ namespace Tests.View
 
 			ErrorPanel panel = Find<ErrorPanel>(form);
 			Assert.Equal(1, panel.ErrorCount);
-			LinkLabel next = null;
-			foreach (Control control in panel.Controls)
-				if (control.Text == "Next")
-					next = (LinkLabel)control;
-			typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(next, new object[] { EventArgs.Empty });
+			ClickNextError(form);
 
 			Assert.IsType<PowerSystemManager>(Manager.Singleton.SubManager);
 			Assert.Equal("Alpha - Beta", tree.SelectedNode.Text);

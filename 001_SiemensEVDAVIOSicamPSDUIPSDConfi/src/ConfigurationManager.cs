@@ -179,7 +179,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
                             // If sicam-config-tree goes on-top, but the proertygrid is valid.
 
                             if (SelectedObject != (IObjectBase)pLObject &&
-                                m_ActiveControl != m_CategoryGridView)
+                                m_ActiveControl != m_CategoryGridView &&
+                                m_CategoryGridView.IsValid == true)
                             {
                                 SelectedObject = (IObjectBase)pLObject;
                                 m_CategoryGridView.MainPresentationObject = pLObject;

@@ -107,7 +107,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
         dataTable.TableName = category.ToString ();
 
         // get all attributes which belong to the above category
-        m_DataView.RowFilter = string.Format ("{0} = '{1}'", categoryColumnName, EscapeFilterValue (category.ToString ()));
+        m_DataView.RowFilter = category.ToString ().Length == 0
+          ? string.Format ("{0} IS NULL OR {0} = ''", categoryColumnName)
+          : string.Format ("{0} = '{1}'", categoryColumnName, EscapeFilterValue (category.ToString ()));
 
         // copy the rows from this table to the one with this category
         foreach (DataRowView dataRow in m_DataView)

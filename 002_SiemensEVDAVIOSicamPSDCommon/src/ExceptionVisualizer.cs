@@ -136,6 +136,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 					ResourceManagerCommon.Singleton);
 
 				msgBox.ShowDialog();
+				return;
 			}
 			
 			m_Exception = ex;
@@ -1056,6 +1057,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 		}
 
 		/// <summary>
+		/// escapes a text given in mailto form ("%0D%0A" and "%20") for the mailto link
+		/// </summary>
+		private static string MailEncode(string text)
+		{
+			return Uri.EscapeDataString(text.Replace(HTMLEnter, "\r\n").Replace(HTMLBlank, " "));
+		}
+
+		/// <summary>
 		/// adds blanks (in html: "%20") to a string builder
 		/// </summary>
 		/// <param name="builder">StringBuilder object</param>
@@ -1287,29 +1296,29 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 			if(txt_CC.Text == "")
 			{
 				mail.Append("?Subject=");
-				mail.Append(txt_Reference.Text);
+				mail.Append(Uri.EscapeDataString(txt_Reference.Text));
 			}
 			else
 			{
 				mail.Append("?cc=");
-				mail.Append(txt_CC.Text);
+				mail.Append(Uri.EscapeDataString(txt_CC.Text));
 				mail.Append("&Subject=");
-				mail.Append(txt_Reference.Text);
+				mail.Append(Uri.EscapeDataString(txt_Reference.Text));
 			}
 
 			// additional information about how to proceed with this mail
 			mail.Append("&Body=");
-			mail.Append(MailHeader);
+			mail.Append(MailEncode(MailHeader));
 			mail.Append(HTMLEnter);
 			mail.Append(HTMLEnter);
 
 			// user delivered information
-			mail.Append(SenderInfo.Replace("*", HTMLEnter));
+			mail.Append(Uri.EscapeDataString(SenderInfo.Replace("*", "\r\n")));
 
 			mail.Append(HTMLEnter);
 
 			// application information
-			mail.Append(ApplicationInformation);
+			mail.Append(MailEncode(ApplicationInformation));
 			mail.Append(HTMLEnter);
 			
 			// add attachment

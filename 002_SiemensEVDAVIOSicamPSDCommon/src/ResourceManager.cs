@@ -271,7 +271,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 			}
 			catch { }
 			//load resource_file
-			string strFilePath = Definitions.RelLanguagePath + s_LanguageFolderPath + m_languageFile;
+			string strFilePath = Definitions.ApplicationPath + Definitions.RelLanguagePath + s_LanguageFolderPath + m_languageFile;
 			if (!File.Exists(strFilePath))
 			{
 				strFilePath = Path.GetFullPath(strFilePath);
@@ -354,7 +354,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 						// The resource text uses {0}, {1}, and so on. A placeholder index beyond
 						// the parameter count throws FormatException, which is turned into an
 						// InfoException.
-						strRet = String.Format(strRet, sParams);
+						strRet = String.Format(strRet.Replace("{-1}", "{{-1}}"), sParams);
 					}
 					catch (FormatException)
 					{
@@ -396,7 +396,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 
 		public string GetItem(string xPathRoot, string xPathRelative, ResourceType rType)
 		{
-			string strXPathRoot = xPathRoot.StartsWith("##") ? CutXMLMarking(xPathRoot) : xPathRoot;
+			string strXPathRoot = xPathRoot;
 			if (xPathRelative.StartsWith("##"))
 			{
 				// The return value is dropped, so a "##" on the relative part stays in the joined
@@ -643,12 +643,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 					// nested call like "a;##/X@(@b;c@)@" gives two parameters, not three.
 					for (int i = nIndex; i < sParamString.Length; i++)
 					{
-						// IndexOf(s, i) == 0 can only be true when i is 0. At any other position
-						// it returns a position of at least i, so the depth changes only for a
-						// marker at the very start.
-						if (sParamString.IndexOf(s_strParamStart, i) == 0)
+						// IndexOf(s, i) == i is true only when a marker starts exactly at
+						// position i, so the depth changes as each marker is passed.
+						if (sParamString.IndexOf(s_strParamStart, i) == i)
 							splitCounter++;
-						else if (sParamString.IndexOf(s_strParamEnd, i) == 0)
+						else if (sParamString.IndexOf(s_strParamEnd, i) == i)
 							splitCounter--;
 
 						// if splitCounter == 0 -> this is a new param or the end of string

@@ -133,7 +133,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
           m_sessionManagementXml.XmlResolver = null;
           m_sessionManagementXml.Load(sSessionBasePath);
           SetSessionData("//SessionManagement/@BaseVersion",
-            Convert.ToString(lFileVersion, s_SessionCulture));
+            Convert.ToString(File.GetLastWriteTime(sSessionBasePath).Ticks, s_SessionCulture));
         }
       }
     }
@@ -327,6 +327,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 
       MemoryStream memoryStream = new MemoryStream();
       StreamWriter sw = new StreamWriter(memoryStream);
+      XmlDocument sessionXml = m_sessionManagementXml;
 
       try 
 			{
@@ -343,7 +344,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
         
 
         // Reloads the user copy so later calls work on user data again. If anything above throws,
-        // the document may stay as the install default.
+        // the previous document is restored.
         if (File.Exists (sessionManagementFileSave))
         {
           m_sessionManagementXml = null;
@@ -352,7 +353,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
           m_sessionManagementXml.Load(sessionManagementFileSave);
         }
 			}
-			catch { return null; }
+			catch
+			{
+				m_sessionManagementXml = sessionXml;
+				return null;
+			}
 
 
 			sw.Close();

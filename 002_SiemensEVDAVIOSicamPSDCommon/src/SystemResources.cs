@@ -51,8 +51,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 		protected static readonly string ResourceTableName = "Resources";
 		protected static readonly string ResourceTypeDescTableName = "ResourceTypeDesc";
 		/// <summary>
-		/// Shared by every call to GetCPHardware and never reset, so card numbering keeps rising
-		/// across scans rather than restarting at 1.
+		/// Shared by every call to GetCPHardware and reset at the start of each scan, so card
+		/// numbering restarts at 1 every time.
 		/// </summary>
 		protected static int Counter = 1;
 	
@@ -390,6 +390,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 		{
 			// Card names take the form "CP5613 (n)", numbered from the shared Counter.
 			ArrayList cpList = new ArrayList();
+			Counter = 1;
 
 			// CP class key
 			string cpKey = @"SYSTEM\CurrentControlSet\Control\Class\" +
@@ -430,9 +431,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 					// append control number if name exists
 					while (cpList.Contains(String.Format("CP5613 ({0})", Counter)))
 					{
-						// Skips numbers already used in this scan; because Counter is static, a
-						// second scan starts where the last left off, e.g. two cards give (1),(2)
-						// then (2),(3).
+						// Skips numbers already used in this scan; Counter is reset at the start
+						// of each scan, so two cards give (1),(2) every time.
 						Counter++;
 					}
 					cpList.Add(String.Format("CP5613 ({0})", Counter));

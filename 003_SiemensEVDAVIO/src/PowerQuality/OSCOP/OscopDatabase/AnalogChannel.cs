@@ -385,13 +385,19 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase
                 // Any value other than "Yes" is stored as not inverted.
                 if (tableValue.ToString() == "Yes")
                 {
-                    // The magnitude is forced to 1 on every store, so any earlier magnitude is
-                    // overwritten.
-                    osChannel.scale_factor = -1;
+                    // Only the sign is set from the table. The loaded magnitude is kept, and a
+                    // zero factor becomes 1.
+                    if (osChannel.scale_factor == 0)
+                        osChannel.scale_factor = -1;
+                    else if (osChannel.scale_factor > 0)
+                        osChannel.scale_factor *= -1;
                 }
                 else
                 {
-                    osChannel.scale_factor = 1;
+                    if (osChannel.scale_factor == 0)
+                        osChannel.scale_factor = 1;
+                    else if (osChannel.scale_factor < 0)
+                        osChannel.scale_factor *= -1;
                 }
             }
             catch (Exception e)

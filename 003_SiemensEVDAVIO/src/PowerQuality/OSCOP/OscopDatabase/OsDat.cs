@@ -1007,7 +1007,7 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase {
             ///derzeit ist zu unterscheiden: </summary>
             public short dakon_type;
             
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst=33)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst=33)]
             public char[] lsa_type;
         }
         
@@ -1537,7 +1537,7 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase {
             
             /// <summary>
             ///Baudrate </summary>
-            public long baudrate;
+            public int baudrate;
             
             /// <summary>
             ///Bits pro Zeichen </summary>
@@ -1602,7 +1602,7 @@ namespace Siemens.EVDAVIO.PowerQuality.OSCOP.OscopDatabase {
             
             /// <summary>
             ///pointer to a specific structure (qr or balance unit) </summary>
-            private HandleRef hSpecificDevice;
+            private int hSpecificDevice;
             
             public int lSpecificDeviceSize;
         }

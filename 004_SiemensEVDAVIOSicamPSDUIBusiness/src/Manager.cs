@@ -535,7 +535,6 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // break if id is greater than the content of tables
                 if(currentDelId > monitoringLastId && currentDelId > controllingLastId)
                     break;
-                bool moveIdx = false;
                 // search monitoring valueId to delete
                 if(!mNext && mIdx < monitoringValues.Length )
                 {
@@ -545,7 +544,6 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                     {
                         row.Delete();
                         monitoringModified = true;
-                        moveIdx = true;
                         mIdx ++;
                     }
                     else if(mTabId < currentDelId)
@@ -565,7 +563,6 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                     {
                         row.Delete();
                         controllingModified = true;
-                        moveIdx = true;
                         cIdx ++;
                     }
                     else if(cTabId < currentDelId)
@@ -579,10 +576,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 }
                 bool mDone = mNext || mIdx >= monitoringValues.Length;
                 bool cDone = cNext || cIdx >= controllingValues.Length;
-                // The id only moves on after it matched in at least one table, or after both
-                // tables are past it or exhausted. While a table row is still smaller, the same id
-                // is compared again with the next row.
-                if(moveIdx || (mDone && cDone))
+                // The id only moves on after both tables are past it or exhausted. While a table
+                // row is still smaller, the same id is compared again with the next row.
+                if(mDone && cDone)
                 {
                     // do not delete two times (because of previous deletion, the next row should be checkt with the same id)
                     idx ++;

@@ -233,6 +233,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                             // Widest channel number among channels created for this dau group
                             // entry; each dau group entry starts again from 0.
                             int nMaxNoDigits_DauGroup = 0;
+                            ArrayList newChannels = new ArrayList();
 
                             // ProtectionRelays has dau groups. Each dau group has one group level of 
                             // channels, the device itself has no channels.
@@ -253,6 +254,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                                             // Channels are created with the device as parent, so
                                             // they end up as direct children of the device.
                                             PSDGroupChannel psdPSDGroupChannel = new PSDGroupChannel( lId, this );
+                                            newChannels.Add( psdPSDGroupChannel );
                                             string strChannelNumber = GetChannelNumber( psdPSDGroupChannel );
                                             if (strChannelNumber.Length > nMaxNoDigits_DauGroup)
                                                 nMaxNoDigits_DauGroup = strChannelNumber.Length;
@@ -276,7 +278,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                             else if (nMaxNoDigits_DauGroup > 0)
                             {
                                 // For each channel change the name depending on the channelNumber
-                                foreach (IObjectBase child2 in Children)
+                                foreach (IObjectBase child2 in newChannels)
                                 {
                                     ModifyChannelName( (PSDGroupChannel)child2, nMaxNoDigits_DauGroup );
                                 }
@@ -553,7 +555,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         protected override bool ImportAttributes( XmlElement p_xmlObj )
         {
             string strDeviceName = p_xmlObj.GetAttribute("Name");
-            if (g_htDoubleNames.ContainsKey(strDeviceName))
+            if (g_htDoubleNames.ContainsValue(strDeviceName))
             {
                 g_htDoubleNames.Add(this, strDeviceName);
                 string sMessage = ResourceManager.Format("##/Resources/PSD_Import_Export/MultipleDeviceNames", new object[1] { strDeviceName });

@@ -1673,12 +1673,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 
 		private Complex CalculateComplexZ0_Z1(DataRow p_rowValue)
 		{
-            // Z0 mixes stored R0 with the view X0, and Z1 uses stored R1 with the view X1. This
-            // method does not divide R0 or R1 by the length factor.
-            Complex z0 = new Complex(Convert.ToDouble(p_rowValue[SegmentR0AttrName]),
+            // Z0 uses stored R0 with the view X0, and Z1 uses stored R1 with the view X1. This
+            // method divides R0 and R1 by the length factor to match the view reactances.
+            Complex z0 = new Complex(Convert.ToDouble(p_rowValue[SegmentR0AttrName]) / m_dLengthUnitFactor,
                                      Convert.ToDouble(p_rowValue[ReactanceX0AttrName]));
 
-			double	r1 = Convert.ToDouble(p_rowValue[SegmentR1AttrName]);
+			double	r1 = Convert.ToDouble(p_rowValue[SegmentR1AttrName]) / m_dLengthUnitFactor;
 			double	x1 = Convert.ToDouble(p_rowValue[ReactanceX1AttrName]);
 
 			if (p_rowValue[ModTransfIdAttrName] != DBNull.Value && (int)p_rowValue[ModTransfIdAttrName] != 1)

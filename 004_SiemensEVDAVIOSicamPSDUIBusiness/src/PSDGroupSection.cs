@@ -68,9 +68,9 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 					}
 					else if (p_SectionTable.Columns[strName].DataType == typeof(bool))
 					{
-						// Only a value starting with 'Y' gives true; an empty or any other value
-						// gives false.
-						Row[strName] = (strValue.Length > 0 && strValue[0] == 'Y');
+						// Only a value starting with 'Y' or the exported "True" gives true; an empty
+						// or any other value gives false.
+						Row[strName] = (strValue.Length > 0 && (strValue[0] == 'Y' || strValue == bool.TrueString));
 					}
 					else if (p_SectionTable.Columns[strName].DataType == typeof(int))
 					{

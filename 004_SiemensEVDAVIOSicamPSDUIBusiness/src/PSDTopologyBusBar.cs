@@ -1171,11 +1171,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             else
             {
               // For other recorder types only the L1 phase-voltage channel is considered. The
-              // check uses the busbar's own ELEMENT_ID attribute, not the channel's.
+              // check uses the channel's ELEMENT_ID attribute.
               IObjectBase channelObject = Manager.FindObject(Constants.PHASE_VOLTAGE_L1, Common.ObjectType.PSDGroupChannelGroup);
               if (channelObject != null)
               {
-                Int64 elementId = Convert.ToInt64(attrTable.GetValue(Constants.ELEMENT_ID, Constants.ATTRIBUTE_VALUE));
+                Int64 elementId = Convert.ToInt64(new AttributeTable(channelObject.Data).GetValue(Constants.ELEMENT_ID, Constants.ATTRIBUTE_VALUE));
                 if (elementId == this.Id)
                 {
                   attrTable.SetValue(Constants.VOLTAGE_MEASUREMENT_ID, Constants.ATTRIBUTE_VALUE, channelObject.Id.ToString());
@@ -1364,6 +1364,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
         Notify(NotificationType.ModifyAttributes);
 
         RemoveNotificationHandlerFromAssignedChannels(m_voltageMeasurementObject, m_NotificationAssignedObjVoltageChanged);        
+        m_voltageMeasurementObject = null;
       }
     }
   }

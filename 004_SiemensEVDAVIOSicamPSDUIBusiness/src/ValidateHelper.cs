@@ -362,7 +362,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
                 // The value is parsed with the en-US format, so a point is always the decimal
                 // separator, whatever the UI culture is.
                 double dCurValue = (double)Convert.ChangeType(p_Row[p_sColName], TypeCode.Double, s_nfiDouble);
-                long lCurValue = (long)(dCurValue * lMultDigits);
+                long lCurValue = (long)Math.Round(dCurValue * lMultDigits);
                 // The round trip back to double accepts only values that have at most
                 // p_nNoAfterPoint decimals. For example, 1.234 becomes 123, and 123 / 100 = 1.23
                 // is not equal to 1.234, so the value is rejected. Both range bounds are compared
@@ -986,7 +986,12 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 				return false;
 			}
 
-			char cValue = p_Row[p_sColName].ToString()[0];
+			String sCharValue = p_Row[p_sColName].ToString();
+			if (sCharValue.Length == 0)
+			{
+				return true;
+			}
+			char cValue = sCharValue[0];
 
 			// The error lists the whole allowed set.
 			if( p_sCharSet.IndexOf(cValue) < 0 )
@@ -1516,7 +1521,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
 			String sValue = p_Row[p_sColName].ToString();
 			// A value containing '|' is rejected, so it cannot match across two codes of the list.
 			if(    sValue.IndexOf("|") >= 0
-				|| "CFG|DIN|DOUT|AIN|AINF|AOUT|AOUTF".IndexOf(sValue) < 0)
+				|| Array.IndexOf("CFG|DIN|DOUT|AIN|AINF|AOUT|AOUTF".Split('|'), sValue) < 0)
 			{
 				p_Row.SetColumnError(p_sColName, BaseTextPath + "InvValueType");
 				return false;
@@ -1541,6 +1546,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             // there.
             if (false == CheckStringLength(row, colName, 256))
                 return false;
+            if (value == null)
+                return true;
 
             // The path is split at backslashes. Every part is checked against the reserved device
             // names after upper-casing, so "con" is rejected as well.
@@ -1586,6 +1593,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             string colName = "attributeValue";
             string value = row[colName] as string;
 
+            if (value == null)
+                return true;
             foreach (char forbiddenChar in forbiddenFileNameChars)
             {
                 if (value.IndexOf(forbiddenChar) != -1)
@@ -2088,7 +2097,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Business
             string sSortCriteria = p_sValueColName+" ASC";
             foreach (DataView curValueView in p_arrValueViews)
             {
-                string sFilter = curValueView.RowFilter + " AND " + p_sSelectedColName + " = true";
+                string sFilter = p_sSelectedColName + " = true";
+                if (curValueView.RowFilter != null && curValueView.RowFilter.Length > 0)
+                {
+                    sFilter = curValueView.RowFilter + " AND " + sFilter;
+                }
 
                 // Rows come from the view's table filtered by the view's RowFilter and the
                 // selection column, sorted ascending, so dr[0] holds the lowest value and dr[n-1]

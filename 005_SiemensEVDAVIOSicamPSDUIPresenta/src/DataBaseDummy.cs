@@ -226,8 +226,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation {
 
 			printManager.AddTitlePageAndIndex(printManager.HeaderTextRight, ResourceManager.Singleton.GetText("##/Resources/Printing/Index"));
 			// The templates flag is passed for both deviceDescriptions and normalizations.
-			// printerSettings is dereferenced here, before the null check further down.
-			PrintDocumentation(printManager, 1, configuration, mapping, topology, templates, templates, printerSettings.Columns2Print);
+			// Without printerSettings the default column selection is used.
+			PrintDocumentation(printManager, 1, configuration, mapping, topology, templates, templates, printerSettings != null ? printerSettings.Columns2Print : PrinterSettings.PrintColumns.Default);
 
 			if (printerSettings != null) {
 				if (printerSettings.Formatter == PrinterSettings.FormatterType.HTML || printerSettings.Formatter == PrinterSettings.FormatterType.XML) {
@@ -300,7 +300,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation {
 			printManager.HeaderTextLeft = ResourceManager.Singleton.GetText("##/Resources/Printing/ApplicationName");
 
 			printManager.AddTitlePageAndIndex(printManager.HeaderTextRight, ResourceManager.Singleton.GetText("##/Resources/Printing/Index"));
-			PrintPSDDocumentation(printManager, 1, configuration, topology, powersystem, printerSettings.Columns2Print);
+			PrintPSDDocumentation(printManager, 1, configuration, topology, powersystem, printerSettings != null ? printerSettings.Columns2Print : PrinterSettings.PrintColumns.Default);
 
 			if (printerSettings != null) {
 				if (printerSettings.Formatter == PrinterSettings.FormatterType.HTML || printerSettings.Formatter == PrinterSettings.FormatterType.XML) {

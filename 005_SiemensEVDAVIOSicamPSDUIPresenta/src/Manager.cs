@@ -451,8 +451,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 				// Result is converted only after initialization.
 				SaveSessionData();
 				ReleaseAllCaches();
+				try
+				{
 					CallLowerlayer(cmdObject);
-				ReInitialize();
+				}
+				finally
+				{
+					ReInitialize();
+				}
 				if (cmdObject.Result!=null)
 				{
 					cmdObject.Result = ChangeBusinessObjectToPresentation(cmdObject.Result);

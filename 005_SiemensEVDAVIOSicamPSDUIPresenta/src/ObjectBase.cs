@@ -1514,7 +1514,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 
                         if (colError.StartsWith("##"))
                         {
-                            string translatedError = null;
+                            string translatedError = colError;
                             try
                             {
                                 translatedError = this.GetResourceManager().GetText(colError);
@@ -1632,6 +1632,11 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
                     // the stored key. A text with no entry stores null.
                     if (availableValuesText.IndexOf("##") == 0)
                     {
+                        if (row[ordvisible].ToString() != "Y")
+                        {
+                            continue;
+                        }
+
                         string visibleName = (String)row[ordvisibleName];
 
                         // generate or get the translation table

@@ -360,7 +360,17 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 			string sKeyName = @"SOFTWARE\Siemens\TeflAgent\Settings";
 			string sValueName = "ToleranceTimeInterval";
 			RegistryKey machineKey = Registry.LocalMachine;
-			RegistryKey teflKey = machineKey.OpenSubKey(sKeyName, true);
+			RegistryKey teflKey = null;
+			try
+			{
+				teflKey = machineKey.OpenSubKey(sKeyName, true);
+			}
+			catch(System.Exception e)
+			{
+				string st = string.Format("{0}: {1}", e.GetType().Name,e.Message);
+				TeflAgentFrame.Trace( 1, 1, st, "GetToleranceTimeInterface", "", "" );
+				return tolerance;
+			}
 
 			if( teflKey == null )
 				return tolerance;

@@ -451,13 +451,13 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 
 			StringBuilder retunCode = new StringBuilder(255, 255);
 
+			// the UI of windows was wrong because of float number (,) or (.)
+			CultureInfo oActualCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+
 			try
 			{
-				// the UI of windows was wrong because of float number (,) or (.)
-				CultureInfo oActualCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
 				// The culture is switched to en-US around the call and restored on every return
-				// path in the try; an exception jumps to the catch blocks, which leave the en-US
-				// culture on the thread.
+				// path in the try; on an exception the finally block restores it.
 				System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-us");
 				// The buffer is capped at 255 chars, so a longer value comes back cut off. A
 				// missing key returns the default "", and the returned length is never negative,
@@ -538,6 +538,10 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 			{
 				string msg = string.Format("{0}: {1}", exc.GetType().Name, exc.Message);
 				TeflAgentFrame.Trace(1, 1, msg, "ProgressFile::ReadIniValue", res.ToString(), "");
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = oActualCulture;
 			}
 
 			return "";
@@ -626,7 +630,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 			try
 			{
 				// The [true] in Constructor is important to detect exactly encoding
-				StreamReader r = new StreamReader(m_FileName, true);
+				StreamReader r = new StreamReader(m_FileName, Encoding.Default, true);
 
 				// Read whole file
 				string text = r.ReadToEnd();
@@ -672,6 +676,8 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 				string msg = TeflAgentFrame.GetResText("##/Resources/Exception/Directory/FileNotFoundException");
 				string msg1 = String.Format(msg, exc.GetType().Name, m_FileName);
 				TeflAgentFrame.Trace(1, 1, msg1, "IniFile::ConvertFileToUnicodeFile", "", "");
+
+				return false;
 			}
 			catch(IOException exc)
 			{

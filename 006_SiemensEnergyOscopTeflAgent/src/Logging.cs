@@ -245,6 +245,21 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
                 Trace((int)TraceClasses.Error, 1, text, "Logging::CheckRootRegistry", "", "");
             }
         }
+
+        /// <summary>
+        /// Opens the settings key for writing. Returns null when access is denied.
+        /// </summary>
+        private RegistryKey OpenSettingsKey(string keyName)
+        {
+            try
+            {
+                return Registry.LocalMachine.OpenSubKey(keyName, true);
+            }
+            catch (System.Security.SecurityException)
+            {
+                return null;
+            }
+        }
         #endregion Registry methods
                 
         #region Private methods
@@ -440,6 +455,12 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
                 string text = string.Format(resText, e.GetType().Name, fileName);
                 TeflAgentFrame.Trace((int)TraceClasses.Error, 1, text, "Logging::TraceText", "", "");
             }
+            catch (System.IO.IOException e)
+            {
+                string resText = TeflAgentFrame.GetResText("##/Resources/Exception/File/IOException");
+                string text = string.Format(resText, e.GetType().Name, fileName);
+                TeflAgentFrame.Trace((int)TraceClasses.Error, 1, text, "Logging::TraceText", "", "");
+            }
             finally
             {
                 // Closing in finally releases the file even when the write fails.
@@ -543,7 +564,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             int lValue = DEFAULT_LEVEL;
 
             RegistryKey rkBaseKey = Registry.LocalMachine;
-            RegistryKey rkRunKey = rkBaseKey.OpenSubKey(keyName, true);
+            RegistryKey rkRunKey = OpenSettingsKey(keyName);
             if(rkRunKey == null)
             {
                 return lValue;
@@ -611,7 +632,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             int lValue = 1;
 
             RegistryKey rkBaseKey = Registry.LocalMachine;
-            RegistryKey rkRunKey = rkBaseKey.OpenSubKey(keyName, true);
+            RegistryKey rkRunKey = OpenSettingsKey(keyName);
             if(rkRunKey == null)
             {
                 return true;
@@ -681,7 +702,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             int lValue = 0;
 
             RegistryKey rkBaseKey = Registry.LocalMachine;
-            RegistryKey rkRunKey = rkBaseKey.OpenSubKey(keyName, true);
+            RegistryKey rkRunKey = OpenSettingsKey(keyName);
             if(rkRunKey == null)
             {
                 // A missing key returns the default without writing it, since the key cannot be
@@ -753,7 +774,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             int lValue = 0;
 
             RegistryKey rkBaseKey = Registry.LocalMachine;
-            RegistryKey rkRunKey = rkBaseKey.OpenSubKey(keyName, true);
+            RegistryKey rkRunKey = OpenSettingsKey(keyName);
             if(rkRunKey == null)
             {
                 return DEFAULT_LIMITED_FILES;
@@ -843,14 +864,15 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             // CreateSubKey opens the key or creates it if missing, so the index can be saved even
             // when the Settings key was removed meanwhile.
             RegistryKey rkBaseKey = Registry.LocalMachine;
-            RegistryKey rkRunKey = rkBaseKey.CreateSubKey(keyName);
-            if (rkRunKey == null)
-            {
-                return;
-            }
+            RegistryKey rkRunKey = null;
 
             try
             {
+                rkRunKey = rkBaseKey.CreateSubKey(keyName);
+                if (rkRunKey == null)
+                {
+                    return;
+                }
                 rkRunKey.SetValue(valueName, Convert.ToInt32(index));
             }
             catch (System.FormatException e)
@@ -889,7 +911,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             int backup = 0;
 
             RegistryKey rkBaseKey = Registry.LocalMachine;
-            RegistryKey rkRunKey = rkBaseKey.OpenSubKey(keyName, true);
+            RegistryKey rkRunKey = OpenSettingsKey(keyName);
             if (rkRunKey == null)
             {
                 return backup;
@@ -954,7 +976,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             int backup = 0;
 
             RegistryKey rkBaseKey = Registry.LocalMachine;
-            RegistryKey rkRunKey = rkBaseKey.OpenSubKey(keyName, true);
+            RegistryKey rkRunKey = OpenSettingsKey(keyName);
             if (rkRunKey == null)
             {
                 return backup;
@@ -1030,14 +1052,15 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             const string valueName = "TraceCounterIndex";
 
             RegistryKey rkBaseKey = Registry.LocalMachine;
-            RegistryKey rkRunKey = rkBaseKey.CreateSubKey(keyName);
-            if (rkRunKey == null)
-            {
-                return;
-            }
+            RegistryKey rkRunKey = null;
 
             try
             {
+                rkRunKey = rkBaseKey.CreateSubKey(keyName);
+                if (rkRunKey == null)
+                {
+                    return;
+                }
                 rkRunKey.SetValue(valueName, Convert.ToInt32(m_TraceCounter));
             }
             catch (System.FormatException e)
@@ -1075,7 +1098,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             int counter = 0;
 
             RegistryKey rkBaseKey = Registry.LocalMachine;
-            RegistryKey rkRunKey = rkBaseKey.OpenSubKey(keyName, true);
+            RegistryKey rkRunKey = OpenSettingsKey(keyName);
             if (rkRunKey == null)
             {
                 return counter;

@@ -870,13 +870,14 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             int sessionNumber = 0;
 
             Microsoft.Win32.RegistryKey myRegistryLocalMachArea = Microsoft.Win32.Registry.LocalMachine;
-            Microsoft.Win32.RegistryKey mySoftwareSubKey = myRegistryLocalMachArea.OpenSubKey(registrykey, true);
-            if (mySoftwareSubKey == null)
-            {
-                mySoftwareSubKey.Close();
-            }
+            Microsoft.Win32.RegistryKey mySoftwareSubKey = null;
             try
             {
+                mySoftwareSubKey = myRegistryLocalMachArea.OpenSubKey(registrykey, true);
+                if (mySoftwareSubKey == null)
+                {
+                    mySoftwareSubKey = myRegistryLocalMachArea.CreateSubKey(registrykey);
+                }
                 object keyValue = mySoftwareSubKey.GetValue(keyValueName, 0);
                 // GetValue returns the boxed default 0 when the value is absent, so an absent
                 // value and a stored 0 both take this branch.
@@ -965,7 +966,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             Microsoft.Win32.RegistryKey mySoftwareSubKey = myRegistryLocalMachArea.CreateSubKey(registrykey);
             if (mySoftwareSubKey == null)
             {
-                mySoftwareSubKey.Close();
+                return;
             }
             try
             {

@@ -47,12 +47,13 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             string strValueName = "DeleteRuntimeFolder";
             Microsoft.Win32.RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine;
             // The key is opened writable so a missing or string-typed value can be rewritten.
-            Microsoft.Win32.RegistryKey regKeyTeflAgentSettings = localMachine.OpenSubKey(strSubKey, true);
-            if (regKeyTeflAgentSettings == null)
-                return nCurrentDefaultValue;
+            Microsoft.Win32.RegistryKey regKeyTeflAgentSettings = null;
 
             try
             {
+                regKeyTeflAgentSettings = localMachine.OpenSubKey(strSubKey, true);
+                if (regKeyTeflAgentSettings == null)
+                    return nCurrentDefaultValue;
                 object regObject = regKeyTeflAgentSettings.GetValue(strValueName, "Not valid");
                 // A missing value comes back as the "Not valid" marker, so it is written back as
                 // the default 1 and reported in the trace log.

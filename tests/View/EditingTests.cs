@@ -418,6 +418,8 @@ namespace Tests.View
 			configuration.SelectedNode = Node(configuration.Nodes, "2: UL1 Feeder A1");
 			Choose("Feeder", "Alpha \\ Busbar B");
 			Assert.Equal("3", Record("channel", "chn_leg", "UL1 Feeder A1")["element_id"]);
+			// the channel's calibration is kept
+			Assert.Equal("0.5", Record("channel", "chn_leg", "UL1 Feeder A1")["scale_factor"]);
 			Assert.Equal("Alpha \\ Busbar B", Row(Find<DataGridView>(Find<PASCategoryGridView>(Manager.Singleton.SubManager)), "Feeder").Cells[1].Value);
 		}
 

@@ -350,7 +350,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
             {
                 // Parent items are removed together with their sub-items. Everything else except
                 // the placeholder is removed individually.
-                if (((object)p_BarItems[i]) is Syncfusion.Windows.Forms.Tools.XPMenus.ParentBarItem)
+                if (p_BarItems[i] is Syncfusion.Windows.Forms.Tools.XPMenus.ParentBarItem)
                 {
                     this.RemoveAParentItem(p_BarItems, i);
                 }
@@ -440,7 +440,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
             {
                 // Exact type comparison, so only objects whose runtime type is ParentBarItem
                 // itself take this branch. RemoveAllBarItems uses "is" instead.
-                if (((object)p_BarItems[i]).GetType() == typeof(Syncfusion.Windows.Forms.Tools.XPMenus.ParentBarItem))
+                if (p_BarItems[i].GetType() == typeof(Syncfusion.Windows.Forms.Tools.XPMenus.ParentBarItem))
                 {
                     myParentBarItem = (Syncfusion.Windows.Forms.Tools.XPMenus.ParentBarItem)p_BarItems[i];
                     for (int j = ((System.Collections.ArrayList)myParentBarItem.Items).Count - 1; j >= 0; j--)

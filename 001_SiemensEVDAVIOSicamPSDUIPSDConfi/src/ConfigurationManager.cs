@@ -205,7 +205,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 					if(m_ActiveControl == m_ConfigurationTree)
 					{
                         PasClipboard.ClipboardObject = SelectedObject;
-                        m_ConfigurationTree.SetObject4Cut((IObjectBase)pLObject);
+                        m_ConfigurationTree.SetObject4Cut(pLObject);
 					}
                     break;
 
@@ -213,7 +213,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 					// Unlike the cut case, this checks the tree for null, so copy can arrive
 					// before activation.
 					if(pLObject == null && m_ConfigurationTree != null)
-						m_ConfigurationTree.SetObject4Cut((IObjectBase)pLObject);
+						m_ConfigurationTree.SetObject4Cut(pLObject);
 
 					if(m_ActiveControl == m_ConfigurationTree)
 					{

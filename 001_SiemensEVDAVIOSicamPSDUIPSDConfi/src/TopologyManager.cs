@@ -182,14 +182,14 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 					if(m_ActiveControl == m_TopologyTree)
 						{
 						PasClipboard.ClipboardObject = base.SelectedObject;
-						m_TopologyTree.SetObject4Cut((IObjectBase)pLObject);
+						m_TopologyTree.SetObject4Cut(pLObject);
 						}
 					break;
 
 
                 case ManagerMessageType.CopyDevice:
 					if(pLObject == null)
-                        m_TopologyTree.SetObject4Cut((IObjectBase)pLObject);
+                        m_TopologyTree.SetObject4Cut(pLObject);
 					if(m_ActiveControl == m_TopologyTree)
 					{
 						PasClipboard.ClipboardObject = base.SelectedObject;

@@ -179,7 +179,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 								// layer receives a presentation object and not a business object.
 								// The object's own resource manager takes priority over the global
 								// one.
-								reqObject.Context = (object)ChangeBusinessObjectToPresentation(reqObject.Context);
+								reqObject.Context = ChangeBusinessObjectToPresentation(reqObject.Context);
 								resMg = ((ObjectBase)reqObject.Context).GetResourceManager();
 							}
 							else
@@ -219,7 +219,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 							Common.ResourceManager resMg = null;
 							if (reqObject.Context != null)
 							{
-								reqObject.Context = (object)ChangeBusinessObjectToPresentation(reqObject.Context);
+								reqObject.Context = ChangeBusinessObjectToPresentation(reqObject.Context);
 								resMg = ((ObjectBase)reqObject.Context).GetResourceManager();
 							}
 							else
@@ -247,7 +247,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 							Common.ResourceManager resMg = null;
 							if (reqObject.Context != null)
 							{
-								reqObject.Context = (object)ChangeBusinessObjectToPresentation(reqObject.Context);
+								reqObject.Context = ChangeBusinessObjectToPresentation(reqObject.Context);
 								resMg = ((ObjectBase)reqObject.Context).GetResourceManager();
 							}
 							else

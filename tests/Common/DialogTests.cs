@@ -63,7 +63,7 @@ namespace Tests.Common
 				box.Shown.Show();
 				((TabControl)Find(box.Shown, "tab_Categories")).SelectedIndex = 4;
 				Find(box.Shown, "txt_Name").Text = "Tester";
-				Find(box.Shown, "txt_Company").Text = "Utility";
+				Find(box.Shown, "txt_Company").Text = "Light & Power";
 				((Button)Find(box.Shown, "btn_Send")).PerformClick();
 			}
 
@@ -73,6 +73,8 @@ namespace Tests.Common
 			Assert.Contains("Exception:         System.IO.IOException", log);
 			string mail = File.ReadAllText(Path.Combine(opener, "opened"));
 			Assert.StartsWith("mailto:helpdesk@service.example?Subject=Error-Report", mail);
+			// the sender's texts escaped, so an ampersand does not end the body
+			Assert.Contains("Company%3A%20%20%20Light%20%26%20Power", mail);
 			Assert.Contains("&attachment='" + Path.Combine(temp, "PasUIException.log") + "'", mail);
 
 			using (Box box = new Box(new InfoException("Name exists")))

@@ -284,7 +284,38 @@ namespace Tests.View
 		}
 
 		[Fact]
-		public void InputFormatButtonShowsTheSectionsOfAllLinesInTheFormatChosen() { program.Run(nameof(InputFormatJob), Exchange); }
+		public void InputFormatButtonShowsTheSectionsOfAllLinesInTheFormatChosen()
+		{
+			// lengths in miles
+			string windir = Path.Combine(TestEnvironment.Root, "miles");
+			Directory.CreateDirectory(windir);
+			File.WriteAllText(Path.Combine(windir, "win.ini"), "[OSCOP P]\nPath=" + windir + "\n");
+			File.WriteAllText(Path.Combine(windir, "oscop.ini"), "[OSCOP]\nLanguage=EN\n[Intl]\niMeasure=1\nsDecimal=.\n");
+			program.Run(nameof(InputFormatJob), Exchange, "WINDIR", windir);
+		}
+
+		/// <summary>The chosen format's option of the input format dialog the button opens, then OK.</summary>
+		static void ChooseFormat(Button button, string format)
+		{
+			Answer<SelectSegmentInputFormat>(dialog =>
+			{
+				foreach (Control control in Controls(dialog))
+				{
+					if (control is RadioButton && control.Text == format)
+						((RadioButton)control).Checked = true;
+					if (control is Button && ((Button)control).DialogResult == DialogResult.OK)
+						((Button)control).PerformClick();
+				}
+			}, button.PerformClick);
+		}
+
+		static double Cell(DataGridView grid, int row, string header)
+		{
+			foreach (DataGridViewColumn column in grid.Columns)
+				if (column.HeaderText == header)
+					return Convert.ToDouble(grid.Rows[row].Cells[column.Index].Value);
+			throw new ArgumentException(header);
+		}
 
 		static void InputFormatJob(PSDConfig form)
 		{
@@ -295,20 +326,22 @@ namespace Tests.View
 			Button button = Find<Button>(values.Parent);
 			Assert.Equal("...", button.Text);
 			// the format of the residual compensation chosen in the dialog
-			Answer<SelectSegmentInputFormat>(dialog =>
-			{
-				foreach (Control control in Controls(dialog))
-				{
-					if (control is RadioButton && control.Text == "RE/RL and XE/XL")
-						((RadioButton)control).Checked = true;
-					if (control is Button && ((Button)control).DialogResult == DialogResult.OK)
-						((Button)control).PerformClick();
-				}
-			}, button.PerformClick);
+			ChooseFormat(button, "RE/RL and XE/XL");
 
 			Assert.Equal("R1, X1 and RE/RL, XE/XL", Find<TabControl>(values).SelectedTab.Text);
 			tree.SelectedNode = Node(tree.Nodes, "Alpha - Gamma");
 			Assert.Equal("R1, X1 and RE/RL, XE/XL", Find<TabControl>(values).SelectedTab.Text);
+
+			// kL = (Z0 / Z1 - 1) / 3 of the impedances per mile shown for the cable section
+			tree.SelectedNode = Node(tree.Nodes, "Alpha - Beta");
+			ChooseFormat(button, "Resistance R0 and reactance X0");
+			DataGridView grid = Find<DataGridView>(values);
+			double r1 = Cell(grid, 1, "Resistance R1"), x1 = Cell(grid, 1, "Reactance X1");
+			double r0 = Cell(grid, 1, "Resistance R0"), x0 = Cell(grid, 1, "Reactance X0");
+			double z1 = r1 * r1 + x1 * x1;
+			double kL = Math.Sqrt(Math.Pow((r0 * r1 + x0 * x1) / z1 - 1, 2) + Math.Pow((x0 * r1 - r0 * x1) / z1, 2)) / 3;
+			ChooseFormat(button, "|kL| and angle of kL");
+			Assert.InRange(Cell(Find<DataGridView>(values), 1, "|kL|"), kL * 0.999, kL * 1.001);
 		}
 
 		[Fact]

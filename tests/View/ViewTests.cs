@@ -36,12 +36,14 @@ namespace Tests.View
 				TestEnvironment.CopyFile(Path.Combine(Folder, "SessionManagement", "PSDConfig.xml"), Path.Combine(Folder, "SessionManagement", "ViewJobs.xml"));
 			}
 
-			/// <summary>Runs the job on a fresh copy of the data file (of the test folder) and waits for its end.</summary>
-			public void Run(string job, string data = "Business/data/project.txt")
+			/// <summary>Runs the job on a fresh copy of the data file (of the test folder), with the environment variables given as name, value pairs, and waits for its end.</summary>
+			public void Run(string job, string data = "Business/data/project.txt", params string[] environment)
 			{
 				string dataFile = Path.Combine(TestEnvironment.Root, "view-" + Guid.NewGuid().ToString("N") + ".txt");
 				File.Copy(Path.Combine(TestEnvironment.BaseDirectory, data), dataFile);
-				TestEnvironment.RunProgram("--debug \"" + Path.Combine(Folder, "ViewJobs.exe") + "\" " + job, "OSDAT_DATA_FILE", dataFile);
+				ArrayList variables = new ArrayList(environment);
+				variables.AddRange(new string[] { "OSDAT_DATA_FILE", dataFile });
+				TestEnvironment.RunProgram("--debug \"" + Path.Combine(Folder, "ViewJobs.exe") + "\" " + job, (string[])variables.ToArray(typeof(string)));
 			}
 		}
 

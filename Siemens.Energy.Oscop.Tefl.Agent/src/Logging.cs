@@ -563,7 +563,6 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             const string  valueName = "LoggingLevel";
             int lValue = DEFAULT_LEVEL;
 
-            RegistryKey rkBaseKey = Registry.LocalMachine;
             RegistryKey rkRunKey = OpenSettingsKey(keyName);
             if(rkRunKey == null)
             {
@@ -631,7 +630,6 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             const string  valueName = "TraceLines";
             int lValue = 1;
 
-            RegistryKey rkBaseKey = Registry.LocalMachine;
             RegistryKey rkRunKey = OpenSettingsKey(keyName);
             if(rkRunKey == null)
             {
@@ -701,7 +699,6 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             const string  valueName = "LimitedNoOfLines";
             int lValue = 0;
 
-            RegistryKey rkBaseKey = Registry.LocalMachine;
             RegistryKey rkRunKey = OpenSettingsKey(keyName);
             if(rkRunKey == null)
             {
@@ -773,7 +770,6 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             const string  valueName = "LimitedNoOfFiles";
             int lValue = 0;
 
-            RegistryKey rkBaseKey = Registry.LocalMachine;
             RegistryKey rkRunKey = OpenSettingsKey(keyName);
             if(rkRunKey == null)
             {
@@ -910,7 +906,6 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             const string valueName = "TraceFileIndex";
             int backup = 0;
 
-            RegistryKey rkBaseKey = Registry.LocalMachine;
             RegistryKey rkRunKey = OpenSettingsKey(keyName);
             if (rkRunKey == null)
             {
@@ -975,7 +970,6 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             const string valueName = "TraceFileIndex";
             int backup = 0;
 
-            RegistryKey rkBaseKey = Registry.LocalMachine;
             RegistryKey rkRunKey = OpenSettingsKey(keyName);
             if (rkRunKey == null)
             {
@@ -1097,7 +1091,6 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
             const string valueName = "TraceCounterIndex";
             int counter = 0;
 
-            RegistryKey rkBaseKey = Registry.LocalMachine;
             RegistryKey rkRunKey = OpenSettingsKey(keyName);
             if (rkRunKey == null)
             {

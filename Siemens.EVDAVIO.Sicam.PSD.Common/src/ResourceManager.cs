@@ -396,14 +396,13 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 
 		public string GetItem(string xPathRoot, string xPathRelative, ResourceType rType)
 		{
-			string strXPathRoot = xPathRoot;
 			if (xPathRelative.StartsWith("##"))
 			{
 				// The return value is dropped, so a "##" on the relative part stays in the joined
 				// path.
 				CutXMLMarking(xPathRelative);
 			}
-			StringBuilder xPathBuilder = new StringBuilder(strXPathRoot);
+			StringBuilder xPathBuilder = new StringBuilder(xPathRoot);
 			xPathBuilder.Append('/');
 			xPathBuilder.Append(xPathRelative);
 			return GetItem(xPathBuilder.ToString(), rType);

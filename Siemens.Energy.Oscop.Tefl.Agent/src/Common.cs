@@ -456,8 +456,8 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 
 			try
 			{
-				// The culture is switched to en-US around the call and restored on every return
-				// path in the try; on an exception the finally block restores it.
+				// The culture is switched to en-US around the call; the finally block restores it on
+				// every path.
 				System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-us");
 				// The buffer is capped at 255 chars, so a longer value comes back cut off. A
 				// missing key returns the default "", and the returned length is never negative,
@@ -469,7 +469,6 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 					string msg = GetErrorMessage(res);
 					TeflAgentFrame.Trace(1, 1, msg, "ProgressFile::ReadIniValue", res.ToString(), "");
 					
-					System.Threading.Thread.CurrentThread.CurrentCulture = oActualCulture;
 					return null;
 				}
 
@@ -479,7 +478,6 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 				// encoding, or an empty name after a failed detection, returns the raw value.
 				if (encoding != System.Text.Encoding.UTF8.EncodingName)
 				{
-					System.Threading.Thread.CurrentThread.CurrentCulture = oActualCulture;
 					return retunCode.ToString();
 				}
 
@@ -518,14 +516,12 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 				{
 					returnString = new string(retCharBuffer);
 
-					// reset actual culture and return the value
-					System.Threading.Thread.CurrentThread.CurrentCulture = oActualCulture;
+					// return the value
 					return returnString;
 				}
 				else
 				{
-					// reset actual culture and return the value
-					System.Threading.Thread.CurrentThread.CurrentCulture = oActualCulture;
+					// return the value
 					return returnString;
 				}
 			}

@@ -860,8 +860,8 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
         /// <summary>
         /// Reads the running session counter from HKLM. A missing value, or a stored 0, gives 1 and
         /// writes 1 back. A string value is converted and stored again as an integer. On a
-        /// conversion failure the number stays 0. The subkey is opened writable, so the process
-        /// needs write access to HKLM.
+        /// conversion failure the number stays 0. The subkey is opened writable (created when
+        /// missing); without write access to HKLM the failure is traced and the number stays 0.
         /// </summary>
         private bool GetSessionNumber()
         {

@@ -755,7 +755,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
         myfile.WriteLine(string.Format("{0},{1}A,0D", analogChannels, analogChannels));
         int scanFreq = 0;
         int measFreq = 0;
-        long valuesLen = 0;
+        long valuesLen = long.MaxValue;
         bool bFirst = true;
         int i = 0;
         int chNr =1;
@@ -794,9 +794,9 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
               measFreq = (int) arc.History;
             }
           }
-          // This overwrites the value on every pass, so the count written later comes from the
-          // last channel.
-          valuesLen = arc.ValuesLen/2;
+          // The smallest count of samples after the trigger, as GetChannelValues keeps for the
+          // DAT file.
+          valuesLen = Math.Min(valuesLen, arc.ValuesLen/2 - arc.History);
           // Scale factor and offset for the CFG line. Example: Max 100, Min -100, Resolution 65534
           // gives range 200/65534 and zero 0. The -32767..32767 limits that follow bound the raw
           // sample values.
@@ -811,8 +811,9 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
         myfile.WriteLine(string.Format("{0}",NominalFrequency));
         myfile.WriteLine(string.Format("1"));
 
-        // The sample rate in Hz (ScanningFrequency), as COMTRADE wants it.
-        myfile.WriteLine(string.Format("{0},{1}",scanFreq,valuesLen));
+        // The sample rate in Hz (ScanningFrequency), as COMTRADE wants it, and the DAT rows: the
+        // smallest pre-trigger count and the smallest count after the trigger.
+        myfile.WriteLine(string.Format("{0},{1}",scanFreq,measFreq+valuesLen));
         // Pre-trigger time in microseconds is the smallest pre-trigger sample count divided by the
         // sample rate. Example: 500 samples at 2000 Hz gives 500/2000*1000000 = 250000, then +0.5
         // rounds. measFreq here holds a sample count, not a frequency.

@@ -782,8 +782,8 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 			// day-first form.
 			if(resManager.GetLanguageFromOSCOP() == "ENGLISH\\")
 			{
-			    //remove ","
-				if(dateTime[10] == ',')
+			    //remove the "," of ", ", so that one separator stays before the time
+				if(dateTime[10] == ',' && dateTime[11] == ' ')
 					dateTime = dateTime.Remove(10,1);
 				//exchange day and month,such as month/date/year
 				string subDay = dateTime.Substring(0,3);

@@ -77,13 +77,18 @@ namespace Tests.Agent
 		}
 
 		[Theory]
-		[InlineData(10, 8, "L1-E", 9.0, "S1", 5.0, 6.285, "03/12/2021, 08:15:30.251", "03/12/2021, 08:15:30.310", 0.06, "Beta / Busbar B")]
-		[InlineData(40, 9, "L2-L3", 17.0, "S2", 1.0, 6.825, "03/13/2021, 11:02:07.501", "03/13/2021, 11:02:07.550", 0.05, "Beta / Busbar B")]
+		[InlineData(10, 8, "L1-E", 9.0, "S1", 5.0, 6.285, "03/12/2021, 08:15:30.251", "03/12/2021, 08:15:30.310", 0.06, "Beta / Busbar B", "03/12/2021, 08:15:30.255")]
+		[InlineData(40, 9, "L2-L3", 17.0, "S2", 1.0, 6.825, "03/13/2021, 11:02:07.501", "03/13/2021, 11:02:07.550", 0.05, "Beta / Busbar B", "03/13/2021, 11:02:07.502")]
 		// the line's right-hand end: the same fault, located from the left-hand end (end 1 of the sections)
-		[InlineData(50, 11, "L2-L3", 17.0, "S2", 1.0, 6.825, "03/13/2021, 11:02:07.501", "03/13/2021, 11:02:07.550", 0.05, "Alpha / Busbar A")]
+		[InlineData(50, 11, "L2-L3", 17.0, "S2", 1.0, 6.825, "03/13/2021, 11:02:07.501", "03/13/2021, 11:02:07.550", 0.05, "Alpha / Busbar A", "03/13/2021, 11:02:07.500")]
 		public void BatchRunLocatesTheFaultFromBothEndsAndStoresTheReport(int recordId, int eventId, string type,
-			double distance, string section, double resistance, double peak, string begin, string end, double duration, string remote)
+			double distance, string section, double resistance, double peak, string begin, string end, double duration, string remote,
+			string remoteTime)
 		{
+			// recording 50's time in the form date,time; one channel of recording 10 a sample shorter than the others
+			string data = File.ReadAllText(dataFile).Replace("record_id = 50\ntime = 13.03.2021 11:02:07.502\n",
+				"record_id = 50\ntime = 13.03.2021,11:02:07.502\ntime_sec = 1615633327\ntime_msec = 502\n");
+			File.WriteAllText(dataFile, new Regex("-7714( 0){9}\n").Replace(data, "-7714 0 0 0 0 0 0 0 0\n", 1));
 			RunAgent("[Calculation]\nRecordId=" + recordId + "\n", "");
 
 			Assert.Equal("End", Progress("Status"));
@@ -106,6 +111,7 @@ namespace Tests.Agent
 			Assert.Contains(@"Fault distance:         " + Number(Stored(evt, "fault_distance")).ToString("0.000", CultureInfo.InvariantCulture) + @"km", report);
 			Assert.Contains(@"Fault begin:            " + begin + @"\n  Fault end:              " + end + @"\n", report);
 			Assert.Contains(@"Remote station / busbar: " + remote + @"\n", report);
+			Assert.Contains(@"Remote recording: " + remoteTime + @"\n", report);
 			// the runtime folders are deleted (DeleteRuntimeFolder defaults to 1)
 			Assert.False(Directory.Exists(Path.Combine(program, "1")));
 			Assert.False(Directory.Exists(Path.Combine(program, "Output")));

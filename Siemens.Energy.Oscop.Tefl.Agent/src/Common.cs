@@ -136,7 +136,7 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 
 		/// <summary>
 		/// A failed open is only traced and never rethrown. m_FileOpen stays false, the reader and
-		/// writer stay null, and a later WriteLine or ReadLine will throw NullReferenceException.
+		/// writer stay null, and a later WriteLine or ReadLine throws an IOException.
 		/// An empty name opens nothing at all.
 		/// </summary>
 		public ConvertFile(string fileName, bool write)
@@ -224,6 +224,8 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 		{
 			try
 			{
+				if (m_FileWriter == null)
+					throw new IOException();
 				m_FileWriter.WriteLine(text);
 			}
 			catch (IOException exc)
@@ -243,6 +245,8 @@ namespace Siemens.Energy.Oscop.Tefl.Agent
 
 			try
 			{
+				if (m_FileReader == null)
+					throw new IOException();
 				// Peek returning -1 marks the end of the stream. Text is left empty and false is
 				// returned, which tells a final empty read apart from an empty line.
 				if (m_FileReader.Peek() >= 0)

@@ -135,6 +135,18 @@ namespace Tests.Agent
 		}
 
 		[Fact]
+		public void AnExportThatCannotBeWrittenIsTracedAndTheRunEnds()
+		{
+			// a folder where the session's COMTRADE file goes
+			Directory.CreateDirectory(Path.Combine(program, "1", "Comtrade.cfg"));
+			RunAgent("[Calculation]\nRecordId=10\n", "");
+
+			Assert.Equal("End", Progress("Status"));
+			Assert.Contains("\tIOException: input/output error on file " + program + @"\1\Comtrade.cfg" + "\t", Log());
+			Assert.Contains("\tTEFL agent ended\t", LastLine(Log()));
+		}
+
+		[Fact]
 		public void BatchRunWithoutRecordIdEndsAtOnce()
 		{
 			RunAgent("[Calculation]\nRecordId=0\n", "");

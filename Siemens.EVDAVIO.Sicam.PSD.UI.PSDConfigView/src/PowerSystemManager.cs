@@ -531,7 +531,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 					}
 				}
 				
-				((Manager)m_Manager).DoCommand(BaseManager.CommandType.SelectionChanged, m_PowerSystemTree.PraeSelectedObject);
+				((Manager)m_Manager).DoCommand(BaseManager.CommandType.SelectionChanged, m_SaveobjectToProceed);
 			}
 			m_CancelResultOfValidating = false;
 		}

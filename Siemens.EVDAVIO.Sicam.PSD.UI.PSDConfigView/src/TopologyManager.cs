@@ -380,7 +380,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.PSDConfigView
 				}
 			
 
-                ((Manager)m_Manager).DoCommand(BaseManager.CommandType.SelectionChanged, m_TopologyTree.PraeSelectedObject);
+                ((Manager)m_Manager).DoCommand(BaseManager.CommandType.SelectionChanged, m_SaveobjectToProceed);
 			}
 
 			// The cancel flag is cleared every time, so a single cancelled validation suppresses

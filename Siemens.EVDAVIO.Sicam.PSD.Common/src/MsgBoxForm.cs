@@ -148,6 +148,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 				m_StrFormat,
 				out charsFitted,
 				out linesFilled);
+			gr.Dispose();
 
 			// One extra line is added to the measured count, so 3 filled lines at a font height of
 			// 13 give 4 * 13 = 52 pixels.
@@ -545,7 +546,6 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 			{	
 				Graphics gr = e.Graphics;
 				gr.DrawIcon(m_ActIcon, 20, m_ActIconY);
-				gr.Dispose();
 			}
 		}
 

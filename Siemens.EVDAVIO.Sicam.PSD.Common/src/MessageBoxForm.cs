@@ -69,7 +69,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 		public MessageBoxForm(string text, string caption,  MessageBoxType buttons, MessageBoxIcon icon, DefaultButton defaultbutton, System.Exception e, ResourceManager resourceManager)
 		{
 			// When the exception or the resource manager is missing, the error box is shown and
-			// m_MessageBox stays null, so a later ShowDialog throws.
+			// m_MessageBox stays null, so a later ShowDialog shows nothing more.
 			if (e == null || resourceManager == null)
 			{
 				MessageBox.Show("Wrong parameters!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -108,7 +108,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 		public new DialogResult ShowDialog()
 		{
 			// The visible box is the inner MsgBoxForm; this form itself is never shown.
-			return m_MessageBox.ShowDialog();
+			return m_MessageBox == null ? DialogResult.None : m_MessageBox.ShowDialog();
 		}
 		
 		/// <summary>
@@ -118,7 +118,7 @@ namespace Siemens.EVDAVIO.Sicam.PSD.Common
 		/// <returns>Users choice.</returns>
 		public new DialogResult ShowDialog(IWin32Window window)
 		{
-			return m_MessageBox.ShowDialog(window);
+			return m_MessageBox == null ? DialogResult.None : m_MessageBox.ShowDialog(window);
 		}
 		#endregion
 		

@@ -144,7 +144,8 @@ namespace Siemens.EVDAVIO.Sicam.PSD.UI.Presentation
 
 		private ObjectBase.NotificationPresentation m_NotificationControllingValuesModified = null;
 		private ObjectBase.NotificationPresentation m_NotificationMonitoringValuesModified = null;
-		private ObjectBase.NotificationPresentation m_NotificationPowerSystemValuesModified = null;
+		// Fired by this object alone (FireNotification); no business notification feeds it.
+		private ObjectBase.NotificationPresentation m_NotificationPowerSystemValuesModified = new NotificationPresentation(null);
 		ObjectDataContainer m_LayoutSet;
 		private ObjectBase.NotificationPresentation m_NotificationTopologyValuesModified;
 
